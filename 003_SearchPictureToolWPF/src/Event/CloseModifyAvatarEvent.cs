@@ -1,0 +1,10 @@
+namespace SearchPictureTool_WPF.Event
+{
+    /// <summary>
+    /// Signal with no payload.
+    /// </summary>
+    public class CloseModifyAvatarEvent
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace SearchPictureTool_WPF.Event
+{
+    /// <summary>
+    /// Signal with no payload.
+    /// </summary>
+    public class MyCollectEvent
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace SearchPictureTool_WPF.Event
+{
+    /// <summary>
+    /// Signal with no payload.
+    /// </summary>
+    public class SettingEvent
+    {
+    }
+}

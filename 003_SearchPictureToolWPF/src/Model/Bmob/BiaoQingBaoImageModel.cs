@@ -1,0 +1,149 @@
+using cn.bmob.io;
+
+
+namespace SearchPictureTool_WPF.Model.Bmob
+{
+    /// <summary>
+    /// 表情包
+    /// </summary>
+    public class BiaoQingBaoImageModel : BmobTable
+    {
+        /// <summary>
+        /// 图片跳转类别
+        /// </summary>
+        public string uriType
+        {
+            get;set;
+        }
+
+        /// <summary>
+        /// 分类
+        /// </summary>
+        public string category
+        {
+            get; set;
+        }
+
+        /// <summary>
+        /// 隶属于的插画版面ID
+        /// </summary>
+        public string boardName
+        {
+            get; set;
+        }
+
+        /// <summary>
+        /// 内容
+        /// </summary>
+        public string content
+        {
+            get; set;
+        }
+
+        /// <summary>
+        /// 标题
+        /// </summary>
+        public string title
+        {
+            get; set;
+        }
+
+        /// <summary>
+        /// 原图像高
+        /// </summary>
+        public int height
+        {
+            get; set;
+        }
+
+        /// <summary>
+        /// 原图像宽
+        /// </summary>
+        public int width
+        {
+            get; set;
+        }
+
+        /// <summary>
+        /// 原图URL
+        /// </summary>
+        public string largeImageUrl
+        {
+            get; set;
+        }
+
+        /// <summary>
+        /// 微缩略图Url
+        /// </summary>
+        public string smallImageUrl
+        {
+            get; set;
+        }
+
+        /// <summary>
+        /// 排名
+        /// </summary>
+        public int ranking
+        {
+            get; set;
+        }
+
+        /// <summary>
+        /// 被举报次数
+        /// </summary>
+        public int reportCount
+        {
+            get; set;
+        }
+
+        /// <summary>
+        /// Fills this record from a backend row after the base class has read its own fields. Any
+        /// key added here must also be added in write under the same spelling, or it will not
+        /// round-trip.
+        /// </summary>
+        public override void readFields(BmobInput input)
+        {
+            base.readFields(input);
+            this.uriType = input.getString("uriType");
+            this.category = input.getString("category");
+
+            this.boardName = input.getString("boardName");
+            this.content = input.getString("content");
+
+            this.title = input.getString("title");
+            // Has no null check: if height is missing, the getInt result is null and ToString is
+            // called on it, so the read throws. The same holds for width, ranking and reportCount
+            // below. A row that lacks any of these fails to load as a whole.
+            this.height = int.Parse(input.getInt("height").ToString());
+
+            this.width = int.Parse(input.getInt("width").ToString());
+            this.largeImageUrl = input.getString("largeImageUrl");
+
+            this.smallImageUrl = input.getString("smallImageUrl");
+            this.ranking = int.Parse(input.getInt("ranking").ToString());
+
+            this.reportCount = int.Parse(input.getInt("reportCount").ToString());
+
+        }
+        /// <summary>
+        /// Sends every field every time, whatever the value of all. Unset strings go out as null
+        /// and unset ints go out as 0, so a partial update can clear values already on the server.
+        /// </summary>
+        public override void write(BmobOutput output, bool all)
+        {
+            base.write(output, all);
+
+            output.Put("uriType", uriType);
+            output.Put("category", category);
+            output.Put("boardName", boardName);
+            output.Put("content", content);
+            output.Put("title", title);
+            output.Put("height", height);
+            output.Put("width", width);
+            output.Put("largeImageUrl", largeImageUrl);
+            output.Put("smallImageUrl", smallImageUrl);
+            output.Put("ranking", ranking);
+            output.Put("reportCount", reportCount);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows.Media;
+using QRCoder;
+
+namespace SearchPictureTool_WPF.Util
+{
+    public class QRUtil
+    {
+        /// <summary>
+        /// Error correction level Q keeps the code readable even with a logo over part of it.
+        /// </summary>
+        public static ImageSource CreateQR(int pixelsPerModule,
+        string info, System.Drawing.Color qrColor, System.Drawing.Color qrBackgroundColor,System.Drawing.Bitmap logo=null
+            , int iconSizePercent = 15, int iconBorderWidth = 6)
+        {
+            QRCodeGenerator qrGenerator = new QRCodeGenerator();
+            QRCodeData qrCodeData = qrGenerator.CreateQrCode(info, QRCodeGenerator.ECCLevel.Q);
+            QRCode qrCode = new QRCode(qrCodeData);
+            // The logo parameter is not passed on, so iconSizePercent and iconBorderWidth have no
+            // effect here.
+            System.Drawing.Bitmap bmp = qrCode.GetGraphic(pixelsPerModule, qrColor, qrBackgroundColor,null, iconSizePercent: iconSizePercent, iconBorderWidth: iconBorderWidth);
+            // The GDI bitmap handle is converted into a WPF ImageSource so it can be bound
+            // directly in the UI.
+            var image = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bmp.GetHbitmap(), System.IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            return image;
+        }
+    }
+}
