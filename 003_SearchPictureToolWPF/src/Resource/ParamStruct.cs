@@ -63,7 +63,18 @@ namespace SearchPictureTool_WPF.Resource
         AIDraw,
         AppDownload,
         AppQA,
-        FeedBack
+        FeedBack,
+        ImageSearch,
+        Vip
+    }
+
+    /// <summary>
+    /// WebViewPage kinds that are no drawer entries.
+    /// </summary>
+    public enum WebViewType
+    {
+        VideoPreview,
+        ModifyAvatar
     }
     #endregion
 
@@ -77,7 +88,8 @@ namespace SearchPictureTool_WPF.Resource
     {
         最新,
         热门,
-        最热
+        最热,
+        更新
     }
 
     #endregion

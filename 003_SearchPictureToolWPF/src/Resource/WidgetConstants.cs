@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Shapes;
 using DesktopWidget_WPF.Util;
 using ScreenSaver_WPF.Util;
+using Utils = SearchPictureTool_WPF.Util.Utils;
 using SearchPictureTool_WPF.Util;
 using Path = System.Windows.Shapes.Path;
 

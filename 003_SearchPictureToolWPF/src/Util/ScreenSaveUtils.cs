@@ -9,7 +9,6 @@ using System.Diagnostics;
 using SearchPictureTool_WPF.Resource;
 using ScreenSaver_WPF.Util;
 using System.Windows;
-using SearchPictureTool_WPF.Views;
 
 namespace SearchPictureTool_WPF.Util
 {

@@ -24,7 +24,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Xml;
-using WidgetLoaderDialog.Util;
 using File = System.IO.File;
 
 namespace SearchPictureTool_WPF.Util

@@ -1,5 +1,4 @@
 using SearchPictureTool_WPF.Util;
-using SearchPictureTool_WPF.View.Animation;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Animation;

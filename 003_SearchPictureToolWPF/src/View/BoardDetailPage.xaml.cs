@@ -4,7 +4,6 @@ using SearchPictureTool_WPF.Event;
 using SearchPictureTool_WPF.Model;
 using SearchPictureTool_WPF.Model.DataBaseModel;
 using SearchPictureTool_WPF.Util;
-using SearchPictureTool_WPF.View.Animation;
 using SearchPictureTool_WPF.View.Control;
 using SearchPictureTool_WPF.ViewModel;
 using System;

@@ -1,4 +1,3 @@
-using SearchPictureTool.Resource.Entity;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.ViewModel;
 using System.Windows.Controls;

@@ -1,5 +1,4 @@
 using EventBus;
-using MaterialDesignThemes.Wpf;
 using SearchPictureTool_WPF.Event;
 using SearchPictureTool_WPF.Util;
 using System.Windows.Controls;
@@ -8,8 +7,6 @@ using Newtonsoft.Json.Linq;
 using System.Runtime.Serialization.Json;
 using System.Windows;
 using System.Windows.Media.Animation;
-using SearchPictureTool.Service.LogService;
-using SearchPictureTool_WPF.Model.ConstantModel;
 
 namespace SearchPictureTool_WPF.View
 {

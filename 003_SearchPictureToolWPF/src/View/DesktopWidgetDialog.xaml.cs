@@ -5,12 +5,10 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Interop;
 using ScreenSaver_WPF.Util;
-using static SearchPictureTool_WPF.Event.ChangeWallpaperEvents;
-using static SearchPictureTool_WPF.Event.SaversEvents;
+using Utils = SearchPictureTool_WPF.Util.Utils;
 using SearchPictureTool_WPF.ViewModel;
 using SearchPictureTool_WPF.Util;
 using System.Windows.Media.Animation;
-using static SearchPictureTool_WPF.Resource.ExpressionConstants;
 using SearchPictureTool_WPF.View.DesktopWidget;
 
 namespace SearchPictureTool_WPF.View

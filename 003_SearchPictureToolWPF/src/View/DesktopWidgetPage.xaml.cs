@@ -1,9 +1,5 @@
-using DesktopWidget.WidgetSetting;
-using DesktopWidget.WidgetSetting.Desktop_Clock;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.View.DesktopWidget;
-using SearchPictureTool_WPF.View.DesktopWidget.Countdown;
-using SearchPictureTool_WPF.View.DesktopWidget.Desktop_Peo;
 using SearchPictureTool_WPF.ViewModel;
 using System;
 using System.Collections.ObjectModel;
@@ -12,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using ToolLibrary.Util;
-using static DesktopWidget.WidgetSetting.Desktop_Peo.DesktopPeoSettingPage;
 
 namespace SearchPictureTool_WPF.View
 {

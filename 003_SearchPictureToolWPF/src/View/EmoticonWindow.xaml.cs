@@ -20,7 +20,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using static SearchPictureTool_WPF.Util.IconHelper;
 using Application = System.Windows.Application;
 using Clipboard = System.Windows.Clipboard;
 using Image = System.Windows.Controls.Image;

@@ -17,7 +17,6 @@ using SearchPictureTool_WPF.Util;
 using SearchPictureTool_WPF.Dao.DataBaseDao;
 using SearchPictureTool_WPF.ViewModel;
 using SearchPictureTool_WPF.Event;
-using SearchPictureTool_WPF.Global.Manager;
 using SearchPictureTool_WPF.View.Control;
 
 using EventBus;

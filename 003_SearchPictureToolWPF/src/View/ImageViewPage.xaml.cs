@@ -21,7 +21,6 @@ using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.Util;
 using SearchPictureTool_WPF.View.Control;
 using SearchPictureTool_WPF.ViewModel;
-using ToolLibrary.Resource;
 using ToolLibrary.Util;
 using Application = System.Windows.Application;
 using DataFormats = System.Windows.DataFormats;

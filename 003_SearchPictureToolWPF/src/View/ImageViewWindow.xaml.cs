@@ -13,7 +13,6 @@ using System.Windows.Media.Imaging;
 using EventBus;
 using SearchPictureTool_WPF.Dao.DataBaseDao;
 using SearchPictureTool_WPF.Event;
-using SearchPictureTool_WPF.Model.ConfigModel;
 using SearchPictureTool_WPF.Model.DataBaseModel;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.Util;

@@ -8,7 +8,6 @@ using HandyControl.Controls;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using ScreenSaver_WPF.Resource;
-using ScreenSaver_WPF.ScreenSaver.Setting;
 using ScreenSaver_WPF.Util;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.Util;

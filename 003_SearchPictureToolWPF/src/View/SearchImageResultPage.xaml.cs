@@ -12,7 +12,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Controls;
-using Bmob.Models;
 using SearchPictureTool_WPF.View.Control;
 using SearchPictureTool_WPF.Model.SearchByImageModel;
 

@@ -7,7 +7,6 @@ using SearchPictureTool_WPF.Model;
 using SearchPictureTool_WPF.Model.Bmob;
 using SearchPictureTool_WPF.Model.DataBaseModel;
 using SearchPictureTool_WPF.Resource;
-using SearchPictureTool_WPF.Setting;
 using SearchPictureTool_WPF.Util;
 using SearchPictureTool_WPF.View.Control;
 using SearchPictureTool_WPF.ViewModel;
@@ -409,7 +408,7 @@ namespace SearchPictureTool_WPF.View
                     // These sources take an offset and a page size of 20; the offset steps by the
                     // same 20. A null result means nothing more, handled by the object overload of
                     // IsNoMore.
-                    var compResultObject = await Communicator.GetComputerImageList(next_start, 20, keyWord, orderBy: "createdAt", tags: 3);
+                    var compResultObject = await Communicator.GetComputerImageList(next_start, 20, keyWord, "createdAt", 3);
                     if (compResultObject != null)
                     {
                         next_start += 20;
@@ -428,7 +427,7 @@ namespace SearchPictureTool_WPF.View
                     break;
 
                 case "coverimage":
-                    var coverResultObject = await Communicator.GetCoverImageImageList(next_start, 20, keyWord, orderBy: "createdAt", tags: 1);
+                    var coverResultObject = await Communicator.GetCoverImageImageList(next_start, 20, keyWord, "createdAt", 1);
                     if (coverResultObject != null)
                     {
                         next_start += 20;
@@ -447,7 +446,7 @@ namespace SearchPictureTool_WPF.View
                     break;
 
                 case "avatar":
-                    var avatarResultObject = await Communicator.GetTouXiangImageImageList(next_start, 20, keyWord, orderBy: "createdAt");
+                    var avatarResultObject = await Communicator.GetTouXiangImageImageList(next_start, 20, keyWord, "createdAt");
                     if (avatarResultObject != null)
                     {
                         next_start += 20;
@@ -466,7 +465,7 @@ namespace SearchPictureTool_WPF.View
                     break;
 
                 case "emoticon":
-                    var emotiResultObject = await Communicator.GetBiaoQingBaoImageImageList(next_start, 20, keyWord, orderBy: "createdAt");
+                    var emotiResultObject = await Communicator.GetBiaoQingBaoImageImageList(next_start, 20, keyWord, "createdAt");
                     if (emotiResultObject != null)
                     {
                         next_start += 20;

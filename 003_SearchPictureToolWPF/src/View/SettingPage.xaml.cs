@@ -2,8 +2,6 @@ using EventBus;
 using HandyControl.Controls;
 using HandyControl.Tools.Extension;
 using NHotkey.Wpf;
-using SearchPictureTool_WPF.Came;
-using SearchPictureTool_WPF.Core;
 using SearchPictureTool_WPF.Dao.DataBaseDao;
 using SearchPictureTool_WPF.Event;
 using SearchPictureTool_WPF.Resource;

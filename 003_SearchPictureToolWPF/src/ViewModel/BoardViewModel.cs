@@ -1,13 +1,8 @@
-using Bmob.Events;
-using SearchPictureTool_WPF.Api;
 using SearchPictureTool_WPF.Dao.DataBaseDao;
 using SearchPictureTool_WPF.Model;
-using SearchPictureTool_WPF.Model.Cloud;
 using SearchPictureTool_WPF.Model.DataBaseModel;
-using SearchPictureTool_WPF.Model.DuitangBoardModel;
-using SearchPictureTool_WPF.Model.DuitangSearchModel;
-using SearchPictureTool_WPF.Model.HuaBanBoardSearchModel;
-using SearchPictureTool_WPF.Model.HuaBanSearchModel;
+using static SearchPictureTool_WPF.Model.DuitangBoardModel;
+using static SearchPictureTool_WPF.Model.HuaBanBoardSearchModel;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.Util;
 using SearchPictureTool_WPF.View;

@@ -1,7 +1,5 @@
 using HandyControl.Controls;
 using Newtonsoft.Json;
-using SearchPictureTool_WPF.Api;
-using SearchPictureTool_WPF.Api.ApiLogin;
 using SearchPictureTool_WPF.Model;
 using SearchPictureTool_WPF.Model.ApiModel;
 using SearchPictureTool_WPF.Resource;
@@ -10,7 +8,6 @@ using SearchPictureTool_WPF.View;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using VirtualizingWrapPanelExample;
 using MessageBox = System.Windows.MessageBox;
 
 namespace SearchPictureTool_WPF.ViewModel

@@ -1,8 +1,5 @@
-using Bmob.Events;
 using HandyControl.Controls;
 using Newtonsoft.Json;
-using SearchPictureTool_WPF.Api;
-using SearchPictureTool_WPF.Api.ApiLogin;
 using SearchPictureTool_WPF.Dao.DataBaseDao;
 using SearchPictureTool_WPF.Model;
 using SearchPictureTool_WPF.Model.ApiModel;
@@ -16,7 +13,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;using DesktopWidget_WPF.Dao.DataBaseDao;using DesktopWidget_WPF.Model.DataBaseModel;using DesktopWidget_WPF.View;using DesktopWidget_WPF.ViewModel;
-using VirtualizingWrapPanelExample;
 using MessageBox = System.Windows.MessageBox;
 using System.Collections.ObjectModel;
 using System.Windows.Input;

@@ -1,8 +1,5 @@
-using Bmob.Events;
 using HandyControl.Controls;
 using Newtonsoft.Json;
-using SearchPictureTool_WPF.Api;
-using SearchPictureTool_WPF.Api.ApiLogin;
 using SearchPictureTool_WPF.Dao.DataBaseDao;
 using SearchPictureTool_WPF.Model;
 using SearchPictureTool_WPF.Model.ApiModel;
@@ -13,7 +10,6 @@ using SearchPictureTool_WPF.View;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
-using VirtualizingWrapPanelExample;
 using MessageBox = System.Windows.MessageBox;
 
 namespace SearchPictureTool_WPF.ViewModel

@@ -1,4 +1,3 @@
-using SearchPictureTool_WPF.Model.Feedback;
 using SearchPictureTool_WPF.Util;
 using SearchPictureTool_WPF.View;
 using System.Windows;

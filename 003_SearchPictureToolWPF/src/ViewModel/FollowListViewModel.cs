@@ -1,23 +1,16 @@
 using HandyControl.Data;
 using HandyControl.Tools;
 using HandyControl.Tools.Command;
-using SearchPictureTool_WPF.Api;
 using SearchPictureTool_WPF.Dao.DataBaseDao;
 using SearchPictureTool_WPF.Model;
 using SearchPictureTool_WPF.Model.ApiModel;
 using SearchPictureTool_WPF.Model.DataBaseModel;
-using SearchPictureTool_WPF.Model.WallpaperDetailModel;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.Util;
-using SearchPictureTool_WPF.View.CustomsWindow;
-using SearchPictureTool_WPF.Window_Hotkey.SearchPictureCloseWindow;
-using SearchPictureTool_WPF.Window_Hotkey.WindowsOpener;
 using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Windows;
-using VirtualizingWrapPanelExample;
-using static SearchPictureTool_WPF.ViewModel.UploadImageViewModel;
 using System.Windows.Media;
 using Path = System.Windows.Shapes.Path;
 

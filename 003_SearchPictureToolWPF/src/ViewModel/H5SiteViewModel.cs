@@ -1,5 +1,4 @@
 using HandyControl.Tools.Extension;
-using SearchPictureTool_WPF.Helper;
 using SearchPictureTool_WPF.Model.Bmob;
 using SearchPictureTool_WPF.Util;
 using System.Windows.Media;

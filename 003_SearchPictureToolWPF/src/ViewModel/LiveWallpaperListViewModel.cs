@@ -1,6 +1,6 @@
 using SearchPictureTool_WPF.Dao.DataBaseDao;
 using SearchPictureTool_WPF.Event;
-using SearchPictureTool_WPF.Model.ApiModel.LiveWpListModel;
+using static SearchPictureTool_WPF.Model.ApiModel.LiveWpListModel;
 using SearchPictureTool_WPF.Util;
 using System;
 using System.IO;

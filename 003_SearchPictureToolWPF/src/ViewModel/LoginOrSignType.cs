@@ -1,15 +1,7 @@
-using DesktopWidget;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using SearchPictureTool_WPF.Addtional;
-using SearchPictureTool_WPF.Entity;
-using SearchPictureTool_WPF.Entity.BaiduTranslate;
-using SearchPictureTool_WPF.Entity.WallpaperInfo;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.Util;
-using SearchPictureTool_WPF.View.DetailPage;
-using SearchPictureTool_WPF.View.detailpage;
-using SearchPictureTool_WPF.W;
 using System.Net.Http;
 using System.Reflection.Emit;
 using System.Web;

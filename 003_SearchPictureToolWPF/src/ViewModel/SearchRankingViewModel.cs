@@ -1,4 +1,4 @@
-using SearchPictureTool_WPF.Model.ApiModel.SearchHotwordModel;
+using static SearchPictureTool_WPF.Model.ApiModel.SearchHotwordModel;
 using SearchPictureTool_WPF.Model.Bmob;
 using SearchPictureTool_WPF.Model.DataBaseModel;
 using SearchPictureTool_WPF.Util;

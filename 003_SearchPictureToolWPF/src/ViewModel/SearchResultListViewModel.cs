@@ -1,18 +1,17 @@
-using DesktopWidget_WPF.Model.ApiModel;
 using SearchPictureTool_WPF.Dao.DataBaseDao;
 using SearchPictureTool_WPF.Model;
 using SearchPictureTool_WPF.Model.ApiModel;
-using SearchPictureTool_WPF.Model.ApiModel.ImageListModel;
-using SearchPictureTool_WPF.Model.ApiModel.PcScreen2Model;
-using SearchPictureTool_WPF.Model.ApiModel.PcScreenModel;
+using static SearchPictureTool_WPF.Model.ApiModel.ImageListModel;
+using static SearchPictureTool_WPF.Model.ApiModel.PcScreen2Model;
+using static SearchPictureTool_WPF.Model.ApiModel.PcScreenModel;
 using SearchPictureTool_WPF.Model.Bmob;
 using SearchPictureTool_WPF.Model.DataBaseModel;
-using SearchPictureTool_WPF.Model.DuitangImgModel;
-using SearchPictureTool_WPF.Model.HuaBanModel;
-using SearchPictureTool_WPF.Model.JianDanModel;
+using static SearchPictureTool_WPF.Model.DuitangImgModel;
+using static SearchPictureTool_WPF.Model.HuaBanModel;
+using static SearchPictureTool_WPF.Model.JianDanModel;
 using SearchPictureTool_WPF.Model.JsbridgeModel;
 using SearchPictureTool_WPF.Model.SearchByImageModel;
-using SearchPictureTool_WPF.Model.SoGouModel;
+using static SearchPictureTool_WPF.Model.SoGouModel;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.Util;
 using System;
@@ -355,7 +354,7 @@ namespace SearchPictureTool_WPF.ViewModel
             // The thumbnail loads from the original path, while real_photo_path maps "gif_jpeg"
             // back to "gif". For example, "x.gif_jpeg" is stored as "x.gif", so that IsGIF and
             // MD5FileName see a GIF.
-            Photo_path = Utils.GetImgBitmapImage(duitang.photo.path, isNeedCache: true, csvmImg: null);
+            Photo_path = Utils.GetImgBitmapImage(duitang.photo.path, isScroll: true, vm: null);
             real_photo_path = duitang.photo.path.Replace("gif_jpeg", "gif");
             isimage = true;
             type = SearchType.DuiTang;
@@ -371,7 +370,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_height = 0;
             photo_size = -1;
             // Only the first picture of the comment is used. An empty pics array throws here.
-            Photo_path = Utils.GetImgBitmapImage(jiandan.pics[0], isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(jiandan.pics[0], isScroll: true, vm: this);
             real_photo_path = jiandan.pics[0];
             isimage = true;
         }
@@ -385,7 +384,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = baidu.width;
             photo_height = baidu.height;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(baidu.thumbnailUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(baidu.thumbnailUrl, isScroll: true, vm: this);
             // "%3A" is turned back into ":" so the full-size URL is usable. Other escapes are left
             // as they are.
             real_photo_path = baidu.objurl.Replace("%3A", ":");
@@ -403,7 +402,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_size = -1;
             // The file key is joined to a fixed image host for both the thumbnail and the
             // full-size URL.
-            Photo_path = Utils.GetImgBitmapImage(string.Format("http://img.hb.aicdn.com/{0}", caiji.file.key), isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(string.Format("http://img.hb.aicdn.com/{0}", caiji.file.key), isScroll: true, vm: this);
             real_photo_path = string.Format("http://img.hb.aicdn.com/{0}", caiji.file.key);
             isimage = true;
         }
@@ -419,7 +418,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = int.Parse(quark.width);
             photo_height = int.Parse(quark.height);
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(quark.img, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(quark.img, isScroll: true, vm: this);
             real_photo_path = quark.bigPicUrl;
             isimage = true;
         }
@@ -443,7 +442,7 @@ namespace SearchPictureTool_WPF.ViewModel
             {
                 photo_size = 0;
             }
-            Photo_path = Utils.GetImgBitmapImage(sogou.thumbUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(sogou.thumbUrl, isScroll: true, vm: this);
             real_photo_path = sogou.oriPicUrl;
             isimage = true;
         }
@@ -458,7 +457,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = huaban.file.width;
             photo_height = huaban.file.height;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(huaban.file.GetSmallImgUrl(), isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(huaban.file.GetSmallImgUrl(), isScroll: true, vm: this);
             real_photo_path = huaban.file.GetBigImgUrl();
             isimage = true;
             type = SearchType.HuaBan;
@@ -473,7 +472,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = int.Parse(_360.width);
             photo_height = int.Parse(_360.height);
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(_360.thumb, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(_360.thumb, isScroll: true, vm: this);
             real_photo_path = _360.img;
             isimage = true;
         }
@@ -487,7 +486,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = bing.width;
             photo_height = bing.height;
             photo_size = bing.contentSize;
-            Photo_path = Utils.GetImgBitmapImage(bing.thumbnailUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(bing.thumbnailUrl, isScroll: true, vm: this);
             real_photo_path = bing.contentUrl;
             isimage = true;
         }
@@ -504,7 +503,7 @@ namespace SearchPictureTool_WPF.ViewModel
             // When the small URL contains "bdimg", the large URL is loaded as the thumbnail
             // instead. The same rule is used by the phone, cover, avatar, sticker and user-action
             // sources.
-            Photo_path = Utils.GetImgBitmapImage(computer.smallImageUrl.IndexOf("bdimg") == -1 ? computer.smallImageUrl : computer.largeImageUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(computer.smallImageUrl.IndexOf("bdimg") == -1 ? computer.smallImageUrl : computer.largeImageUrl, isScroll: true, vm: this);
             real_photo_path = computer.largeImageUrl;
             isimage = true;
             // Only some sources set ShowAdd. The rest leave it false, and this affects IsShowMore.
@@ -520,7 +519,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = phone.width;
             photo_height = phone.height;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(phone.smallImageUrl.IndexOf("bdimg") == -1 ? phone.smallImageUrl : phone.largeImageUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(phone.smallImageUrl.IndexOf("bdimg") == -1 ? phone.smallImageUrl : phone.largeImageUrl, isScroll: true, vm: this);
             real_photo_path = phone.largeImageUrl;
             isimage = true;
         }
@@ -534,7 +533,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = 0;
             photo_height = 0;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(cover.imageUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(cover.imageUrl, isScroll: true, vm: this);
             real_photo_path = cover.imageUrl;
             isimage = true;
         }
@@ -548,7 +547,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = cover.width;
             photo_height = cover.height;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(cover.smallImageUrl.IndexOf("bdimg") == -1 ? cover.smallImageUrl : cover.largeImageUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(cover.smallImageUrl.IndexOf("bdimg") == -1 ? cover.smallImageUrl : cover.largeImageUrl, isScroll: true, vm: this);
             real_photo_path = cover.largeImageUrl;
             isimage = true;
         }
@@ -562,7 +561,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = image.width;
             photo_height = image.height;
             photo_size = image.size;
-            Photo_path = Utils.GetImgBitmapImage(image.thumbUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(image.thumbUrl, isScroll: true, vm: this);
             real_photo_path = image.largeUrl;
             isimage = true;
             ShowAdd = true;
@@ -577,7 +576,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = image.width;
             photo_height = image.height;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(image.thumbUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(image.thumbUrl, isScroll: true, vm: this);
             real_photo_path = image.largeUrl;
             isimage = true;
             ShowAdd = false;
@@ -594,7 +593,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_size = image.size;
             // Thumbnails on "bdstatic" or "baidu" hosts are replaced with the large URL.
             Photo_path = Utils.GetImgBitmapImage((image.thumbUrl.Contains("bdstatic") || image.thumbUrl.Contains("baidu"))
-                ? image.largeUrl : image.thumbUrl, isNeedCache: true, csvmImg: this);
+                ? image.largeUrl : image.thumbUrl, isScroll: true, vm: this);
             real_photo_path = image.largeUrl;
             isimage = true;
             ShowAdd = true;
@@ -609,7 +608,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = image.width;
             photo_height = image.height;
             photo_size = image.size;
-            Photo_path = Utils.GetImgBitmapImage(image.thumbUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(image.thumbUrl, isScroll: true, vm: this);
             real_photo_path = image.largeUrl;
             isimage = true;
         }
@@ -624,7 +623,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_height = 0;
             // photo_size is not set here, so it stays 0 and not -1. Photo_size then shows a zero
             // size rather than "unknown".
-            Photo_path = Utils.GetImgBitmapImage(image.ThumbPhoto_path, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(image.ThumbPhoto_path, isScroll: true, vm: this);
             real_photo_path = image.Photo_path;
             isimage = true;
         }
@@ -641,7 +640,7 @@ namespace SearchPictureTool_WPF.ViewModel
             // The cover URL is preferred for both the thumbnail and the full-size path. The
             // thumbnail falls back to thumbUrl, and the full-size path falls back to largeUrl.
             // Thumbnails are decoded at width 100.
-            Photo_path = Utils.GetImgBitmapImage(string.IsNullOrEmpty(image.coverUrl) ? image.thumbUrl : image.coverUrl, isNeedCache: true, csvmImg: this, Width: 100);
+            Photo_path = Utils.GetImgBitmapImage(string.IsNullOrEmpty(image.coverUrl) ? image.thumbUrl : image.coverUrl, isScroll: true, vm: this, scrollWidth: 100);
             real_photo_path = string.IsNullOrEmpty(image.coverUrl) ? image.largeUrl : image.coverUrl;
             isimage = true;
             // A video URL turns the item into a network resource, and its file ID is the MD5 of
@@ -691,7 +690,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width =touxiang.width;
             photo_height = touxiang.height;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(touxiang.smallImageUrl.IndexOf("bdimg") == -1 ? touxiang.smallImageUrl : touxiang.largeImageUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(touxiang.smallImageUrl.IndexOf("bdimg") == -1 ? touxiang.smallImageUrl : touxiang.largeImageUrl, isScroll: true, vm: this);
             real_photo_path = touxiang.largeImageUrl;
             isimage = true;
         }
@@ -705,7 +704,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = biaoqingbao.width;
             photo_height = biaoqingbao.height;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(biaoqingbao.smallImageUrl.IndexOf("bdimg") == -1 ? biaoqingbao.smallImageUrl : biaoqingbao.largeImageUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(biaoqingbao.smallImageUrl.IndexOf("bdimg") == -1 ? biaoqingbao.smallImageUrl : biaoqingbao.largeImageUrl, isScroll: true, vm: this);
             real_photo_path = biaoqingbao.largeImageUrl;
             isimage = true;
         }
@@ -719,7 +718,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = userAction.width;
             photo_height = userAction.height;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(userAction.smallImageUrl.IndexOf("bdimg") == -1 ? userAction.smallImageUrl : userAction.largeImageUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(userAction.smallImageUrl.IndexOf("bdimg") == -1 ? userAction.smallImageUrl : userAction.largeImageUrl, isScroll: true, vm: this);
             real_photo_path = userAction.largeImageUrl;
             isimage = true;
         }
@@ -734,7 +733,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = int.Parse(sogou.width);
             photo_height = int.Parse(sogou.height);
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(sogou.thumbUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(sogou.thumbUrl, isScroll: true, vm: this);
             real_photo_path = sogou.ori_pic_url;
             isimage = true;
         }
@@ -748,7 +747,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = _360.width;
             photo_height = _360.height;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(_360.smallSrc, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(_360.smallSrc, isScroll: true, vm: this);
             real_photo_path = _360.src;
             isimage = true;
         }
@@ -762,7 +761,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = bing.width;
             photo_height = bing.height;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(bing.thumbnailUrl, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(bing.thumbnailUrl, isScroll: true, vm: this);
             real_photo_path = bing.contentUrl;
             isimage = true;
         }
@@ -778,7 +777,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = 0;
             photo_height = 0;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(iqdb.imgsrc, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(iqdb.imgsrc, isScroll: true, vm: this);
             real_photo_path = iqdb.imgsrc;
             isimage = true;
         }
@@ -796,7 +795,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = 300;
             photo_height = 168;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(imageArticle.iamgeUrl, isNeedCache: true, csvmImg: this, Width: 400);
+            Photo_path = Utils.GetImgBitmapImage(imageArticle.iamgeUrl, isScroll: true, vm: this, scrollWidth: 400);
             // This is a link, not an image file.
             real_photo_path = imageArticle.routeUrl;
             isimage = false;
@@ -812,7 +811,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = image.photo_width;
             photo_height = image.photo_height;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(image.source, isNeedCache: true, csvmImg: this, Width: 400);
+            Photo_path = Utils.GetImgBitmapImage(image.source, isScroll: true, vm: this, scrollWidth: 400);
             real_photo_path = image.real_photo_path;
             isimage = true;
         }
@@ -830,7 +829,7 @@ namespace SearchPictureTool_WPF.ViewModel
             iscollect = image.iscollect;
             collect_tag_id = image.collect_tag_id;
             // The saved photo_path is both the thumbnail source and the full-size path.
-            Photo_path = Utils.GetImgBitmapImage(image.photo_path, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(image.photo_path, isScroll: true, vm: this);
             real_photo_path = image.photo_path;
             modify_time = image.modify_time;
             item_type = image.item_type;
@@ -860,7 +859,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = image.photo_width;
             photo_height = image.photo_height;
             photo_size = image.photo_size;
-            Photo_path = Utils.GetImgBitmapImage(image.photo_path, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(image.photo_path, isScroll: true, vm: this);
             real_photo_path = image.photo_path;
             modify_time = image.modify_time;
             item_type = image.item_type;
@@ -895,7 +894,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = image.photo_width;
             photo_height = image.photo_height;
             photo_size = image.photo_size;
-            Photo_path = Utils.GetImgBitmapImage(image.photo_path, isNeedCache: true, csvmImg: this);
+            Photo_path = Utils.GetImgBitmapImage(image.photo_path, isScroll: true, vm: this);
             real_photo_path = image.photo_path;
             modify_time = image.modify_time;
             isimage = true;
@@ -918,7 +917,7 @@ namespace SearchPictureTool_WPF.ViewModel
             // stays null.
             if (isNeedPhoto_path)
             {
-                Photo_path = Utils.GetImgBitmapImage(image.thumbUrl, isNeedCache: true, csvmImg: null, Width: 100);
+                Photo_path = Utils.GetImgBitmapImage(image.thumbUrl, isScroll: true, vm: null, scrollWidth: 100);
             }
         }
         public SearchResultListViewModel(Model.Mblog weiboimage,string pic_ids)
@@ -934,7 +933,7 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = 0;
             photo_height = 0;
             photo_size = -1;
-            Photo_path = Utils.GetImgBitmapImage(string.Format("http://wx2.sinaimg.cn/bmiddle/{0}", pic_ids), isNeedCache: true, csvmImg: null);
+            Photo_path = Utils.GetImgBitmapImage(string.Format("http://wx2.sinaimg.cn/bmiddle/{0}", pic_ids), isScroll: true, vm: null);
             real_photo_path = string.Format("http://wx2.sinaimg.cn/large/{0}", pic_ids);
             isimage = true;
         }

@@ -4,26 +4,17 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows;
 using HandyControl.Controls;
-using SCManagerDotNet;
 using SearchPictureTool_WPF.Dao.DataBaseDao;
-using SearchPictureTool_WPF.Helper;
 using SearchPictureTool_WPF.Model;
 using SearchPictureTool_WPF.Model.DataBaseModel;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.Util;
-using SearchPictureTool_WPF.Util.Helper;
 using EventBus;
 using SearchPictureTool_WPF.Event;
 using static SearchPictureTool_WPF.Util.WebBrowserHelper;
-using SearchPictureTool_WPF.Dao.BmobDao;
-using SearchPictureTool_WPF.Model.DataBaseModel.DBKindModel;
-using static SearchPictureTool_WPF.Helper.ThemeHelper;
-using SearchPictureTool_WPF.Exception;
 using System.IO;
 using SearchPictureTool_WPF.Model.Bmob;
 using static SearchPictureTool_WPF.Model.ScreenOption;
-using SearchPictureTool_WPF.Model.Bmob.PictureAPI;
-using SearchPictureTool_WPF.View.Dialog.AnalysisDialog;
 
 namespace SearchPictureTool_WPF.ViewModel
 {
@@ -427,7 +418,7 @@ namespace SearchPictureTool_WPF.ViewModel
                 {
                     // Index 0 pauses the wallpaper while an app is maximized; any other index
                     // continues, on every screen.
-                    item.WhenAppMaximized = actionWhenMaximizedIndex == 0 ? ActionWhenMaximized.Pasue : ActionWhenMaximized.Continue;
+                    item.WhenAppMaximized = actionWhenMaximizedIndex == 0 ? ActionWhenMaximized.Pause : ActionWhenMaximized.Play;
                 }
                 if (SettingHelper.ActionWhenMaximizedIndex != actionWhenMaximizedIndex)
                 {

@@ -1,14 +1,10 @@
 using HandyControl.Controls;
 using HandyControl.Tools.Extension;
 using SearchPictureTool_WPF.Dao;
-using SearchPictureTool_WPF.Helper;
-using SearchPictureTool_WPF.Manager;
 using SearchPictureTool_WPF.Model;
 using SearchPictureTool_WPF.Model.Bmob;
 using SearchPictureTool_WPF.Resource;
-using SearchPictureTool_WPF.Task;
 using SearchPictureTool_WPF.Util;
-using SCManagerDotNet;
 using System.Collections.ObjectModel;
 using static SearchPictureTool_WPF.Util.Utils;
 

@@ -1,5 +1,4 @@
 using System.Windows.Media;
-using static SearchPictureTool_WPF.Helper.ThemeHelper;
 
 namespace SearchPictureTool_WPF.ViewModel
 {

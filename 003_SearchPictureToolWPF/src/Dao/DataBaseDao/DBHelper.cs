@@ -2,7 +2,6 @@ using HandyControl.Controls;
 using SearchPictureTool_WPF.Model.DataBaseModel;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.Util;
-using SearchPictureTool_WPF.View.UserControlEx.MessageBoxEx;
 using SQLite;
 using System;
 using System.IO;

@@ -1,5 +1,4 @@
 using SearchPictureTool_WPF.View.Control;
-using SearchPictureTool_WPF.View.Detail;
 using SearchPictureTool_WPF.ViewModel;
 using System.Collections;
 using System.Linq;

@@ -1,4 +1,4 @@
-using ImageViewWindow;
+using static SearchPictureTool_WPF.View.ImageViewWindow;
 using SearchPictureTool_WPF.Converter;
 using SearchPictureTool_WPF.Dao.DataBaseDao;
 using SearchPictureTool_WPF.Event;
@@ -7,7 +7,6 @@ using SearchPictureTool_WPF.Model.DataBaseModel;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.Util;
 using SearchPictureTool_WPF.ViewModel;
-using SearchPictureTool_WPF.Window;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
