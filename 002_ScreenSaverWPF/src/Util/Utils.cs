@@ -1,5 +1,4 @@
 using Microsoft.WindowsAPICodePack.Net;
-using ScreenSaver_WPF.Config;
 using ScreenSaver_WPF.General;
 using ScreenSaver_WPF.Util;
 using System;

@@ -7,8 +7,7 @@ using System.Windows.Input;
 using HandyControl.Controls;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using ScreenSaver_WPF.Resource;
-using ScreenSaver_WPF.ScreenSaver.Setting;
+using Constants = ScreenSaver_WPF.Resource.Constants;
 using ScreenSaver_WPF.Util;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.Util;
@@ -91,7 +90,7 @@ namespace SearchPictureTool_WPF.View
             {
                 String path = "Control Panel";
                 RegistryKey regKey = Registry.CurrentUser.OpenSubKey(path, true).OpenSubKey("desktop", true);
-                if (regKey.GetValue("ScreenSaveTimeOut").ToString() != (Constants.SaverStartTimeList[SaversSettingHelper.SaverStartTimeListSelectedIndex] * 60).ToString())
+                if (regKey.GetValue("ScreenSaveTimeOut").ToString() != (Constants.SaverStartTimeList[SaversSettingHelper.SaverStartTimeListSelectedIndex] * 60).ToString() || regKey.GetValue("ScreenSaveActive").ToString() != "1")
                 {
                     ScreenSaveUtils.SetScreenSaveOn(Constants.SaverStartTimeList[SaversSettingHelper.SaverStartTimeListSelectedIndex], true);
                 }
