@@ -15,6 +15,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
+using Constants = SearchPictureTool_WPF.Resource.Constants;
 
 namespace SearchPictureTool_WPF.ViewModel
 {

@@ -190,9 +190,7 @@ namespace SearchPictureTool_WPF.ViewModel
             {
                 thumbnailPath = value;
                 OnPropertyChanged("ThumbnailPath");
-                // The notified name has a trailing space, so it does not match the ThumbUrlBI
-                // property.
-                OnPropertyChanged("ThumbUrlBI ");
+                OnPropertyChanged("ThumbUrlBI");
             }
         }
         private string internetfilePath { get; set; }
