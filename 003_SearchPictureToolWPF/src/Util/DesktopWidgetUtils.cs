@@ -54,7 +54,12 @@ namespace SearchPictureTool_WPF.Util
                 };
             }
             DesktopWidgetDialog desktopWidgetDialog = new DesktopWidgetDialog(dBDesktopWidgetModel, flag, vm);
-            desktopWidgetDialog.Closed += (s, e) => App.desktopWidgetDialogList.Remove(desktopWidgetDialog);
+            desktopWidgetDialog.Closed += (s, e) =>
+            {
+                App.desktopWidgetDialogList.Remove(desktopWidgetDialog);
+                // 倒数日窗口关闭后停止它那一份的计时
+                (vm as CountdownItemViewModel)?.StopTimer();
+            };
             App.desktopWidgetDialogList.Add(desktopWidgetDialog);
             desktopWidgetDialog.Show();
         }
