@@ -380,7 +380,7 @@ namespace SearchPictureTool_WPF.Util
             BmobQuery bmobQuery = new BmobQuery();
             bmobQuery.Skip(skip);
             bmobQuery.Limit(limit);
-            bmobQuery.WhereGreaterThan("ranking", 3);
+            bmobQuery.WhereGreaterThan("ranking", ranking);
             bmobQuery.WhereLessThan("reportCount", 1);
             if (!string.IsNullOrWhiteSpace(keyword))
             {

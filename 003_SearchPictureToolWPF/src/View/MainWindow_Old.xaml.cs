@@ -256,7 +256,7 @@ namespace SearchPictureTool_WPF.View
             InitData();
             await Task.Delay(100);
             userHeadTextStackPanel.Visibility = Visibility.Visible;
-            videoPreviewWebViewPage.webview.Source = new Uri(string.Format(App.appurl.videoPreview_URL, string.Empty));
+            videoPreviewWebViewPage.webview.Source = new Uri(string.Format(string.IsNullOrEmpty(App.videoPreview_URL) ? App.appurl.videoPreview_URL : App.videoPreview_URL, string.Empty, 0));
             videoPreviewWebViewPage.webview.NavigationCompleted += new EventHandler<CoreWebView2NavigationCompletedEventArgs>(Webview_NavigationCompleted);
             webviewFrame.Navigate(videoPreviewWebViewPage);
             // Restores the last playlist position, falling back to 0 when the stored index is past
@@ -2073,7 +2073,7 @@ namespace SearchPictureTool_WPF.View
         private void HidePreview()
         {
             webviewFrame.Visibility = Visibility.Collapsed;
-            videoPreviewWebViewPage.webview.Source = new Uri(string.Format(App.appurl.videoPreview_URL, string.Empty));
+            videoPreviewWebViewPage.webview.Source = new Uri(string.Format(string.IsNullOrEmpty(App.videoPreview_URL) ? App.appurl.videoPreview_URL : App.videoPreview_URL, string.Empty, 0));
         }
 
         private async void CollectLiveWallpaper(LiveWallpaperListViewModel liveWallpaperItem)

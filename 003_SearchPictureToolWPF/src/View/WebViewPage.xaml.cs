@@ -269,7 +269,7 @@ namespace SearchPictureTool_WPF.View
                 {
                     // The video preview URL is formatted with an empty first value and 0 as its
                     // second.
-                    webview.Source = new Uri(String.Format(App.appurl.videoPreview_URL, string.Empty, 0));
+                    webview.Source = new Uri(String.Format(string.IsNullOrEmpty(App.videoPreview_URL) ? App.appurl.videoPreview_URL : App.videoPreview_URL, string.Empty, 0));
                 }
                 else if (kind == (WebViewType.ModifyAvatar.ToString()))
                 {

@@ -21,7 +21,7 @@ namespace SearchPictureTool_WPF.ViewModel
     /// Holds the remote list of interactive desktop packages and the on/off switch for the
     /// interactive desktop. It is used as a lazily created single instance.
     /// </summary>
-    public class InteractionDesktopSettingViewModel : BaseViewModel
+    public class InteractionDesktopSettingViewModel : BaseViewModel, NetWork.DownloadCallback
     {
         private static InteractionDesktopSettingViewModel uniqueInstance;
         /// <summary>

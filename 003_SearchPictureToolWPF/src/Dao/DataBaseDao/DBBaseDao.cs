@@ -21,11 +21,10 @@ namespace SearchPictureTool_WPF.Dao.DataBaseDao
         /// <returns></returns>
         public static async Task<ObservableCollection<T>> GetModelListDBAsync<TKey>(Expression<Func<T, TKey>> orderExpr = null)
         {
-            // The default orderExpr of null is passed straight to OrderBy. Callers should supply
-            // an ordering expression.
+            // With the default orderExpr of null the rows come back unordered.
             return await Task.Run(async () =>
             {
-                return new ObservableCollection<T>(await App._Connection.Table<T>().OrderBy(orderExpr).ToListAsync());
+                return new ObservableCollection<T>(await (orderExpr == null ? App._Connection.Table<T>() : App._Connection.Table<T>().OrderBy(orderExpr)).ToListAsync());
             });
         }
         /// <summary>
@@ -38,7 +37,7 @@ namespace SearchPictureTool_WPF.Dao.DataBaseDao
         {
             return await Task.Run(async () =>
             {
-                return new ObservableCollection<T>(await App._Connection.Table<T>().OrderBy(orderExpr).ToListAsync());
+                return new ObservableCollection<T>(await (orderExpr == null ? App._Connection.Table<T>() : App._Connection.Table<T>().OrderBy(orderExpr)).ToListAsync());
             });
         }
         /// <summary>

@@ -28,12 +28,16 @@ namespace SearchPictureTool_WPF.Model.DataBaseModel
         public string internetfilePath { get; set; }
 
         /// <summary>
-        /// fileID is computed each time. It is the MD5 of internetfilePath when that has non-blank
-        /// text, otherwise the MD5 of filePath.
+        /// fileID is the id stored in dbfileID when one was set; otherwise it is computed: the MD5
+        /// of internetfilePath when that has non-blank text, otherwise the MD5 of filePath.
         /// </summary>
         public String fileID
         {
             get {
+                if (!String.IsNullOrWhiteSpace(dbfileID))
+                {
+                    return dbfileID;
+                }
                 // A whitespace-only internetfilePath counts as absent, so the local path is hashed
                 // instead.
                 if (!String.IsNullOrWhiteSpace(internetfilePath))
@@ -45,16 +49,14 @@ namespace SearchPictureTool_WPF.Model.DataBaseModel
                     return Util.Utils.MD5(filePath);
                 }
             }
-            // Setting fileID only stores the value in dbfileID. The getter never returns that
-            // stored value.
+            // Setting fileID stores the value in dbfileID, which the getter then returns.
             set {
                 dbfileID = value;
             }
         }
 
         /// <summary>
-        /// Holds whatever was assigned to fileID. Read it to get a stored ID rather than the
-        /// recomputed one.
+        /// Holds the id assigned to fileID; the getter returns it when it is set.
         /// </summary>
         public string dbfileID { get; set; }
 
