@@ -11,7 +11,7 @@ namespace IWshRuntimeLibrary
     /// with that Guid.
     /// </summary>
     [DefaultMember("FullName"), TypeIdentifier, Guid("F935DC23-1CF0-11D0-ADB9-00C04FD58A0B")]
-    [ComImport]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IWshShortcut
     {
         /// <summary>
@@ -29,8 +29,8 @@ namespace IWshRuntimeLibrary
         }
 
         /// <summary>
-        /// Vtable slots follow declaration order, so members must not be reordered or inserted
-        /// between existing ones.
+        /// Calls go through IDispatch by DispId, so this declaration need not follow the COM
+        /// vtable order (it omits Hotkey, RelativePath and Load).
         /// </summary>
         [DispId(1001)]
         string Description

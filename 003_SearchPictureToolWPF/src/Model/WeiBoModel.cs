@@ -46,5 +46,15 @@ namespace SearchPictureTool_WPF.Model
         public Mblog mblog { get; set; }
     }
 
+    /// <summary>
+    /// 一条微博,pic_ids是其中图片的ID
+    /// </summary>
+    public class Mblog
+    {
+        public string text { get; set; }
+        public string mid { get; set; }
+        public string[] pic_ids { get; set; }
+    }
+
 
 }

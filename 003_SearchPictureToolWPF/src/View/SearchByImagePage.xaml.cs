@@ -81,7 +81,7 @@ namespace SearchPictureTool_WPF.View
             var name = arry_path.GetValue(0).ToString().ToString().Split('\\').Last();
             // Only the file name is passed on, so the image check depends on the name alone; any
             // other file shows the warning toast instead of navigating.
-            if (AttachmentProvider.GetFileType(name) == AttachType.IMAGE)
+            if (AttachmentProvider.GetFileType(name) == Resource.AttachmentKind.IMAGE)
             {
                 NavigationService.GetNavigationService(this).Navigate(new SearchImageResultPage(path));
             }
