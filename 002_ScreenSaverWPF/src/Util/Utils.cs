@@ -478,9 +478,9 @@ namespace ScreenSaver_WPF.Util
             try
             {
                 System.Drawing.Image myOriginalImage = System.Drawing.Image.FromFile(sFile_FullPath);
-                // Every '.' in the full path is removed before ".jpg" is appended, so "C:\a\b.png"
-                // becomes "C:\a\bpng.jpg".
-                string sFilePath = sFile_FullPath.Replace(".", "") + ".jpg";
+                // Every '.' in the file name is removed before ".jpg" is appended, so "C:\a.1\b.png"
+                // becomes "C:\a.1\bpng.jpg".
+                string sFilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(sFile_FullPath), System.IO.Path.GetFileName(sFile_FullPath).Replace(".", "")) + ".jpg";
                 using (System.Drawing.Bitmap myNewBitmap = new System.Drawing.Bitmap(myOriginalImage.Width, myOriginalImage.Height))
                 {
                     // Copying the resolution keeps DrawImageUnscaled at the original pixel size.

@@ -209,6 +209,14 @@ namespace SearchPictureTool_WPF.Resource
         IMAGE,
         LIVE
     }
+    /// <summary>
+    /// 搜索时间筛选：OldSix 只要六个月以前的
+    /// </summary>
+    public enum FilterSearchTimeKinds
+    {
+        OldSix
+    }
+
     public enum Platform
     {
         PC,

@@ -326,7 +326,7 @@ namespace SearchPictureTool_WPF.Util
             }
         }
 
-        public static async Task<List<ComputerImageModel>> GetComputerImageList(int skip = 0, int limit = 5, string keyword = "", string orderby = "createdAt", int ranking = 3)
+        public static async Task<List<ComputerImageModel>> GetComputerImageList(int skip = 0, int limit = 5, string keyword = "", string orderby = "createdAt", int ranking = 3, FilterSearchTimeKinds? time = null)
         {
             BmobQuery bmobQuery = new BmobQuery();
             bmobQuery.Skip(skip);
@@ -335,6 +335,10 @@ namespace SearchPictureTool_WPF.Util
             // reported even once.
             bmobQuery.WhereGreaterThan("ranking", ranking);
             bmobQuery.WhereLessThan("reportCount", 1);
+            if (time == FilterSearchTimeKinds.OldSix)
+            {
+                bmobQuery.WhereLessThan("createdAt", DateTime.Now.AddMonths(-6).ToString("yyyy-MM-dd HH:mm:ss"));
+            }
             if (!string.IsNullOrWhiteSpace(keyword))
             {
                 bmobQuery.WhereMatches("content", keyword);

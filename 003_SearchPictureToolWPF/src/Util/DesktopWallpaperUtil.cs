@@ -376,9 +376,9 @@ namespace SearchPictureTool_WPF.Util
                         //全在线类型
                         if (SettingHelper.TimingWallpaperSourceIndex == 0)
                         {
-                            // The theme setting is a JSON string array; exactly ["随机"] means no
-                            // keyword filter.
-                            if (SettingHelper.TimingWallpaperThemeName == "[\"随机\"]")
+                            // The theme setting is a JSON string array; exactly the "Random" entry
+                            // (Public_Random, as the timing page saves it) means no keyword filter.
+                            if (SettingHelper.TimingWallpaperThemeName == JsonConvert.SerializeObject(new List<string>() { Utils.GetResource("Public_Random") }))
                             {
                                 PcScreenModel dBModel = await Communicator.GetPcRadomWallpaper(1, "");
                                 if (dBModel != null && dBModel.code == 200 && dBModel.data.Count() != 0)

@@ -317,7 +317,7 @@ namespace SearchPictureTool_WPF.Util
         {
             try
             {
-                DBLiveWallpaperModel liveWallpaperLocal = await DBLiveWallpaperDao.QueryLiveWallpaperListDBByGuidAsync(guid);
+                DBLiveWallpaperModel liveWallpaperLocal = await DBLiveWallpaperDao.QueryLiveWallpaperListDBByFileIDAsync(guid);
                 if (liveWallpaperLocal != null)
                 {
                     dBLiveWallpaperDao.DeleteModelListDBAsync(liveWallpaperLocal._Id);

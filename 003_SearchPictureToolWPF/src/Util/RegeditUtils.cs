@@ -29,8 +29,8 @@ namespace SearchPictureTool_WPF.Util
             try
             {
                 // The default value of the command subkey is the command line Explorer runs when
-                // the entry is clicked.
-                string arguments = "reg add HKEY_CLASSES_ROOT\\DesktopBackground\\Shell\\SearchPictureTool\\command /t REG_SZ /d \"E:\\develop\\Visual Studio\\Projects\\SearchPictureTool_WPF\\SearchPictureTool_WPF\\bin\\Debug\\SearchPictureTool.exe -DesktopChangeWallpaper\"";
+                // the entry is clicked: this running program, quoted, with -DesktopChangeWallpaper.
+                string arguments = "reg add HKEY_CLASSES_ROOT\\DesktopBackground\\Shell\\SearchPictureTool\\command /t REG_SZ /d \"\\\"" + Process.GetCurrentProcess().MainModule.FileName + "\\\" -DesktopChangeWallpaper\"";
                 Process process = new Process();
                 ProcessStartInfo startInfo = new ProcessStartInfo
                 {
@@ -59,7 +59,7 @@ namespace SearchPictureTool_WPF.Util
             {
                 // /f deletes the key and its subkeys without asking, which keeps the hidden window
                 // from waiting on input.
-                string arguments = "reg delete HKEY_CLASSES_ROOT\\DesktopBackground\\Shell\\一键更换壁纸 /f";
+                string arguments = "reg delete HKEY_CLASSES_ROOT\\DesktopBackground\\Shell\\SearchPictureTool /f";
                 Process process = new Process();
                 ProcessStartInfo startInfo = new ProcessStartInfo
                 {

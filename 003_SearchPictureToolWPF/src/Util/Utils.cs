@@ -37,7 +37,7 @@ namespace SearchPictureTool_WPF.Util
      如果不考虑UWP情况，应当进行异常捕获
      */
     #endregion
-    public class Utils
+    public static class Utils
     {
 
         //判断网络是否连接
@@ -348,7 +348,7 @@ namespace SearchPictureTool_WPF.Util
         /// <typeparam name="T"></typeparam>
         /// <param name="obj"></param>
         /// <returns></returns>
-        public static T FindVisualChild<T>(DependencyObject obj) where T : DependencyObject
+        public static T FindVisualChild<T>(this DependencyObject obj) where T : DependencyObject
         {
             if (obj != null)
             {
@@ -1040,9 +1040,9 @@ namespace SearchPictureTool_WPF.Util
             try
             {
                 Image input_img = System.Drawing.Image.FromFile(sFile_FullPath);
-                // Every '.' in the path is removed before .jpg is appended. Example:
-                // "C:\pics\a.png" becomes "C:\pics\apng.jpg", written beside the source.
-                string output_img_filename = sFile_FullPath.Replace(".", "") + ".jpg";
+                // Every '.' in the file name is removed before .jpg is appended; the folder is kept.
+                // Example: "C:\pics.2\a.png" becomes "C:\pics.2\apng.jpg", written beside the source.
+                string output_img_filename = Path.Combine(Path.GetDirectoryName(sFile_FullPath), Path.GetFileName(sFile_FullPath).Replace(".", "")) + ".jpg";
 
                 using (Bitmap bitmap = new Bitmap(input_img.Width, input_img.Height))
                 {

@@ -154,7 +154,7 @@ namespace SearchPictureTool_WPF.ViewModel
                 return;
             }
             InvalidationVisibility = Visibility.Collapsed;
-            if (LocalResType == LocalResType.Wallpaper)
+            if (LocalResType == LocalResType.IMAGE)
             {
                 await DesktopWallpaperUtil.SetDesktopWallpaper(FilePath);
             }
