@@ -188,9 +188,10 @@ namespace SearchPictureTool_WPF.View
             // Depends on the template order Rectangle, TextBlock, CheckBox; reordering the
             // template breaks this index.
             var checkBox = (sender as Grid).Children[2] as CheckBox;
-            // Changing IsChecked from code does not raise Click, so a row click only toggles the
-            // box and nothing is saved.
+            // Changing IsChecked from code does not raise Click, so the click handler is called
+            // directly to save the toggled row.
             checkBox.IsChecked = !checkBox.IsChecked;
+            CheckBox_Click(checkBox, e);
         }
 
         private void Window_KeyUp(object sender, KeyEventArgs e)

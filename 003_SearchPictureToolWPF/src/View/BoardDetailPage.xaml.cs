@@ -44,12 +44,13 @@ namespace SearchPictureTool_WPF.View
         }
 
         /// <summary>
-        /// This constructor never sets boardViewModel. Init dereferences it, so reaching Init
-        /// through this constructor fails with a null reference.
+        /// Builds boardViewModel from the given values, because Init and the collect button use it.
         /// </summary>
         public BoardDetailPage(int boardid, string name, string coverurl, string type, int count = 0)
         {
             InitializeComponent();
+            this.boardViewModel = new BoardViewModel { _Id = boardid, Name = name, Coverurl = coverurl, type = type, Count = count };
+            page.DataContext = this.boardViewModel;
             this.boardid = boardid;
             this.type = type;
             titleTextBlock.Text = name;

@@ -292,7 +292,7 @@ namespace SearchPictureTool_WPF.View
                             Utils.FindColorInResource("main_background").ToString().Replace("#FF", ""),
                             Utils.FindColorInResource("color_primary1").ToString().Replace("#FF", ""),
                             Utils.FindColorInResource("auxiliary_line_fill").ToString().Replace("#FF", ""),
-                            imageFeature_feature, imageFeature_category));
+                            imageFeature_feature, imageFeature_category) + routeArg);
                 }
                 else if (kind == (DrawerItemType.RecognizePicture.ToString()))
                 {

@@ -108,8 +108,9 @@ namespace SearchPictureTool_WPF.ViewModel
             }
             set
             {
-                // The combo-box index itself is saved as AutoChangeInterval; listeners receive
-                // that index as elapsed, not a duration.
+                // Holds the interval in seconds (the settings view maps its combo-box index through
+                // AutoChangeIntervalIndexConverter); it is saved as AutoChangeInterval and sent as
+                // elapsed.
                 autoChangeIntervalIndex = value;
                 if(SettingHelper.AutoChangeInterval != autoChangeIntervalIndex)
                 {
