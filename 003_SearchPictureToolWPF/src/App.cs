@@ -150,6 +150,7 @@ namespace SearchPictureTool_WPF
                         {
                             await Task.Delay(10000);//如果另一个进程正在运行则等10秒关闭
                             Shutdown();
+                            return;
                         }
 #if !DEBUG
                         }
@@ -328,6 +329,7 @@ namespace SearchPictureTool_WPF
                 {
                 }
                 Shutdown();
+                return;
             }
 
 #if !DEBUG
@@ -674,7 +676,7 @@ namespace SearchPictureTool_WPF
             {
                 if (SettingHelper.PlayerListSource == "PlayerList")
                 {
-                    if (SearchPictureTool_WPF.MainWindow.playerViewModel.CirculateMode == PlayerViewModel.circulateModeEnum.circulate.ToString())
+                    if (View.MainWindow.playerViewModel.CirculateMode == PlayerViewModel.circulateModeEnum.circulate.ToString())
                     {
                         //循环模式
                         _MainWindow.playListListView.SelectedIndex = _MainWindow.playListListView.SelectedIndex >= _MainWindow.playListListView.Items.Count - 1 ? 0 : _MainWindow.playListListView.SelectedIndex + 1;
@@ -693,26 +695,26 @@ namespace SearchPictureTool_WPF
                 }
                 else
                 {
-                    if (SearchPictureTool_WPF.MainWindow.playerViewModel.TimingListViewModelList.Count > 0)
+                    if (View.MainWindow.playerViewModel.TimingListViewModelList.Count > 0)
                     {
-                        if (SettingHelper.LastPlayListIndex + 1 >= SearchPictureTool_WPF.MainWindow.playerViewModel.TimingListViewModelList.Count)
+                        if (SettingHelper.LastPlayListIndex + 1 >= View.MainWindow.playerViewModel.TimingListViewModelList.Count)
                         {
-                            await SearchPictureTool_WPF.MainWindow.playerViewModel.GetPlayList("TimingList");
+                            await View.MainWindow.playerViewModel.GetPlayList("TimingList");
                         }
-                        if (SettingHelper.LastPlayListIndex + 1 < SearchPictureTool_WPF.MainWindow.playerViewModel.TimingListViewModelList.Count)
+                        if (SettingHelper.LastPlayListIndex + 1 < View.MainWindow.playerViewModel.TimingListViewModelList.Count)
                             SettingHelper.LastPlayListIndex++;
                         else
                             SettingHelper.LastPlayListIndex = 0;
-                        SearchPictureTool_WPF.MainWindow.playerViewModel.TimingListViewModelList[SettingHelper.LastPlayListIndex].Set();
+                        View.MainWindow.playerViewModel.TimingListViewModelList[SettingHelper.LastPlayListIndex].Set();
 
                         eventBus.Post(new UpdateTimingImageEvent()
                         {
-                            source = SearchPictureTool_WPF.MainWindow.playerViewModel.TimingListViewModelList[SettingHelper.LastPlayListIndex].ThumbPhoto_path
+                            source = View.MainWindow.playerViewModel.TimingListViewModelList[SettingHelper.LastPlayListIndex].ThumbPhoto_path
                         });
 
                         eventBus.Post(new UpdatePlayNowImageBrushEvent()
                         {
-                            playListViewModel = SearchPictureTool_WPF.MainWindow.playerViewModel.TimingListViewModelList[SettingHelper.LastPlayListIndex]
+                            playListViewModel = View.MainWindow.playerViewModel.TimingListViewModelList[SettingHelper.LastPlayListIndex]
                         });
                     }
                 }

@@ -83,7 +83,7 @@ namespace SearchPictureTool_WPF.Resource
                 type = DrawerItemType.Avatar,
                 subTypeName = nameof(WebViewPage),
                 routeUrl = "ImageFeature",
-                routeArg = "&feature=表情专题"
+                routeArg = "&feature=头像专题"
             },
             new DrawerListViewModel{
                 icon = Utils.GetIcon("ic_svg_path_emoticon"),
@@ -91,7 +91,7 @@ namespace SearchPictureTool_WPF.Resource
                 type = DrawerItemType.Emoticon,
                 subTypeName = nameof(WebViewPage),
                 routeUrl = "ImageFeature",
-                routeArg = "&feature=头像专题"
+                routeArg = "&feature=表情专题"
             },
              new DrawerListViewModel{
                 icon = Utils.GetIcon("ic_svg_path_overseas"),

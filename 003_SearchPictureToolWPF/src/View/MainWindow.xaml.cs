@@ -33,7 +33,7 @@ using SearchPictureTool_WPF.ViewModel;
 namespace SearchPictureTool_WPF.View
 {
     [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Reentrant, InstanceContextMode = InstanceContextMode.Single)]
-    public partial class MainWindow_Old : Window, SearchPictureTool_WPF.Util.IPCUtil.IC2SMessages
+    public partial class MainWindow : Window, SearchPictureTool_WPF.Util.IPCUtil.IC2SMessages
     {
         /// <summary>
         /// The window is also the single, reentrant WCF service instance for the named-pipe
@@ -50,38 +50,16 @@ namespace SearchPictureTool_WPF.View
         private Storyboard banerRefreshButtonRotateStoryboard;
         private Storyboard showWebviewGridStoryboard;
         private Storyboard hideWebviewGridStoryboard;
-        private ScrollViewer mainImgListScrollViewer;
         /// <summary>
-        /// Offset for the next home page. GetMainPageImageResultList advances it, and the discover
-        /// tab randomizes it.
+        /// 首页，菜单“首页”和返回首页都回到这一页
         /// </summary>
-        private int skip;
-        /// <summary>
-        /// isLoad blocks overlapping page loads. isChange stops a running load loop.
-        /// </summary>
-        private bool isLoad;
-        private bool isChange;
-        private string kind;
-        private bool isimgListUserControlTop;
-        private ModelImageListPage computerImageModelImageListPage;
-        private ModelImageListPage phoneImageModelImageListPage;
-        private ModelImageListPage coverModelImageListPage;
-        private ModelImageListPage avatarModelImageListPage;
-        private ModelImageListPage emoticonModelImageListPage;
-        private ModelImageListPage imageArticleModelImageListPage;
-        private ModelImageListPage funnyImageListPage;
-        private ModelImageListPage designModelImageListPage;
-        private SmallPluginListPage lightSiteSmallPluginListPage;
+        private MainPage homePage;
         private SmallPluginListPage smallPluginSmallPluginListPage;
-        private LiveWallpaperPage liveWallpaperPage;
         private WebViewPage lightSiteWebViewPage;
         private WebViewPage imageFeatureWebViewPage;
         private WebViewPage vipWebViewPage;
         private DateTime headerClickOldTime = DateTime.Now;
         private SimpleEventBus eventBus = SimpleEventBus.GetDefaultEventBus();
-        private ObservableCollection<CarouselImageViewModel> hotCarouselImageViewModelList = new ObservableCollection<CarouselImageViewModel>();
-        private ObservableCollection<CarouselImageViewModel> hotImgListViewItemViewModelList = new ObservableCollection<CarouselImageViewModel>();
-        private ObservableCollection<SearchResultListViewModel> userActionImageResultList = new ObservableCollection<SearchResultListViewModel>();
         private ObservableCollection<KeywordListViewModel> historySearchViewModelList = new ObservableCollection<KeywordListViewModel>();
         private ObservableCollection<SearchRankingViewModel> searchRankingViewModelList = new ObservableCollection<SearchRankingViewModel>();
         /// <summary>
@@ -105,9 +83,6 @@ namespace SearchPictureTool_WPF.View
         private DBSearchDao dBSearchDao = new DBSearchDao();
         private DBLiveWallpaperDao dBLiveWallpaperDao = new DBLiveWallpaperDao();
         private List<Guid> _registeredClients = new List<Guid>();
-        private int limit = 30;
-        private int ranking = 1;
-        private string orderby = "createdAt";
 
         /// <summary>
         /// These are static because the static WebClient callbacks below use them.
@@ -121,10 +96,10 @@ namespace SearchPictureTool_WPF.View
 
         /// <summary>
         /// InitializeComponent must run first, because InitMainPage touches named elements. The
-        /// storyboards are looked up after InitMainPage starts. That is enough because InitMainPage
-        /// reaches InitData, and so the rotate storyboard, only after awaiting Task.Delay(1000).
+        /// storyboards are looked up after InitMainPage starts; none of them is begun before its
+        /// first await.
         /// </summary>
-        public MainWindow_Old()
+        public MainWindow()
         {
             InitializeComponent();
             eventBus.Register(this);
@@ -218,11 +193,48 @@ namespace SearchPictureTool_WPF.View
             App._NotifyIcon.MouseClick += new System.Windows.Forms.MouseEventHandler(Icon_Click);
             ResignHotKey();
             drawerListView.ItemsSource = DrawerMenu.drawerMenuList;
+            // 首页在框架中打开，选中“首页”菜单即导航到它
+            homePage = new MainPage();
+            drawerListView.SelectedIndex = 0;
+            Topmost = SettingHelper.MainWindowTopmost;
+            SettingHelper.StaticPropertyChanged += SettingHelper_StaticPropertyChanged;
             playerViewModel.GetPlayList("PlayerList");
             PlayerGrid.DataContext = playerViewModel;
             progressBarViewModel.Init();
             downloadProgressSimplePanel.DataContext = progressBarViewModel;
             InitIntervalComboBox();
+            await GetMainWindowConfig();
+            UpdateLoginStatus(null, true, false);
+            await Task.Delay(1100);
+            userHeadTextStackPanel.Visibility = Visibility.Visible;
+            videoPreviewWebViewPage.webview.Source = new Uri(string.Format(string.IsNullOrEmpty(App.videoPreview_URL) ? App.appurl.videoPreview_URL : App.videoPreview_URL, string.Empty, 0));
+            videoPreviewWebViewPage.webview.NavigationCompleted += new EventHandler<CoreWebView2NavigationCompletedEventArgs>(Webview_NavigationCompleted);
+            webviewFrame.Navigate(videoPreviewWebViewPage);
+            // Restores the last playlist position, falling back to 0 when the stored index is past
+            // the end. With an empty playlist the index is reset and a loading image is shown.
+            if (playListListView.Items.Count > 0)
+            {
+                if (SettingHelper.LastPlayListIndex < playListListView.Items.Count)
+                {
+                    playListListView.SelectedIndex = SettingHelper.LastPlayListIndex;
+                }
+                else
+                {
+                    playListListView.SelectedIndex = 0;
+                }
+            }
+            else
+            {
+                SettingHelper.LastPlayListIndex = 0;
+                playNowImageBrush.DataContext = new PlayListViewModel() { Photo_pathIS = Utils.GetImgBitmapImage("pack://application:,,,/Assets/Loading/ic_loading.png", true, null, 100) };
+            }
+        }
+
+        /// <summary>
+        /// 主窗口的远程配置：版权声明，以及搜索框的热词提示。首页重新加载时也会调用
+        /// </summary>
+        public async Task GetMainWindowConfig()
+        {
             try
             {
                 SearchPictureTool_WPF.Model.ApiModel.QueryConfigModel.BaseQueryConfigModel queryConfig = await Communicator.GetQueryConfig(QueryConfigKey.stsq_image_copy_right_notice_pc);
@@ -250,32 +262,27 @@ namespace SearchPictureTool_WPF.View
             catch (Exception)
             {
             }
-            sourceKindListViewUserControl.SourceList = KindSourceList.mainKindSourceList;
-            UpdateLoginStatus(null, true, false);
-            await Task.Delay(1000);
-            InitData();
-            await Task.Delay(100);
-            userHeadTextStackPanel.Visibility = Visibility.Visible;
-            videoPreviewWebViewPage.webview.Source = new Uri(string.Format(string.IsNullOrEmpty(App.videoPreview_URL) ? App.appurl.videoPreview_URL : App.videoPreview_URL, string.Empty, 0));
-            videoPreviewWebViewPage.webview.NavigationCompleted += new EventHandler<CoreWebView2NavigationCompletedEventArgs>(Webview_NavigationCompleted);
-            webviewFrame.Navigate(videoPreviewWebViewPage);
-            // Restores the last playlist position, falling back to 0 when the stored index is past
-            // the end. With an empty playlist the index is reset and a loading image is shown.
-            if (playListListView.Items.Count > 0)
+            // A random ranking entry supplies the search bar placeholder. An empty search submits
+            // that placeholder (searchBar_SearchStarted).
+            List<SearchRankingModel> rankingList = await Communicator.GetRandomSearchRankingImage(1);
+            if (rankingList != null && rankingList.Count != 0)
             {
-                if (SettingHelper.LastPlayListIndex < playListListView.Items.Count)
-                {
-                    playListListView.SelectedIndex = SettingHelper.LastPlayListIndex;
-                }
-                else
-                {
-                    playListListView.SelectedIndex = 0;
-                }
+                HandyControl.Controls.InfoElement.SetPlaceholder(searchBar, rankingList[0].searchTip);
             }
             else
             {
-                SettingHelper.LastPlayListIndex = 0;
-                playNowImageBrush.DataContext = new PlayListViewModel() { Photo_pathIS = Utils.GetImgBitmapImage("pack://application:,,,/Assets/Loading/ic_loading.png", true, null, 100) };
+                Utils.SendToast(Utils.GetResource("No_Network"), null);
+            }
+        }
+
+        /// <summary>
+        /// 托盘“置顶”等处修改 MainWindowTopmost 后同步到窗口
+        /// </summary>
+        private void SettingHelper_StaticPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(SettingHelper.MainWindowTopmost))
+            {
+                Utils.RunOnUIThread(Dispatcher, () => { Topmost = SettingHelper.MainWindowTopmost; });
             }
         }
 
@@ -314,74 +321,18 @@ namespace SearchPictureTool_WPF.View
             }
         }
 
-        /// <summary>
-        /// Banners are fetched only while the carousel list is empty, so refreshes keep them. Their
-        /// ids run 0 to n-1 and are matched against the Grid Tag in the carousel click handler.
-        /// </summary>
-        private async void InitData()
-        {
-            if (hotCarouselImageViewModelList.Count == 0)
-            {
-                List<ImageArticleModel> bannerList = await Communicator.GetBannerImageArticleList(0, 7);
-                if (bannerList != null && bannerList.Count != 0)
-                {
-                    int id = 0;
-                    hotCarouselImageViewModelList.Clear();
-                    hotCarouselUserControl.ListItemsSource = hotCarouselImageViewModelList;
-                    foreach (ImageArticleModel item in bannerList)
-                    {
-                        hotCarouselImageViewModelList.Add(new CarouselImageViewModel(item) { id = id++ });
-                    }
-                }
-                else
-                {
-                    Utils.SendToast(Utils.GetResource("No_Network"), null);
-                }
-            }
-            imgListUserControl.ListItemsSource = userActionImageResultList;
-            GetMainRandomHotCarouselImageList();
-            GetMainPageImageResultList();
-            // A random ranking entry supplies the search bar placeholder. An empty search submits
-            // that placeholder (searchBar_SearchStarted).
-            List<SearchRankingModel> rankingList = await Communicator.GetRandomSearchRankingImage(1);
-            if (rankingList != null && rankingList.Count != 0)
-            {
-                HandyControl.Controls.InfoElement.SetPlaceholder(searchBar, rankingList[0].searchTip);
-            }
-            else
-            {
-                Utils.SendToast(Utils.GetResource("No_Network"), null);
-            }
-        }
-
-        /// <summary>
-        /// Each refresh replaces the list and restarts ids at 0.
-        /// hotImgListViewItem_MouseLeftButtonUp finds items by matching the Border Tag to these
-        /// ids.
-        /// </summary>
-        private async void GetMainRandomHotCarouselImageList()
-        {
-            refreshButtonRotateStoryboard.Begin();
-            List<RecommendCardModel> cardList = await Communicator.GetRandomHotCarouselImage(100, 2);
-            if (cardList != null && cardList.Count != 0)
-            {
-                int id = 0;
-                hotImgListViewItemViewModelList.Clear();
-                hotImgListView.ItemsSource = hotImgListViewItemViewModelList;
-                foreach (RecommendCardModel item in cardList)
-                {
-                    hotImgListViewItemViewModelList.Add(new CarouselImageViewModel(item) { id = id++ });
-                }
-            }
-            else
-            {
-                Utils.SendToast(Utils.GetResource("No_Network"), null);
-            }
-        }
-
         private void ResignHotKey()
         {
             TryRegHotkey("Emoticon", SettingHelper.ShortcutEmoticon, new EventHandler<HotkeyEventArgs>(EmoticonHotKey));
+            TryRegHotkey("Wallpaper", SettingHelper.Get<string>("ShortcutWallpaper", "Ctrl+Alt+Y"), new EventHandler<HotkeyEventArgs>(WallpaperHotKey));
+        }
+
+        /// <summary>
+        /// 换壁纸快捷键，与托盘“换壁纸”相同
+        /// </summary>
+        private async void WallpaperHotKey(object sender, HotkeyEventArgs e)
+        {
+            await DesktopWallpaperUtil.CheckAndSetRandomDesktopWallpaper();
         }
 
         /// <summary>
@@ -595,34 +546,28 @@ namespace SearchPictureTool_WPF.View
         }
 
         /// <summary>
-        /// Does nothing when the frame is empty. The back journal is cleared so Back cannot return
-        /// to a removed page. The frame slides right over 0.2 s and is collapsed after a matching
-        /// 200 ms delay.
+        /// Does nothing when the home page is already shown. The home page is navigated to with a
+        /// cleared page stack, and 200 ms later the back journal is cleared so Back cannot return
+        /// to a removed page.
         /// </summary>
         private async void ReturnHomePage()
         {
-            if (mainFrame.Content == null)
+            if (mainFrame.Content == homePage)
             {
                 return;
             }
-            mainFrame.Source = null;
             App.framePageList.Clear();
-            while (mainFrame.CanGoBack)
-            {
-                mainFrame.NavigationService.RemoveBackEntry();
-            }
-            ThicknessAnimation marginAnimation = new ThicknessAnimation();
-            marginAnimation.Duration = TimeSpan.FromSeconds(0.2);
-            marginAnimation.DecelerationRatio = 0.7;
-            marginAnimation.From = new Thickness(drawerGrid.Width, 0d, 0d, 0d);
-            marginAnimation.To = new Thickness(window.Width, 0d, -window.Width, 0d);
-            mainFrame.BeginAnimation(FrameworkElement.MarginProperty, marginAnimation);
+            mainFrame.Navigate(homePage);
+            mainFrame.Visibility = Visibility.Visible;
             if (!isMenuOpen)
             {
                 isMenuOpen = true;
             }
             await Task.Delay(200);
-            mainFrame.Visibility = Visibility.Collapsed;
+            while (mainFrame.CanGoBack)
+            {
+                mainFrame.NavigationService.RemoveBackEntry();
+            }
         }
 
         /// <summary>
@@ -657,11 +602,43 @@ namespace SearchPictureTool_WPF.View
         [EventSubscriber]
         public void HandleEvent(SearchByImageEvent searchByImageEvent)
         {
-            Utils.RunOnUIThread(Dispatcher, new Action(() =>
+            Utils.RunOnUIThread(Dispatcher, new Action(async () =>
             {
+                if (searchByImageEvent.filePath == null && !string.IsNullOrEmpty(searchByImageEvent.urlPath))
+                {
+                    try
+                    {
+                        searchByImageEvent.filePath = await GetSearchByImageFilePath(searchByImageEvent.urlPath);
+                    }
+                    catch (Exception)
+                    {
+                        Utils.SendToast(Utils.GetResource("No_Network"), null);
+                        return;
+                    }
+                }
                 mainFrame.Navigate(new SearchImageResultPage(searchByImageEvent.filePath, searchByImageEvent.routeUrl));
                 mainFrame.Visibility = Visibility.Visible;
             }));
+        }
+
+        /// <summary>
+        /// 以图片地址搜图时，网络图片先下载到临时目录，本地文件直接使用，再以该文件搜图
+        /// </summary>
+        private async Task<string> GetSearchByImageFilePath(string urlPath)
+        {
+            if (!urlPath.StartsWith("http", StringComparison.OrdinalIgnoreCase))
+            {
+                return urlPath;
+            }
+            string tempFilePath = FolderPath.Temp + "\\" + Utils.MD5(urlPath) + ".jpg";
+            if (!System.IO.File.Exists(tempFilePath))
+            {
+                using (WebClient webClient = new WebClient())
+                {
+                    await webClient.DownloadFileTaskAsync(urlPath, tempFilePath);
+                }
+            }
+            return tempFilePath;
         }
 
         [EventSubscriber]
@@ -781,6 +758,70 @@ namespace SearchPictureTool_WPF.View
             }));
         }
 
+        /// <summary>
+        /// 首页入口：NativePage 的 routeUrl 为菜单项类型名，选中该菜单项；WebViewPage 的 routeUrl 为网页种类
+        /// </summary>
+        [EventSubscriber]
+        public void HandleEvent(EntranceNavigateEvent entranceNavigateEvent)
+        {
+            Utils.RunOnUIThread(Dispatcher, new Action(() =>
+            {
+                CarouselImageViewModel entrance = entranceNavigateEvent.carouselImageViewModel;
+                if (entrance.routeType == "NativePage")
+                {
+                    DrawerListViewModel drawerItem = DrawerMenu.drawerMenuList.Where(p => p.type.ToString() == entrance.routeUrl).FirstOrDefault();
+                    if (drawerItem != null)
+                    {
+                        drawerListView.SelectedItem = drawerItem;
+                    }
+                    return;
+                }
+                mainFrame.Navigate(CreateWebViewPage(entrance.routeUrl, entrance.title, entrance.routeArg));
+                mainFrame.Visibility = Visibility.Visible;
+            }));
+        }
+
+        [EventSubscriber]
+        public void HandleEvent(GuideEvent guideEvent)
+        {
+            Utils.RunOnUIThread(Dispatcher, new Action(() =>
+            {
+                guideGrid.Visibility = guideEvent.isShow ? Visibility.Visible : Visibility.Collapsed;
+            }));
+        }
+
+        private void guideUserControl_UC_CloseGuide(object sender, RoutedEventArgs e)
+        {
+            guideGrid.Visibility = Visibility.Collapsed;
+        }
+
+        [EventSubscriber]
+        public void HandleEvent(UpdatePlayNowImageBrushEvent updatePlayNowImageBrushEvent)
+        {
+            Utils.RunOnUIThread(Dispatcher, new Action(() =>
+            {
+                playNowImageBrush.DataContext = updatePlayNowImageBrushEvent.playListViewModel;
+            }));
+        }
+
+        /// <summary>
+        /// 定时壁纸页的“本地管理”：打开个人中心的本地资源
+        /// </summary>
+        [EventSubscriber]
+        public void HandleEvent(Timing2LocalResEvent timing2LocalResEvent)
+        {
+            Utils.RunOnUIThread(Dispatcher, new Action(() =>
+            {
+                UserCenterPage userCenterPage = new UserCenterPage();
+                lastDrawerSelectedIndex2 = drawerListView.SelectedIndex;
+                drawerListView.SelectionChanged -= drawerListView_SelectionChanged;
+                drawerListView.SelectedItem = DrawerMenu.drawerMenuList.Where(p => p.type == DrawerItemType.UserCenter).First();
+                drawerListView.SelectionChanged += drawerListView_SelectionChanged;
+                mainFrame.Navigate(userCenterPage);
+                userCenterPage.kindListViewUserControl.sourceKindListView.SelectedItem = KindSourceList.userCenterTypeList.Where(p => p.type == "userlocal").FirstOrDefault();
+            }));
+        }
+
         private void MaxButton_Click(object sender, RoutedEventArgs e)
         {
             WindowState = WindowState == WindowState.Maximized ? WindowState.Normal : WindowState.Maximized;
@@ -836,27 +877,6 @@ namespace SearchPictureTool_WPF.View
                 e.Handled = false;
             }
             headerClickOldTime = DateTime.Now;
-        }
-
-        /// <summary>
-        /// The Grid Tag holds the banner id. Only absolute http or https links are passed to the
-        /// shell.
-        /// </summary>
-        private void hotCarouselUserControl_UC_Grid_MouseLeftButtonUp(object sender, RoutedEventArgs e)
-        {
-            string routeUrl = hotCarouselImageViewModelList.Where(p => p.id.ToString() == (e.OriginalSource as Grid).Tag.ToString()).ToArray()[0].routeUrl;
-            Uri routeUri;
-            if (Uri.TryCreate(routeUrl, UriKind.Absolute, out routeUri) && (routeUri.Scheme == Uri.UriSchemeHttp || routeUri.Scheme == Uri.UriSchemeHttps))
-            {
-                Process.Start(routeUri.AbsoluteUri);
-            }
-        }
-
-        private void hotImgListViewItem_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
-        {
-            CarouselImageViewModel carouselImage = hotImgListViewItemViewModelList.Where(p => p.id.ToString() == (sender as Border).Tag.ToString()).ToArray()[0];
-            mainFrame.Source = null;
-            eventBus.Post(new SearchEvent(carouselImage.realtitle), TimeSpan.Zero);
         }
 
         /// <summary>
@@ -1043,160 +1063,117 @@ namespace SearchPictureTool_WPF.View
                 case DrawerItemType.Home:
                     ReturnHomePage();
                     break;
-                case DrawerItemType.LiveWallpaper:
-                    mainFrame.Source = null;
-                    App.framePageList.Clear();
-                    liveWallpaperPage = new LiveWallpaperPage();
-                    mainFrame.Navigate(liveWallpaperPage);
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.SmallPlugin:
-                    mainFrame.Source = null;
-                    App.framePageList.Clear();
-                    if (smallPluginSmallPluginListPage == null)
-                    {
-                        smallPluginSmallPluginListPage = new SmallPluginListPage(DrawerItemType.SmallPlugin.ToString(), drawerItem.title);
-                    }
-                    mainFrame.Navigate(smallPluginSmallPluginListPage);
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.LightSite:
-                    mainFrame.Source = null;
-                    App.framePageList.Clear();
-                    if (lightSiteWebViewPage == null)
-                    {
-                        lightSiteWebViewPage = new WebViewPage(DrawerItemType.LightSite.ToString(), drawerItem.title, "");
-                    }
-                    mainFrame.Navigate(lightSiteWebViewPage);
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.Collect:
-                    App.framePageList.Clear();
-                    mainFrame.Navigate(new MyCollectPage());
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.History:
-                    App.framePageList.Clear();
-                    mainFrame.Navigate(new HistoryPage());
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.DesktopWallpaper:
-                    mainFrame.Source = null;
-                    App.framePageList.Clear();
-                    // The third argument differs per kind: 0.5625 is 9/16, 1.778 is about 16/9,
-                    // and 1 is used for avatars and emoticons.
-                    computerImageModelImageListPage = new ModelImageListPage("ComputerImage", drawerItem.title, 0.5625, "");
-                    mainFrame.Navigate(computerImageModelImageListPage);
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.PhoneWallpaper:
-                    mainFrame.Source = null;
-                    App.framePageList.Clear();
-                    phoneImageModelImageListPage = new ModelImageListPage("PhoneWrapper", drawerItem.title, 1.778, "");
-                    mainFrame.Navigate(phoneImageModelImageListPage);
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.Cover:
-                    mainFrame.Source = null;
-                    App.framePageList.Clear();
-                    coverModelImageListPage = new ModelImageListPage("Cover", drawerItem.title, 0.5625, "");
-                    mainFrame.Navigate(coverModelImageListPage);
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.Avatar:
-                    mainFrame.Source = null;
-                    App.framePageList.Clear();
-                    avatarModelImageListPage = new ModelImageListPage("TouXiangImage", drawerItem.title, 1d, "");
-                    mainFrame.Navigate(avatarModelImageListPage);
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.Emoticon:
-                    mainFrame.Source = null;
-                    App.framePageList.Clear();
-                    emoticonModelImageListPage = new ModelImageListPage("BiaoQingBaoImage", drawerItem.title, 1d, "");
-                    mainFrame.Navigate(emoticonModelImageListPage);
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.Imagetext:
-                    mainFrame.Source = null;
-                    App.framePageList.Clear();
-                    imageArticleModelImageListPage = new ModelImageListPage("ImageArticle", drawerItem.title, 0.5625, "");
-                    mainFrame.Navigate(imageArticleModelImageListPage);
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.Design:
-                    mainFrame.Source = null;
-                    App.framePageList.Clear();
-                    designModelImageListPage = new ModelImageListPage("Design", drawerItem.title, 0.5625, "");
-                    mainFrame.Navigate(designModelImageListPage);
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.SearchByImage:
-                    mainFrame.Source = null;
-                    // Reselecting a page that is already on top returns early. This also skips
-                    // updating lastDrawerSelectedIndex1.
-                    if (App.framePageList.Count != 0 && (App.framePageList.First() == "SearchByImagePage" || App.framePageList.First() == "SearchImageResultPage"))
-                    {
-                        return;
-                    }
-                    App.framePageList.Clear();
-                    mainFrame.Navigate(new SearchByImagePage());
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.Setting:
-                    mainFrame.Source = null;
-                    if (App.framePageList.Count != 0 && App.framePageList.First() == "SettingPage")
-                    {
-                        return;
-                    }
-                    App.framePageList.Clear();
-                    mainFrame.Navigate(new SettingPage());
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.Donate:
-                    // Donate and Share only open dialogs, so the previous selection is restored
-                    // with the handler detached and the current page stays.
+                case DrawerItemType.Group:
+                    // 分组标题不是页面，恢复之前的选中项
                     drawerListView.SelectionChanged -= drawerListView_SelectionChanged;
                     drawerListView.SelectedIndex = lastDrawerSelectedIndex1;
                     drawerListView.SelectionChanged += drawerListView_SelectionChanged;
-                    new DonateDialog().ShowDialog();
+                    break;
+                case DrawerItemType.Donate:
+                    // Donate, Share, AppQA and FeedBack only open dialogs, so the previous
+                    // selection is restored with the handler detached and the current page stays.
+                    drawerListView.SelectionChanged -= drawerListView_SelectionChanged;
+                    drawerListView.SelectedIndex = lastDrawerSelectedIndex1;
+                    drawerListView.SelectionChanged += drawerListView_SelectionChanged;
+                    new DonateDialog() { Owner = this }.ShowDialog();
                     break;
                 case DrawerItemType.Share:
                     drawerListView.SelectionChanged -= drawerListView_SelectionChanged;
                     drawerListView.SelectedIndex = lastDrawerSelectedIndex1;
                     drawerListView.SelectionChanged += drawerListView_SelectionChanged;
-                    new ShareWindow().ShowDialog();
+                    new ShareWindow() { Owner = this }.ShowDialog();
                     break;
-                case DrawerItemType.Funny:
-                    mainFrame.Source = null;
-                    App.framePageList.Clear();
-                    funnyImageListPage = new ModelImageListPage("Funny", drawerItem.title, 0.5625, "");
-                    mainFrame.Navigate(funnyImageListPage);
-                    mainFrame.Visibility = Visibility.Visible;
+                case DrawerItemType.AppQA:
+                    // 使用说明即引导页
+                    drawerListView.SelectionChanged -= drawerListView_SelectionChanged;
+                    drawerListView.SelectedIndex = lastDrawerSelectedIndex1;
+                    drawerListView.SelectionChanged += drawerListView_SelectionChanged;
+                    eventBus.Post(new GuideEvent() { isShow = true }, TimeSpan.Zero);
                     break;
-                case DrawerItemType.UserCenter:
-                    mainFrame.Source = null;
-                    if (App.framePageList.Count != 0 && App.framePageList.First() == "UserCenterPage")
+                case DrawerItemType.FeedBack:
+                    drawerListView.SelectionChanged -= drawerListView_SelectionChanged;
+                    drawerListView.SelectedIndex = lastDrawerSelectedIndex1;
+                    drawerListView.SelectionChanged += drawerListView_SelectionChanged;
+                    new FeedbackDialog() { Owner = this }.ShowDialog();
+                    break;
+                case DrawerItemType.ActiveVIP:
+                    DoBuyVip();
+                    break;
+                default:
+                    Page page = CreateDrawerPage(drawerItem);
+                    if (page == null)
                     {
                         return;
                     }
+                    mainFrame.Source = null;
                     App.framePageList.Clear();
-                    mainFrame.Navigate(new UserCenterPage());
-                    mainFrame.Visibility = Visibility.Visible;
-                    break;
-                case DrawerItemType.ImageFeature:
-                    // The previous web view is disposed before a new page replaces it.
-                    if (imageFeatureWebViewPage != null)
-                    {
-                        imageFeatureWebViewPage.DisposeWebview();
-                    }
-                    imageFeatureWebViewPage = new WebViewPage(DrawerItemType.ImageFeature.ToString(), true, "");
-                    mainFrame.Navigate(imageFeatureWebViewPage);
+                    mainFrame.Navigate(page);
                     mainFrame.Visibility = Visibility.Visible;
                     break;
             }
             // Remembered for Donate and Share, which put the selection back to this index.
             lastDrawerSelectedIndex1 = drawerListView.SelectedIndex;
+        }
+
+        /// <summary>
+        /// 按菜单项的页面名创建页面；已在最上层的设置页和个人中心不重复打开
+        /// </summary>
+        private Page CreateDrawerPage(DrawerListViewModel drawerItem)
+        {
+            if (App.framePageList.Count != 0 && App.framePageList.First() == drawerItem.subTypeName && drawerItem.subTypeName != nameof(WebViewPage))
+            {
+                return null;
+            }
+            switch (drawerItem.subTypeName)
+            {
+                case nameof(LiveWallpaperPage):
+                    return new LiveWallpaperPage();
+                case nameof(TimingWallpaperPage):
+                    return new TimingWallpaperPage();
+                case nameof(DesktopWidgetPage):
+                    return new DesktopWidgetPage();
+                case nameof(UserCenterPage):
+                    return new UserCenterPage();
+                case nameof(SettingPage):
+                    return new SettingPage();
+                case nameof(WebViewPage):
+                    return CreateWebViewPage(drawerItem.routeUrl, drawerItem.title, drawerItem.routeArg);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// routeUrl 为 WebViewPage 的种类。WebViewPage 没有小插件和以图搜图的地址，这两种打开插件列表页和以图搜图页；
+        /// 轻站与小插件页面缓存复用，专题页重建前释放上一个网页
+        /// </summary>
+        private Page CreateWebViewPage(string routeUrl, string title, string routeArg)
+        {
+            switch (routeUrl)
+            {
+                case "SmallPlugin":
+                    if (smallPluginSmallPluginListPage == null)
+                    {
+                        smallPluginSmallPluginListPage = new SmallPluginListPage(DrawerItemType.SmallPlugin.ToString(), title);
+                    }
+                    return smallPluginSmallPluginListPage;
+                case "SearchByImage":
+                    return new SearchByImagePage();
+                case "LightSite":
+                    if (lightSiteWebViewPage == null)
+                    {
+                        lightSiteWebViewPage = new WebViewPage(DrawerItemType.LightSite.ToString(), title, "");
+                    }
+                    return lightSiteWebViewPage;
+                case "ImageFeature":
+                    if (imageFeatureWebViewPage != null)
+                    {
+                        imageFeatureWebViewPage.DisposeWebview();
+                    }
+                    imageFeatureWebViewPage = new WebViewPage(routeUrl, true, "", "", routeArg ?? string.Empty);
+                    return imageFeatureWebViewPage;
+                default:
+                    return new WebViewPage(routeUrl, true, "", "", routeArg ?? string.Empty);
+            }
         }
 
         /// <summary>
@@ -1214,8 +1191,8 @@ namespace SearchPictureTool_WPF.View
         }
 
         /// <summary>
-        /// The button is disabled for 1 s to throttle repeated clicks. A page on top gets a
-        /// RefreshEvent. The home view clears its list, scrolls to top and reloads.
+        /// The button is disabled for 1 s to throttle repeated clicks. The page on top, the home
+        /// page included, gets a RefreshEvent.
         /// </summary>
         private async void refreshButton_Click(object sender, RoutedEventArgs e)
         {
@@ -1225,13 +1202,6 @@ namespace SearchPictureTool_WPF.View
             {
                 eventBus.Post(new RefreshEvent() { page = App.framePageList.First() }, TimeSpan.Zero);
             }
-            else
-            {
-                ((ScrollViewer)mainScrollViewer).ScrollToTop();
-                userActionImageResultList.Clear();
-                imgListUserControl.SVPanningMode = PanningMode.None;
-                InitData();
-            }
             await Task.Delay(1000);
             refreshButton.IsEnabled = true;
         }
@@ -1239,306 +1209,6 @@ namespace SearchPictureTool_WPF.View
         private void returnButton_Click(object sender, RoutedEventArgs e)
         {
             eventBus.Post(new ReturnEvent(), TimeSpan.Zero);
-        }
-
-        /// <summary>
-        /// Every tab clears the list and restarts paging. Tag "0" uses createdAt, ranking 1 and 30
-        /// items. Tag "1" uses updatedAt with ranking 4. Tag "2" uses updatedAt with a random
-        /// offset and 20 items.
-        /// </summary>
-        private void MainWindowRadioButton_Checked(object sender, RoutedEventArgs e)
-        {
-            kind = "UserActionImage";
-            ((ScrollViewer)mainScrollViewer).ScrollToTop();
-            userActionImageResultList.Clear();
-            switch ((sender as RadioButton).Tag.ToString())
-            {
-                case "0":
-                    skip = 0;
-                    limit = 30;
-                    ranking = 1;
-                    orderby = "createdAt";
-                    GetMainPageImageResultList();
-                    break;
-                case "1":
-                    skip = 0;
-                    limit = 30;
-                    ranking = 4;
-                    orderby = "updatedAt";
-                    GetMainPageImageResultList();
-                    break;
-                case "2":
-                    // Next(0, 200) gives 0 to 199, so the offset is 20 to 4000 in steps of 20. For
-                    // example, 37 gives (37 + 1) * 20 = 760.
-                    skip = (new Random().Next(0, 200) + 1) * 20;
-                    limit = 20;
-                    ranking = 1;
-                    orderby = "updatedAt";
-                    GetMainPageImageResultList();
-                    break;
-            }
-        }
-
-        /// <summary>
-        /// The first Task.Delay(1) yields, so callers such as the scroll handlers return before any
-        /// work starts. Without a network the empty state is shown and isLoad is left untouched.
-        /// The isLoad check lets only one load run at a time.
-        /// </summary>
-        private async void GetMainPageImageResultList()
-        {
-            await Task.Delay(1);
-            if (!Utils.IsNetworkAvailable())
-            {
-                mainLoadingGrid.Visibility = Visibility.Visible;
-                WpfAnimatedGif.ImageBehavior.SetAnimatedSource(mainLoadingImage, new BitmapImage(new Uri("pack://application:,,,/Assets/ic_empty.png")));
-                mainLoadingTextBlock.Text = Utils.GetResource("No_Network");
-                return;
-            }
-            if (isLoad)
-            {
-                return;
-            }
-            // isLoad is set before the next await. A second call that resumes afterwards sees it
-            // and returns, so two loads started together fetch only one page.
-            isLoad = true;
-            await Task.Delay(1);
-            switch (kind)
-            {
-                case "UserActionImage":
-                    {
-                        if (discoverRadioButton.IsChecked == true)
-                        {
-                            // The discover tab draws a new random offset on every page, so its
-                            // pages are independent random samples rather than consecutive ones.
-                            skip = (new Random().Next(0, 200) + 1) * 20;
-                        }
-                        List<UserActionImageModel> userActionImageList = await Communicator.GetUserActionImageList(skip, limit, ranking, orderby);
-                        if (userActionImageList != null && userActionImageList.Count != 0)
-                        {
-                            foreach (UserActionImageModel item in userActionImageList)
-                            {
-                                // While isChange is true, the item loop stops adding and resets
-                                // both flags through ChangeLoadStatus(false).
-                                if (isChange)
-                                {
-                                    ChangeLoadStatus(false);
-                                    return;
-                                }
-                                userActionImageResultList.Add(new SearchResultListViewModel(item));
-                                // App.itemDelayTime between additions makes items appear one by
-                                // one instead of in a single burst.
-                                await Task.Delay(App.itemDelayTime);
-                            }
-                        }
-                        break;
-                    }
-                case "favorite/beauty":
-                case "favorite/people":
-                case "favorite/anime":
-                case "favorite/photography":
-                case "favorite/travel_places":
-                    {
-                        // The first page asks for 40 items. Later pages ask for 20, continuing
-                        // after the img_id of the last item already in the list.
-                        HuaBanModel huaBanModel = await Communicator.GetHuabanModelImgList(kind, userActionImageResultList.Count == 0 ? 40 : 20, userActionImageResultList.Count == 0 ? "" : userActionImageResultList.Last().img_id);
-                        if (huaBanModel != null && huaBanModel.pins != null && huaBanModel.pins.Count() != 0)
-                        {
-                            foreach (HuaBanModel.Pin pin in huaBanModel.pins)
-                            {
-                                if (isChange)
-                                {
-                                    ChangeLoadStatus(false);
-                                    return;
-                                }
-                                userActionImageResultList.Add(new SearchResultListViewModel(pin));
-                                await Task.Delay(App.itemDelayTime);
-                            }
-                        }
-                        break;
-                    }
-                case "移动端壁纸_插画":
-                case "插画绘画_古风":
-                    {
-                        // skip is sent as the start position, and the next_start returned with the
-                        // data replaces it.
-                        DuitangImgModel duitangImageList = await Communicator.GetDuitangFilterImgList(kind, skip);
-                        if (duitangImageList != null && duitangImageList.data != null && duitangImageList.data.object_list != null && duitangImageList.data.object_list.Count() != 0)
-                        {
-                            foreach (DuitangImgModel.Object_List item in duitangImageList.data.object_list)
-                            {
-                                if (isChange)
-                                {
-                                    ChangeLoadStatus(false);
-                                    return;
-                                }
-                                userActionImageResultList.Add(new SearchResultListViewModel(item));
-                                await Task.Delay(App.itemDelayTime);
-                            }
-                            skip = duitangImageList.data.next_start;
-                        }
-                        break;
-                    }
-                case "5459b62e586df50df83e0c3a":
-                case "5567cfeb3b0d313bc965f18f":
-                    {
-                        DuitangImgModel duitangcategoryImageList = await Communicator.GetDuitangCategoryImgList(kind, skip);
-                        if (duitangcategoryImageList != null && duitangcategoryImageList.data != null && duitangcategoryImageList.data.object_list != null && duitangcategoryImageList.data.object_list.Count() != 0)
-                        {
-                            foreach (DuitangImgModel.Object_List item in duitangcategoryImageList.data.object_list)
-                            {
-                                if (isChange)
-                                {
-                                    ChangeLoadStatus(false);
-                                    return;
-                                }
-                                userActionImageResultList.Add(new SearchResultListViewModel(item));
-                                await Task.Delay(App.itemDelayTime);
-                            }
-                            skip = duitangcategoryImageList.data.next_start;
-                        }
-                        break;
-                    }
-            }
-            mainLoadingGrid.Visibility = Visibility.Collapsed;
-            // Advances the offset for the next page after every branch, including when nothing was
-            // returned.
-            skip += limit;
-            await Task.Delay(100);
-            ChangeLoadStatus(false);
-        }
-
-        private void ChangeLoadStatus(bool status)
-        {
-            isLoad = status;
-            isChange = status;
-        }
-
-        /// <summary>
-        /// When the outer viewer reaches its bottom (within 1 px) while scrolling down, panning is
-        /// handed to the inner image list.
-        /// </summary>
-        private void ScrollViewer_ScrollChanged(object sender, ScrollChangedEventArgs e)
-        {
-            ScrollViewer scrollViewer = e.OriginalSource as ScrollViewer;
-            double verticalOffset = scrollViewer.VerticalOffset;
-            double scrollableHeight = scrollViewer.ScrollableHeight;
-            if (verticalOffset > 0d && scrollableHeight - verticalOffset <= 1d && e.VerticalChange > 0d)
-            {
-                imgListUserControl.SVPanningMode = PanningMode.VerticalOnly;
-                return;
-            }
-            if (verticalOffset > 0d)
-            {
-                isimgListUserControlTop = false;
-            }
-        }
-
-        /// <summary>
-        /// The inner ScrollViewer is looked up once and cached. The next page loads when the list
-        /// is within App.loadingHeight of its end but not exactly at it. The exact end, which
-        /// includes content that fits without scrolling, is handled by the mouse-wheel handler.
-        /// </summary>
-        private void imgListUserControl_UC_ImgListScrollViewer_ScrollChanged(object sender, RoutedEventArgs e)
-        {
-            if (mainImgListScrollViewer == null)
-            {
-                mainImgListScrollViewer = Utils.FindVisualChild<ScrollViewer>(e.OriginalSource as ItemsControl);
-            }
-            double verticalOffset = mainImgListScrollViewer.VerticalOffset;
-            double scrollableHeight = mainImgListScrollViewer.ScrollableHeight;
-            if (!isLoad && scrollableHeight - verticalOffset <= App.loadingHeight && scrollableHeight != verticalOffset)
-            {
-                GetMainPageImageResultList();
-            }
-            // When the inner list is at its top but the outer viewer is not, inner panning is
-            // turned off so touch scrolling moves the outer page.
-            if (verticalOffset < 1d && ((ScrollViewer)mainScrollViewer).VerticalOffset != 0d)
-            {
-                isimgListUserControlTop = true;
-                imgListUserControl.SVPanningMode = PanningMode.None;
-            }
-        }
-
-        /// <summary>
-        /// Ignored while a page is loading. At the exact end of the inner list the wheel triggers
-        /// the next page. At the top with isimgListUserControlTop set, a negative int in the
-        /// ItemsControl's Tag re-enables inner panning.
-        /// </summary>
-        private void imgListUserControl_UC_ImgListScrollViewer_PreviewMouseWheel(object sender, RoutedEventArgs e)
-        {
-            if (isLoad)
-            {
-                return;
-            }
-            ScrollViewer scrollViewer = e.OriginalSource as ScrollViewer;
-            if (scrollViewer == null)
-            {
-                scrollViewer = Utils.FindVisualChild<ScrollViewer>(e.OriginalSource as ItemsControl);
-            }
-            if (scrollViewer.ScrollableHeight == scrollViewer.VerticalOffset)
-            {
-                GetMainPageImageResultList();
-            }
-            if (isimgListUserControlTop && scrollViewer.VerticalOffset < 1d && (int)(e.OriginalSource as ItemsControl).Tag < 0)
-            {
-                imgListUserControl.SVPanningMode = PanningMode.VerticalOnly;
-                isimgListUserControlTop = false;
-            }
-        }
-
-        /// <summary>
-        /// Index 0 is the home source and is the only one that shows the carousel, the tab row and
-        /// a list without its own panning. Indexes 1 to 9 map to the kind keys that
-        /// GetMainPageImageResultList switches on. Keys must match there exactly.
-        /// </summary>
-        private void sourceKindListViewUserControl_UC_SourceKindListViewSelectionChanged(object sender, RoutedEventArgs e)
-        {
-            ListView sourceKindListView = e.OriginalSource as ListView;
-            hotCarouselGrid.Visibility = sourceKindListView.SelectedIndex == 0 ? Visibility.Visible : Visibility.Collapsed;
-            UserActionListDivider.Visibility = sourceKindListView.SelectedIndex == 0 ? Visibility.Visible : Visibility.Collapsed;
-            UserActionListStackPanel.Visibility = sourceKindListView.SelectedIndex == 0 ? Visibility.Visible : Visibility.Collapsed;
-            imgListUserControl.SVPanningMode = sourceKindListView.SelectedIndex == 0 ? PanningMode.None : PanningMode.VerticalOnly;
-            ((ScrollViewer)mainScrollViewer).ScrollToTop();
-            switch (sourceKindListView.SelectedIndex)
-            {
-                case 0:
-                    kind = "UserActionImage";
-                    // If hotRadioButton was not already checked, its Checked handler also clears
-                    // the list and starts a load. The isLoad guard lets only one of the two loads
-                    // proceed.
-                    hotRadioButton.IsChecked = true;
-                    break;
-                case 1:
-                    kind = "favorite/anime";
-                    break;
-                case 2:
-                    kind = "移动端壁纸_插画";
-                    break;
-                case 3:
-                    kind = "插画绘画_古风";
-                    break;
-                case 4:
-                    kind = "5567cfeb3b0d313bc965f18f";
-                    break;
-                case 5:
-                    kind = "favorite/photography";
-                    break;
-                case 6:
-                    kind = "favorite/travel_places";
-                    break;
-                case 7:
-                    kind = "favorite/people";
-                    break;
-                case 8:
-                    kind = "favorite/beauty";
-                    break;
-                case 9:
-                    kind = "5459b62e586df50df83e0c3a";
-                    break;
-            }
-            ((ScrollViewer)mainScrollViewer).ScrollToTop();
-            userActionImageResultList.Clear();
-            GetMainPageImageResultList();
         }
 
         /// <summary>
@@ -1624,11 +1294,6 @@ namespace SearchPictureTool_WPF.View
                 await App._Connection.QueryAsync<DBSearchModel>("delete from DBSearchModel");
                 historySearchViewModelList.Clear();
             }
-        }
-
-        private void refreshBanerButton_Click(object sender, RoutedEventArgs e)
-        {
-            GetMainRandomHotCarouselImageList();
         }
 
         private void messageButton_Click(object sender, RoutedEventArgs e)
@@ -2200,14 +1865,15 @@ namespace SearchPictureTool_WPF.View
         }
 
         /// <summary>
-        /// The "url" header must match an item's lv_internetfilePath. FirstOrDefault yields null
-        /// when nothing matches, and the next line dereferences it. The next buttons are re-enabled
-        /// through an event posted with a 3 s delay.
+        /// The "url" header is matched against lv_internetfilePath in the play list, then in the
+        /// timing list. FirstOrDefault yields null when nothing matches, and the next line
+        /// dereferences it. The next buttons are re-enabled through an event posted with a 3 s
+        /// delay.
         /// </summary>
         public static void CompletedForPlayList(object sender, AsyncCompletedEventArgs e)
         {
             progressBarViewModel.ProgressBarVisibility = "Collapsed";
-            PlayListViewModel playItem = playerViewModel.PlayListViewModelList.Where(p => p.lv_internetfilePath == (sender as WebClient).Headers.Get("url")).ToList().FirstOrDefault();
+            PlayListViewModel playItem = playerViewModel.PlayListViewModelList.Concat(playerViewModel.TimingListViewModelList).Where(p => p.lv_internetfilePath == (sender as WebClient).Headers.Get("url")).ToList().FirstOrDefault();
             LiveWallpaperUtil.SetLiveWallpaperAsync(playItem.filePath, playItem.lv_fileID, false);
             SimpleEventBus.GetDefaultEventBus().Post(new PlayListNextEnableEvent() { IsNextEnable = true }, new TimeSpan(0, 0, 3));
         }

@@ -3,6 +3,7 @@ using HandyControl.Data;
 using SearchPictureTool_WPF.Event;
 using SearchPictureTool_WPF.Model;
 using SearchPictureTool_WPF.Model.ApiModel;
+using QueryConfigModel = SearchPictureTool_WPF.Model.ApiModel.QueryConfigModel;
 using SearchPictureTool_WPF.Model.Bmob;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.Util;

@@ -1,5 +1,6 @@
 using EventBus;
 using SearchPictureTool_WPF.Dao;
+using DataBaseDao = SearchPictureTool_WPF.Dao.DataBaseDao;
 using SearchPictureTool_WPF.Util;
 using System;
 using System.Collections.Generic;

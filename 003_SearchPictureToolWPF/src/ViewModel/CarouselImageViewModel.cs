@@ -1,6 +1,6 @@
 using SearchPictureTool_WPF.Model;
 using SearchPictureTool_WPF.Model.ApiModel;
-using static SearchPictureTool_WPF.Model.ApiModel.QueryConfigModel.stsq_pc_home_entrance_configModel;
+using SearchPictureTool_WPF.Model.ApiModel.QueryConfigModel;
 using SearchPictureTool_WPF.Model.Bmob;
 using SearchPictureTool_WPF.Util;
 using System;

@@ -21,7 +21,7 @@ namespace SearchPictureTool_WPF.ViewModel
     /// Holds the remote list of interactive desktop packages and the on/off switch for the
     /// interactive desktop. It is used as a lazily created single instance.
     /// </summary>
-    public class InteractionDesktopSettingViewModel : BaseViewModel, NetWork.DownloadCallback
+    public class InteractionDesktopSettingViewModel : BaseViewModel
     {
         private static InteractionDesktopSettingViewModel uniqueInstance;
         /// <summary>
@@ -114,7 +114,7 @@ namespace SearchPictureTool_WPF.ViewModel
     /// One interactive desktop package. SetStatus tracks it through download, unzip and start.
     /// Paths are derived from Type and the MD5 of the remote file path.
     /// </summary>
-    public class InteractionDesktopViewModel : BaseViewModel
+    public class InteractionDesktopViewModel : BaseViewModel, NetWork.DownloadCallback
     {
         private EventBus.SimpleEventBus eventBus = EventBus.SimpleEventBus.GetDefaultEventBus();
         private string name { get; set; }
