@@ -3,7 +3,7 @@
 // Model/JsbridgeModel: each endpoint ServerApi names takes the form fields / JSON body Communicator sends and
 // answers in the shape Communicator parses ({code, data, error_msg}; code 200 is success).
 // It works from its data folder (data/*.json, data/files/): lists are filtered, sorted and paged as asked, config
-// keys are looked up, hot words, live wallpaper heat and the update check are real; feedback and uploaded images
+// keys are looked up, hot words, screen saver sentences, live wallpaper heat and the update check are real; feedback and uploaded images
 // are written to its store folder, and uploads are served back under files/.
 // Pictures are blank placeholders it makes (img/WxH.png); data/files/blank.mp4 is a one-second blank video and
 // data/files/desktop-web.zip a blank web page, both stand-ins for the product's files.
@@ -47,6 +47,7 @@ var images = Load("images.json").AsArray().Select(n => n!).ToList();
 var lives = Load("livewallpapers.json").AsArray().Select(n => n!).ToList();
 var pairs = Load("associations.json").AsArray().Select(n => n!).ToList();
 var hotwords = Load("hotwords.json").AsArray().Select(n => n!).ToList();
+var sentences = Load("sentences.json").AsArray().Select(n => n!).ToList();
 var config = Load("config.json").AsObject();
 var update = Load("update.json");
 var orders = new List<JsonObject>();
@@ -138,6 +139,14 @@ app.Map("/api/common/checkUpdate", (HttpRequest r) =>
 {
     long.TryParse(r.Query["version_code"], out var sent);
     return N(update, "versionNumber") > sent ? Reply(200, update.DeepClone()) : Reply(200, null, "已是最新版本");
+});
+
+// 屏保名言：JSON 请求体 {types:"a,b"}，从这些类型中随机一句；类型为空或“随机推荐”时不限类型
+app.Map("/api/common/sentence", async (HttpRequest r) =>
+{
+    var types = S(await Body(r), "types").Split(',', StringSplitOptions.RemoveEmptyEntries);
+    var list = types.Length == 0 || types.Contains("随机推荐") ? sentences : sentences.Where(n => types.Contains(S(n, "type"))).ToList();
+    return list.Count == 0 ? Reply(404, null, "没有这些类型的名言") : Reply(200, S(list[Random.Shared.Next(list.Count)], "text"));
 });
 
 app.Map("/api/common/realIp", (HttpContext c) => Results.Text(c.Connection.RemoteIpAddress?.ToString() ?? ""));

@@ -10,13 +10,14 @@ namespace ScreenSaver_WPF.General
 {
     /// <summary>
     /// 屏保程序访问服务器：服务器时间、按主题的随机图片、名言。
-    /// 服务器地址取共用设置文件（SCRconfig.config）里的 ServerAddress，没有时用默认地址。
+    /// 服务器地址取共用设置文件（SCRconfig.config）里的 ServerAddress（主程序写入它的 ServerBaseUrl），没有时用默认地址；
+    /// 接口路径与主程序的 ServerApi 相同。
     /// </summary>
     public class Communicator
     {
-        private const string TIMESTAMP_API = "api/timestamp";
-        private const string RANDOMWALLPAPER_API = "api/randomWallpaper";
-        private const string SENTENCE_API = "api/sentence";
+        private const string TIMESTAMP_API = "api/common/timestamp";
+        private const string RANDOMWALLPAPER_API = "api/image/randomWallpaper";
+        private const string SENTENCE_API = "api/common/sentence";
 
         private static string ServerAddress => SaversSettingHelper.Get("ServerAddress", "http://www.picturesearch.example/");
 

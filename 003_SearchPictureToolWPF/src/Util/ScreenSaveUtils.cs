@@ -258,9 +258,10 @@ namespace SearchPictureTool_WPF.Util
         /// </summary>
         public static bool PreviewScreenSave()
         {
-            // AppName is set before starting so the screensaver settings helper uses this app's
-            // name.
+            // AppName and the server address are set before starting so the screensaver uses this
+            // app's name and server.
             SaversSettingHelper.AppName = Utils.GetResource("Public_AppName");
+            SaversSettingHelper.Set("ServerAddress", SettingHelper.Get<string>("ServerBaseUrl", "http://www.picturesearch.example/"));
             if (string.IsNullOrEmpty(ScrProgramEXEShortPath))
             {
                 return false;
@@ -283,6 +284,7 @@ namespace SearchPictureTool_WPF.Util
             try
             {
                 SaversSettingHelper.AppName = Utils.GetResource("Public_AppName");
+                SaversSettingHelper.Set("ServerAddress", SettingHelper.Get<string>("ServerBaseUrl", "http://www.picturesearch.example/"));
                 bool prilegesprocessnotexit = true;
                 if (!File.Exists(PrivilegesHelperProgramPath))
                 {
