@@ -695,6 +695,11 @@ namespace SearchPictureTool_WPF
                 }
                 else
                 {
+                    // 本次运行还没打开过定时壁纸页时，定时列表先按设置获取
+                    if (View.MainWindow.playerViewModel.TimingListViewModelList.Count == 0)
+                    {
+                        await View.MainWindow.playerViewModel.GetPlayList("TimingList");
+                    }
                     if (View.MainWindow.playerViewModel.TimingListViewModelList.Count > 0)
                     {
                         if (SettingHelper.LastPlayListIndex + 1 >= View.MainWindow.playerViewModel.TimingListViewModelList.Count)

@@ -1064,37 +1064,33 @@ namespace SearchPictureTool_WPF.View
                     ReturnHomePage();
                     break;
                 case DrawerItemType.Group:
-                    // 分组标题不是页面，恢复之前的选中项
-                    drawerListView.SelectionChanged -= drawerListView_SelectionChanged;
-                    drawerListView.SelectedIndex = lastDrawerSelectedIndex1;
-                    drawerListView.SelectionChanged += drawerListView_SelectionChanged;
-                    break;
                 case DrawerItemType.Donate:
-                    // Donate, Share, AppQA and FeedBack only open dialogs, so the previous
-                    // selection is restored with the handler detached and the current page stays.
-                    drawerListView.SelectionChanged -= drawerListView_SelectionChanged;
-                    drawerListView.SelectedIndex = lastDrawerSelectedIndex1;
-                    drawerListView.SelectionChanged += drawerListView_SelectionChanged;
-                    new DonateDialog() { Owner = this }.ShowDialog();
-                    break;
                 case DrawerItemType.Share:
-                    drawerListView.SelectionChanged -= drawerListView_SelectionChanged;
-                    drawerListView.SelectedIndex = lastDrawerSelectedIndex1;
-                    drawerListView.SelectionChanged += drawerListView_SelectionChanged;
-                    new ShareWindow() { Owner = this }.ShowDialog();
-                    break;
                 case DrawerItemType.AppQA:
-                    // 使用说明即引导页
-                    drawerListView.SelectionChanged -= drawerListView_SelectionChanged;
-                    drawerListView.SelectedIndex = lastDrawerSelectedIndex1;
-                    drawerListView.SelectionChanged += drawerListView_SelectionChanged;
-                    eventBus.Post(new GuideEvent() { isShow = true }, TimeSpan.Zero);
-                    break;
                 case DrawerItemType.FeedBack:
+                    // Group titles are no pages, and Donate, Share, AppQA and FeedBack only open
+                    // dialogs, so the previous selection is restored with the handler detached and
+                    // the current page stays.
                     drawerListView.SelectionChanged -= drawerListView_SelectionChanged;
                     drawerListView.SelectedIndex = lastDrawerSelectedIndex1;
                     drawerListView.SelectionChanged += drawerListView_SelectionChanged;
-                    new FeedbackDialog() { Owner = this }.ShowDialog();
+                    if (drawerItem.type == DrawerItemType.Donate)
+                    {
+                        new DonateDialog() { Owner = this }.ShowDialog();
+                    }
+                    else if (drawerItem.type == DrawerItemType.Share)
+                    {
+                        new ShareWindow() { Owner = this }.ShowDialog();
+                    }
+                    else if (drawerItem.type == DrawerItemType.AppQA)
+                    {
+                        // 使用说明即引导页
+                        eventBus.Post(new GuideEvent() { isShow = true }, TimeSpan.Zero);
+                    }
+                    else if (drawerItem.type == DrawerItemType.FeedBack)
+                    {
+                        new FeedbackDialog() { Owner = this }.ShowDialog();
+                    }
                     break;
                 case DrawerItemType.ActiveVIP:
                     DoBuyVip();
