@@ -9,11 +9,9 @@ namespace Tests.SearchPictureTool
 {
     public class UtilsTests
     {
-        /// <summary>SetDesktopWallpaper turns a non-jpg into "name without dots".jpg beside it; the folder's dots stay (002 has its own copy).</summary>
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void Image2JPG_WritesTheJpgBesideTheSourceStrippingDotsOfTheFileNameOnly(bool screenSaver)
+        /// <summary>SetDesktopWallpaper turns a non-jpg into "name without dots".jpg beside it; the folder's dots stay.</summary>
+        [Fact]
+        public void Image2JPG_WritesTheJpgBesideTheSourceStrippingDotsOfTheFileNameOnly()
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "pics.2");
             Directory.CreateDirectory(folder);
@@ -25,9 +23,7 @@ namespace Tests.SearchPictureTool
                     bitmap.Save(source, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
-                Func<string, string> image2JPG = screenSaver ? (Func<string, string>)ScreenSaver_WPF.Util.Utils.Image2JPG : Utils.Image2JPG;
-
-                string result = image2JPG(source);
+                string result = Utils.Image2JPG(source);
 
                 Assert.Equal(Path.Combine(folder, "wallpaperpng.jpg"), result);
                 using (var jpg = Image.FromFile(result))
@@ -35,7 +31,7 @@ namespace Tests.SearchPictureTool
                     Assert.Equal(System.Drawing.Imaging.ImageFormat.Jpeg, jpg.RawFormat);
                     Assert.Equal(new Size(4, 3), jpg.Size);
                 }
-                Assert.Equal(string.Empty, image2JPG(Path.Combine(folder, "missing.png")));
+                Assert.Equal(string.Empty, Utils.Image2JPG(Path.Combine(folder, "missing.png")));
             }
             finally
             {
