@@ -65,10 +65,12 @@ namespace SearchPictureTool_WPF.Util
             if (!string.IsNullOrEmpty(sFile_FullPath) && Utils.GetFileSize(sFile_FullPath) >= 5)
             {
                 int SetResult = -1;
-                // The live wallpaper process is killed and the flag cleared before any static path
-                // is tried, so even a failed static set leaves no live wallpaper running.
+                // The live wallpaper process is killed and the flags cleared before any static path
+                // is tried, so even a failed static set leaves no live wallpaper running and none
+                // (not the interactive desktop either) is restarted at the next start.
                 LiveWallpaperUtil.CloseLiveWallpaperByKill();
                 SettingHelper.IsLiveWallpaperOpen = false;
+                Constants.interactionDesktopSettingViewModel.IsInteractionDesktopOn = false;
                 if (SettingHelper.ChangeWallpaperSchemeWidthSelfIndex == 1)//使用动态壁纸引擎设置静态壁纸
                 {
                     // Scheme 1 returns the engine's result directly and never reaches the registry

@@ -73,5 +73,28 @@ namespace SearchPictureTool_WPF.View
                 scrollViewer.LineRight();
             }
         }
+
+        /// <summary>
+        /// The colour lists hold brushes while the countdown keeps colour strings, so the picked
+        /// brush is written as its string ("#AARRGGBB").
+        /// </summary>
+        private void fontColorListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if ((sender as ListView).SelectedItem is ThemeViewModel theme && theme.color != null)
+            {
+                (DataContext as CountdownItemViewModel).FontColor = theme.color.ToString();
+            }
+        }
+
+        /// <summary>
+        /// The first background entry is the transparent one and has no brush.
+        /// </summary>
+        private void backgroundColorListView_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if ((sender as ListView).SelectedItem is ThemeViewModel theme)
+            {
+                (DataContext as CountdownItemViewModel).BackgroundColor = theme.isTransparent || theme.color == null ? "#00000000" : theme.color.ToString();
+            }
+        }
     }
 }

@@ -80,7 +80,9 @@ namespace SearchPictureTool_WPF.View
                 return;
             }
 
-            ScrollViewer scrollViewer = e.OriginalSource as ScrollViewer;
+            // The wheel's original source is the element under the mouse, so the ScrollViewer the
+            // handler sits on is taken from sender.
+            ScrollViewer scrollViewer = sender as ScrollViewer;
             if (scrollViewer == null)
             {
                 scrollViewer = Utils.FindVisualChild<ScrollViewer>(e.OriginalSource as ItemsControl);

@@ -42,8 +42,8 @@ namespace SearchPictureTool_WPF.View
             this.desktopClockInfo = desktopClockInfo;
             this.desktopWidgetViewModel = new DesktopWidgetViewModel(desktopClockInfo);
             this.window.DataContext = desktopWidgetViewModel;
-            // The width comes from the shared clock-size setting whatever the widget type; the
-            // height follows the content through SizeToContent.
+            // The width comes from the shared clock-size setting; character and countdown windows
+            // widen to their own size once loaded. The height follows the content through SizeToContent.
             this.window.Width = SaversSettingHelper.DesktopClockClockSize;
             this.flag = flag;
             this.vm = vm;
@@ -97,6 +97,8 @@ namespace SearchPictureTool_WPF.View
                 this.nextButton.Visibility = Visibility.Visible;
                 this.peoSettingButton.Visibility = Visibility.Visible;
                 this.peoSettingPopup.DataContext = Resource.ConstantsView._PeoFrame.peoFrameViewModel;
+                // The character is drawn at its own size, so the window widens to fit a larger one.
+                this.SetBinding(MinWidthProperty, new System.Windows.Data.Binding("Size") { Source = Resource.ConstantsView._PeoFrame.peoFrameViewModel });
                 this.headerBorder.Style = this.FindResource("DesktopWidgetHeaderBorderStyle_3") as Style;
             }
             else if(desktopClockInfo.WidgetType == "Emoticon")
@@ -123,6 +125,8 @@ namespace SearchPictureTool_WPF.View
                 }
                 DesktopWidget_WPF.View.Countdown.CountdownFrame countdownFrame = new DesktopWidget_WPF.View.Countdown.CountdownFrame();
                 countdownFrame.DataContext = this.vm;
+                // The countdown card is drawn at its own size, so the window widens to fit a larger one.
+                this.MinWidth = (this.vm as CountdownItemViewModel).Size;
                 (countdownFrame.DataContext as CountdownItemViewModel).RequestSwingStoryboard += countdownFrame.ViewModel_RequestSwingStoryboard;
                 (this.vm as CountdownItemViewModel).StartTimer();
                 this.frame.Navigate(countdownFrame);
@@ -210,15 +214,15 @@ namespace SearchPictureTool_WPF.View
         }
 
         /// <summary>
-        /// Subscribed but the UI-thread body is empty, so a clock size change has no effect on open
-        /// windows.
+        /// A clock window takes the new desktop clock size as its width.
         /// </summary>
         [EventSubscriber]
         public void HandleEvent(Event.UpdateDesktopWidgetClockSizeEvent updateDesktopWidgetClockSizeEvent)
         {
             Utils.RunOnUIThread(this.Dispatcher, () =>
             {
-
+                if (this.desktopClockInfo.WidgetType == "Clock")
+                    this.window.Width = SaversSettingHelper.DesktopClockClockSize;
             });
         }
 

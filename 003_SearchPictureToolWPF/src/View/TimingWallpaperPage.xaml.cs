@@ -735,5 +735,14 @@ namespace SearchPictureTool_WPF.View
         {
             SimpleEventBus.GetDefaultEventBus().Post(new Timing2LocalResEvent());
         }
+
+        /// <summary>
+        /// 壁纸球开关，与设置页的壁纸球相同：保存设置并通知 App 显示或关闭壁纸球
+        /// </summary>
+        private void wallpaperBallCheckBox_Click(object sender, RoutedEventArgs e)
+        {
+            SettingHelper.WallpaperBall = wallpaperBallCheckBox.IsChecked == true;
+            eventBus.Post(new WallpaperBallEvent { isOn = SettingHelper.WallpaperBall }, TimeSpan.Zero);
+        }
     }
 }

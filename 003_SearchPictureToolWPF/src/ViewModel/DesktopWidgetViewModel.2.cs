@@ -93,6 +93,8 @@ namespace SearchPictureTool_WPF.ViewModel
                 SaversSettingHelper.DesktopClockClockSize = value;
                 ClockViewModel.UpdateIsPreviewMode();
                 OnPropertyChanged("ClockSize");
+                // Open clock windows are resized once the slider rests for 500 ms.
+                ChangeClockSize(temp++);
             }
         }
         /// <summary>

@@ -1,5 +1,7 @@
+using EventBus;
 using Newtonsoft.Json;
 using SearchPictureTool_WPF.Dao.DataBaseDao;
+using SearchPictureTool_WPF.Event;
 using SearchPictureTool_WPF.Model.ApiModel;
 using SearchPictureTool_WPF.Model.DataBaseModel;
 using SearchPictureTool_WPF.Resource;
@@ -43,12 +45,17 @@ namespace SearchPictureTool_WPF.ViewModel
         public int timingIndex { get; set; }
 
         /// <summary>
-        /// 是否自动切换壁纸
+        /// 是否自动切换壁纸；开停都发 AutoChangeWallpaperEvent，App 据此开停换壁纸计时
         /// </summary>
         public bool IsPlay
         {
             get { return SettingHelper.AutoChangeWallpaper; }
-            set { SettingHelper.AutoChangeWallpaper = value; OnPropertyChanged("IsPlay"); }
+            set
+            {
+                SettingHelper.AutoChangeWallpaper = value;
+                OnPropertyChanged("IsPlay");
+                SimpleEventBus.GetDefaultEventBus().Post(new AutoChangeWallpaperEvent { isOn = value, elapsed = SettingHelper.AutoChangeInterval }, TimeSpan.Zero);
+            }
         }
 
         public bool IsPlayAudio
@@ -85,11 +92,12 @@ namespace SearchPictureTool_WPF.ViewModel
         }
 
         /// <summary>
-        /// 播放器栏开始或停止切换时，切换的是播放列表
+        /// 播放器栏从暂停开始切换时，切换的是播放列表；已在切换（如启动时同步间隔框）时保持原来的列表
         /// </summary>
         public void ChangeIsPlay(bool isPlay)
         {
-            SettingHelper.PlayerListSource = "PlayerList";
+            if (isPlay && !IsPlay)
+                SettingHelper.PlayerListSource = "PlayerList";
             IsPlay = isPlay;
         }
 
