@@ -886,6 +886,12 @@ namespace SearchPictureTool_WPF.View
         /// </summary>
         private void mainFrame_Navigating(object sender, NavigatingCancelEventArgs e)
         {
+            // Navigations of frames inside a page are raised here too; only the main frame's own
+            // pages go on the stack.
+            if (!e.IsNavigationInitiator)
+            {
+                return;
+            }
             ThicknessAnimation marginAnimation = new ThicknessAnimation();
             marginAnimation.Duration = TimeSpan.FromSeconds(0.2);
             marginAnimation.DecelerationRatio = 0.7;
