@@ -470,7 +470,11 @@ namespace SearchPictureTool_WPF
             UnhandledExceptionWindow exceptionWindow = new UnhandledExceptionWindow();
             UnhandledExceptionViewModel unhandledExceptionViewModel = new UnhandledExceptionViewModel(e);
             exceptionWindow.DataContext = unhandledExceptionViewModel;
-            exceptionWindow.Owner = _MainWindow;
+            // 隐藏启动时主窗口从未显示，不能作为 Owner
+            if (_MainWindow != null && _MainWindow.IsLoaded)
+            {
+                exceptionWindow.Owner = _MainWindow;
+            }
             exceptionWindow.ShowDialog();
         }
         #endregion

@@ -143,6 +143,8 @@ namespace SearchPictureTool_WPF.View
 
         private void actionButtonButton_Click(object sender, RoutedEventArgs e)
         {
+            // 密码框的密码不能绑定，提交时交给视图模型
+            nativeLoginViewModel.Password = passwordPasswordBox.Password;
             nativeLoginViewModel.Action();
         }
     }

@@ -45,6 +45,9 @@ namespace SearchPictureTool_WPF.View {
         /// </summary>
         /// <param name="sourceKindListViewSelectIndex">列表的序号，0到3分别对应：通用、自动壁纸、快捷键、关于，默认0</param>
         async void init(int sourceKindListViewSelectIndex = 0) {
+            // 快捷键输入框先显示已保存的快捷键，键名即输入框名
+            ShortcutEmoticon.Text = Util.SettingHelper.ShortcutEmoticon;
+            ShortcutWallpaper.Text = Util.SettingHelper.Get<string>("ShortcutWallpaper", "Ctrl+Alt+Y");
             // The delay lets the page lay out before selecting, because the selection handler
             // returns early while the list control's ActualHeight is still 0 and the section
             // positions are not yet measured.
