@@ -616,7 +616,8 @@ namespace SearchPictureTool_WPF.View
                         return;
                     }
                 }
-                mainFrame.Navigate(new SearchImageResultPage(searchByImageEvent.filePath, searchByImageEvent.routeUrl));
+                // An event without an engine opens the result page on its default engine.
+                mainFrame.Navigate(searchByImageEvent.routeUrl == null ? new SearchImageResultPage(searchByImageEvent.filePath) : new SearchImageResultPage(searchByImageEvent.filePath, searchByImageEvent.routeUrl));
                 mainFrame.Visibility = Visibility.Visible;
             }));
         }

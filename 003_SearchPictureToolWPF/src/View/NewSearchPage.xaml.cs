@@ -821,7 +821,7 @@ namespace SearchPictureTool_WPF.View
             await Task.Delay(50);
             allSearchResultList.Clear();
             //界面更新，关闭载入进度条,回到顶部
-            var scrollViewer = Utils.FindVisualChild<ScrollViewer>(allListUserControl.allSearchItemsControl);
+            var scrollViewer = Utils.FindVisualChild<ScrollViewer>(allListUserControl);
             scrollViewer?.ScrollToTop();
             // Rebinds the same collection on every build, so sections added afterwards appear in
             // the view live.

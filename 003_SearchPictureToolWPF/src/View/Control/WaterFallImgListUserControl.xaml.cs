@@ -1290,8 +1290,9 @@ namespace SearchPictureTool_WPF.View.Control
             string img_id = ((sender as Button).Parent as StackPanel).Tag.ToString();
             ((((((sender as Button).Parent as StackPanel).Parent as Border).Parent as StackPanel).Parent as Border).Parent as Popup).IsOpen = false;
             SearchResultListViewModel searchItem = (ListItemsSource as ObservableCollection<SearchResultListViewModel>).Where((v) => { return v.img_id == img_id; }).ToList().First();
-            // Search by image uses the local photo path directly, with no temp download.
-            eventBus.Post(new SearchByImageEvent(searchItem.reallocal_photo_path));
+            // Search by image posts the picture's address; the main window fetches it into the temp
+            // folder before the result page opens.
+            eventBus.Post(new SearchByImageEvent(searchItem.real_photo_path));
         }
 
         private void copyImgButton_Click(object sender, RoutedEventArgs e)
