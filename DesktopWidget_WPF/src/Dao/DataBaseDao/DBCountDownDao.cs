@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace DesktopWidget_WPF.Dao.DataBaseDao
 {
-    public class DBCountDownDao
+    public class DBCountDownDao : DBBaseDao<DBCountDownModel>
     {
         /// <summary>
         /// 全部倒数日，按添加顺序；读取失败时返回空列表
@@ -41,30 +41,6 @@ namespace DesktopWidget_WPF.Dao.DataBaseDao
                 catch (Exception)
                 {
                     return new ObservableCollection<DBCountDownModel>();
-                }
-            });
-        }
-
-        /// <summary>
-        /// 有这个 _Id 的记录就更新，否则插入；返回记录的 _Id，失败返回 -1
-        /// </summary>
-        public async Task<int> UpdateOrInsertModelListDBAsync(DBCountDownModel model)
-        {
-            return await Task.Run(async () =>
-            {
-                try
-                {
-                    model.modify_time = DateTime.Now;
-                    if (model._Id > 0 && await DBHelper._Connection.UpdateAsync(model) > 0)
-                    {
-                        return model._Id;
-                    }
-                    await DBHelper._Connection.InsertAsync(model);
-                    return model._Id;
-                }
-                catch (Exception)
-                {
-                    return -1;
                 }
             });
         }

@@ -1,4 +1,3 @@
-using SQLite;
 using System;
 
 namespace DesktopWidget_WPF.Model.DataBaseModel
@@ -6,12 +5,8 @@ namespace DesktopWidget_WPF.Model.DataBaseModel
     /// <summary>
     /// 倒数日；sqlite-net assigns _Id on insert, so leave it 0 on new objects.
     /// </summary>
-    public class DBCountDownModel
+    public class DBCountDownModel : BaseModel
     {
-        [PrimaryKey]
-        [AutoIncrement]
-        public int _Id { get; set; }
-
         public string Title { get; set; }
 
         /// <summary>
@@ -34,7 +29,5 @@ namespace DesktopWidget_WPF.Model.DataBaseModel
         public string BackgroundColor { get; set; }
 
         public double Size { get; set; }
-
-        public DateTime modify_time { get; set; }
     }
 }

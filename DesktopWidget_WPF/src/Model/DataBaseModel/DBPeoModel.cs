@@ -1,21 +1,12 @@
-using SQLite;
-using System;
-
 namespace DesktopWidget_WPF.Model.DataBaseModel
 {
     /// <summary>
     /// 桌面人物图片；IsUsed 的人物轮流显示在桌面上
     /// </summary>
-    public class DBPeoModel
+    public class DBPeoModel : BaseModel
     {
-        [PrimaryKey]
-        [AutoIncrement]
-        public int _Id { get; set; }
-
         public string FilePath { get; set; }
 
         public bool IsUsed { get; set; }
-
-        public DateTime modify_time { get; set; }
     }
 }
