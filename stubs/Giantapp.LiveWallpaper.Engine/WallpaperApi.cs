@@ -66,6 +66,7 @@ namespace Giantapp.LiveWallpaper.Engine
     {
         public bool AppMaximizedEffectAllScreen { get; set; }
         public string AudioScreen { get; set; }
+        public int AudioVolume { get; set; }
         public bool AutoRestartWhenExplorerCrash { get; set; }
         public List<ScreenOption> ScreenOptions { get; set; } = new List<ScreenOption>();
     }

@@ -18,6 +18,11 @@ namespace SearchPictureTool_WPF.Model
         public string AudioScreen { get; set; }
 
         /// <summary>
+        /// 音量(0-100)
+        /// </summary>
+        public int AudioVolume { get; set; }
+
+        /// <summary>
         /// 资源管理器崩溃后自动恢复
         /// </summary>
         public bool AutoRestartWhenExplorerCrash { get; set; }
@@ -34,7 +39,7 @@ namespace SearchPictureTool_WPF.Model
 
         /// <summary>
         /// 按设置生成：每个显示器一项，最大化时的动作取 ActionWhenMaximizedIndex（0 暂停，其他继续播放），
-        /// 开声音时声音放在第一个屏幕
+        /// 开声音时声音放在第一个屏幕，音量取 AudioVolume
         /// </summary>
         public void BuildSetOptions()
         {
@@ -44,6 +49,7 @@ namespace SearchPictureTool_WPF.Model
                 WhenAppMaximized = SettingHelper.ActionWhenMaximizedIndex == 0 ? ActionWhenMaximized.Pause : ActionWhenMaximized.Play
             }).ToList();
             AudioScreen = SettingHelper.IsPlayAudio && ScreenOptions.Count > 0 ? ScreenOptions[0].Screen : "-1";
+            AudioVolume = SettingHelper.AudioVolume;
             AutoRestartWhenExplorerCrash = SettingHelper.AutoRestartWhenExplorerCrash;
         }
 

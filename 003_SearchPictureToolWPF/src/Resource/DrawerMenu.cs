@@ -157,8 +157,7 @@ namespace SearchPictureTool_WPF.Resource
         };
 
         /// <summary>
-        /// Secondary menu. UserCenter shows up in both lists, but here it has no subTypeName,
-        /// unlike in the main list.
+        /// Secondary menu, shown below the main list. UserCenter shows up in both lists.
         /// </summary>
         public static ObservableCollection<DrawerListViewModel> drawer2MenuList = new ObservableCollection<DrawerListViewModel>()
         {
@@ -170,7 +169,8 @@ namespace SearchPictureTool_WPF.Resource
             new DrawerListViewModel{
                 icon = Utils.GetIcon("ic_svg_path_user_center"),
                 title = Utils.GetResource("Public_UserCenter"),
-                type = DrawerItemType.UserCenter
+                type = DrawerItemType.UserCenter,
+                subTypeName = nameof(UserCenterPage),
             },
             new DrawerListViewModel{
                 icon = Utils.GetIcon("ic_svg_path_share"),

@@ -211,6 +211,7 @@ namespace SearchPictureTool_WPF.Resource
         public static ObservableCollection<ViewModel.SourceListViewModel> searchByImageSourceList = new()
         {
             new() { sourceName = "搜狗", type = "searchByImage/sogou", isKind = false },
+            new() { sourceName = "360", type = "searchByImage/360", isKind = false },
             new() { sourceName = "微软", type = "searchByImage/bing", isKind = false },
             new() { sourceName = "Iqdb", type = "searchByImage/iqdb", isKind = false },
             new() { sourceName = "Google", type = "searchByImage/google", isKind = false },

@@ -345,11 +345,8 @@ namespace SearchPictureTool_WPF.Util
             // This handler hashes the untrimmed header, matching the untrimmed hashing in the two
             // SetRandom methods.
             string fileName = Utils.MD5((sender as WebClient).Headers.Get("url"));
-            if (fileName.IndexOf('.') == -1)
-            {
-                fileName = fileName + ".jpg";
-            }
-            string tempFilePath = FolderPath.Temp + @"\" + fileName;
+            // 下载时文件按地址的扩展名命名(如.png)，所以按md5找下载写下的文件
+            string tempFilePath = Directory.GetFiles(FolderPath.Temp, fileName + ".*").FirstOrDefault() ?? FolderPath.Temp + @"\" + fileName + ".jpg";
             await Task.Delay(200);
             await SetDesktopWallpaper(tempFilePath);
         }

@@ -105,6 +105,11 @@ namespace SearchPictureTool_WPF.Util
         public static bool IsPlayAudio { get => Get(nameof(IsPlayAudio), false); set => Set(nameof(IsPlayAudio), value); }
 
         /// <summary>
+        /// 动态壁纸音量(0-100)
+        /// </summary>
+        public static int AudioVolume { get => Get(nameof(AudioVolume), 50); set => Set(nameof(AudioVolume), value); }
+
+        /// <summary>
         /// 资源管理器崩溃后自动恢复动态壁纸
         /// </summary>
         public static bool AutoRestartWhenExplorerCrash { get => Get(nameof(AutoRestartWhenExplorerCrash), false); set => Set(nameof(AutoRestartWhenExplorerCrash), value); }

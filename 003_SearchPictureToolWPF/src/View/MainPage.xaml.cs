@@ -299,11 +299,13 @@ namespace SearchPictureTool_WPF.View
                 {
                     var baseData = JsonConvert.DeserializeObject<stsq_pc_home_entrance_configModel>(baseQueryConfigModel1.data);
 
+                    hotCarouselViewModelList[7].Clear();
                     moreFeatureListView.ItemsSource = hotCarouselViewModelList[7];
                     foreach (var item in baseData.fiveColumn)
                     {
                         hotCarouselViewModelList[7].Add(new CarouselImageViewModel(item) { index = 7 });
                     }
+                    hotCarouselViewModelList[8].Clear();
                     twoColumnListView.ItemsSource = hotCarouselViewModelList[8];
                     foreach (var item in baseData.twoColumn)
                     {

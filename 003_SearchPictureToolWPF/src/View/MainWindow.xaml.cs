@@ -193,6 +193,7 @@ namespace SearchPictureTool_WPF.View
             App._NotifyIcon.MouseClick += new System.Windows.Forms.MouseEventHandler(Icon_Click);
             ResignHotKey();
             drawerListView.ItemsSource = DrawerMenu.drawerMenuList;
+            drawer2ListView.ItemsSource = DrawerMenu.drawer2MenuList;
             // 首页在框架中打开，选中“首页”菜单即导航到它
             homePage = new MainPage();
             drawerListView.SelectedIndex = 0;
@@ -200,6 +201,7 @@ namespace SearchPictureTool_WPF.View
             SettingHelper.StaticPropertyChanged += SettingHelper_StaticPropertyChanged;
             playerViewModel.GetPlayList("PlayerList");
             PlayerGrid.DataContext = playerViewModel;
+            volumeSlider.Value = SettingHelper.AudioVolume;
             progressBarViewModel.Init();
             downloadProgressSimplePanel.DataContext = progressBarViewModel;
             InitIntervalComboBox();
@@ -1062,6 +1064,8 @@ namespace SearchPictureTool_WPF.View
             }
             lastDrawerSelectedIndex2 = -1;
             DrawerListViewModel drawerItem = (sender as ListView).SelectedItem as DrawerListViewModel;
+            // 第二个列表(开通VIP、分享等)只做动作，不留选中
+            drawer2ListView.SelectedIndex = -1;
             Dictionary<string, string> properties = new Dictionary<string, string>();
             properties.Add("DrawerItemName", drawerItem.type.ToString());
             Utils.SendAnalyticsTrackEventToAppcenter("DrawerItem", properties);
@@ -1362,6 +1366,7 @@ namespace SearchPictureTool_WPF.View
 
         private void volumeSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
+            SettingHelper.AudioVolume = (int)e.NewValue;
             UpdateLiveWallpaperVolume();
         }
 

@@ -497,6 +497,7 @@ namespace SearchPictureTool_WPF.View
                         break;
                     case "history":
                         historyStackPanel.Visibility = Visibility.Visible;
+                        imageHistoryType = kind == "wallpaper" ? ImageHistoryType.Wallpaper : ImageHistoryType.View;
                         // The query is filtered by the history type chosen in the kind list and by
                         // the picked date, which may be null when no date is chosen.
                         ObservableCollection<DBImageHistoryModel> historyImageList = await DBImageHistoryDao.QueryImageHistoryListDBByTypeAndDateAsync(imageHistoryType, historyDatePicker.SelectedDate, next_start, limit);

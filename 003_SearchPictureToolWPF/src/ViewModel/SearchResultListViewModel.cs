@@ -767,9 +767,9 @@ namespace SearchPictureTool_WPF.ViewModel
         }
         public SearchResultListViewModel(Model.SearchByImageModel.SearchByImageIQDBModel iqdb)
         {
-            img_id = string.Empty;
-            // The similarity and source values are formatted into localized templates. There is no
-            // image ID, and the size is unknown.
+            img_id = Utils.MD5(iqdb.imgsrc);
+            // The similarity and source values are formatted into localized templates. The size is
+            // unknown.
             img_msg = string.Format(Utils.GetResource("IQDB_Similarity"), iqdb.similarity);
             album_id = string.Empty;
             album_name = string.Format(Utils.GetResource("IQDB_Source"), iqdb.source);
