@@ -1,31 +1,22 @@
 // Stand-in for the live wallpaper engine (Giantapp.LiveWallpaper.Engine), which no registry serves.
-// The engine is a renderer and is not rebuilt: this stand-in only records which wallpaper is shown
-// on which screen and the options in force, answers Ok for an existing file or an http(s) address
-// and an error result for a missing one, and renders nothing. Written from the calls of 001 and 003.
-using System.Collections.Concurrent;
+// The engine is a renderer and is not rebuilt: this stand-in only records the options in force,
+// answers Ok for an existing file or an http(s) address and an error result for a missing one, and
+// renders nothing. Written from the calls of 001 and 003.
 using System.Windows.Threading;
 
 namespace Giantapp.LiveWallpaper.Engine
 {
     public static class WallpaperApi
     {
-        private static readonly ConcurrentDictionary<string, string> shown = new ConcurrentDictionary<string, string>();
-
-        public static Dispatcher UIDispatcher { get; private set; }
-
-        public static LiveWallpaperOptions Options { get; private set; } = new LiveWallpaperOptions();
-
-        /// <summary>Wallpaper path or address shown per screen name.</summary>
-        public static IReadOnlyDictionary<string, string> Shown => shown;
+        private static LiveWallpaperOptions options;
 
         public static void Initlize(Dispatcher dispatcher)
         {
-            UIDispatcher = dispatcher;
         }
 
         public static void SetOptions(LiveWallpaperOptions options)
         {
-            Options = options ?? new LiveWallpaperOptions();
+            WallpaperApi.options = options;
         }
 
         public static Task<BaseApiResult<WallpaperModel>> ShowWallpaper(string path, params string[] screens)
@@ -41,23 +32,11 @@ namespace Giantapp.LiveWallpaper.Engine
                     Message = path
                 });
             }
-            foreach (var screen in screens)
-            {
-                shown[screen] = path;
-            }
-            return Task.FromResult(new BaseApiResult<WallpaperModel>
-            {
-                Ok = true,
-                Data = new WallpaperModel { Path = path, Screens = screens }
-            });
+            return Task.FromResult(new BaseApiResult<WallpaperModel> { Ok = true });
         }
 
         public static Task CloseWallpaper(params string[] screens)
         {
-            foreach (var screen in screens)
-            {
-                shown.TryRemove(screen, out _);
-            }
             return Task.CompletedTask;
         }
     }
@@ -85,10 +64,9 @@ namespace Giantapp.LiveWallpaper.Engine
         public ActionWhenMaximized WhenAppMaximized { get; set; }
     }
 
+    /// <summary>Named by 001's UnhandledExceptionWindow; no caller reads its members.</summary>
     public class WallpaperModel
     {
-        public string Path { get; set; }
-        public string[] Screens { get; set; }
     }
 
     public class BaseApiResult<T>
@@ -103,6 +81,5 @@ namespace Giantapp.LiveWallpaper.Engine
         public ErrorType Error { get; set; }
         public string ErrorString { get; set; }
         public string Message { get; set; }
-        public T Data { get; set; }
     }
 }
