@@ -1,18 +1,10 @@
-// Stand-in for NHotkey.HotkeyEventArgs, which no registry serves: what a hot key handler is given,
-// the name the key was registered under and whether the handler dealt with it.
+// Stand-in for NHotkey.HotkeyEventArgs, which no registry serves: what a hot key handler is given
+// (the program's handlers read nothing from it).
 using System;
 
 namespace NHotkey
 {
     public class HotkeyEventArgs : EventArgs
     {
-        public HotkeyEventArgs(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-
-        public bool Handled { get; set; }
     }
 }

@@ -22,8 +22,7 @@ namespace NHotkey.Wpf
 
         private readonly HwndSource source;
         private readonly Dictionary<string, int> idsByName = new Dictionary<string, int>();
-        private readonly Dictionary<int, KeyValuePair<string, EventHandler<HotkeyEventArgs>>> handlersById =
-            new Dictionary<int, KeyValuePair<string, EventHandler<HotkeyEventArgs>>>();
+        private readonly Dictionary<int, EventHandler<HotkeyEventArgs>> handlersById = new Dictionary<int, EventHandler<HotkeyEventArgs>>();
         private int lastId;
 
         /// <summary>
@@ -53,7 +52,7 @@ namespace NHotkey.Wpf
                 throw new Win32Exception(Marshal.GetLastWin32Error());
             }
             idsByName[name] = id;
-            handlersById[id] = new KeyValuePair<string, EventHandler<HotkeyEventArgs>>(name, handler);
+            handlersById[id] = handler;
         }
 
         public void Remove(string name)
@@ -68,11 +67,9 @@ namespace NHotkey.Wpf
 
         private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
-            if (msg == WM_HOTKEY && handlersById.TryGetValue(wParam.ToInt32(), out var entry))
+            if (msg == WM_HOTKEY && handlersById.TryGetValue(wParam.ToInt32(), out var handler))
             {
-                var args = new HotkeyEventArgs(entry.Key);
-                entry.Value?.Invoke(this, args);
-                handled = args.Handled;
+                handler?.Invoke(this, new HotkeyEventArgs());
             }
             return IntPtr.Zero;
         }

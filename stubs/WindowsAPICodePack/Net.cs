@@ -11,16 +11,13 @@ namespace Microsoft.WindowsAPICodePack.Net
 {
     public enum NetworkConnectivityLevels
     {
-        Connected = 1,
-        Disconnected = 2,
-        All = 3
+        Connected = 1
     }
 
     public class Network
     {
         internal Network(NetworkInterface networkInterface)
         {
-            Name = networkInterface.Name;
             IsConnected = networkInterface.OperationalStatus == OperationalStatus.Up;
             IsConnectedToInternet = IsConnected
                 && networkInterface.NetworkInterfaceType != NetworkInterfaceType.Loopback
@@ -28,7 +25,6 @@ namespace Microsoft.WindowsAPICodePack.Net
                 && networkInterface.GetIPProperties().GatewayAddresses.Any(g => g.Address != null);
         }
 
-        public string Name { get; }
         public bool IsConnected { get; }
         public bool IsConnectedToInternet { get; }
     }
@@ -51,16 +47,8 @@ namespace Microsoft.WindowsAPICodePack.Net
     {
         public static NetworkCollection GetNetworks(NetworkConnectivityLevels level)
         {
-            var all = NetworkInterface.GetAllNetworkInterfaces().Select(n => new Network(n));
-            switch (level)
-            {
-                case NetworkConnectivityLevels.Connected:
-                    return new NetworkCollection(all.Where(n => n.IsConnected));
-                case NetworkConnectivityLevels.Disconnected:
-                    return new NetworkCollection(all.Where(n => !n.IsConnected));
-                default:
-                    return new NetworkCollection(all);
-            }
+            // The program asks for the Connected level only.
+            return new NetworkCollection(NetworkInterface.GetAllNetworkInterfaces().Select(n => new Network(n)).Where(n => n.IsConnected));
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Microsoft.WindowsAPICodePack.Shell
             Path = path;
         }
 
-        public string Path { get; }
+        private string Path { get; }
 
         public ShellThumbnail Thumbnail => new ShellThumbnail(Path);
 

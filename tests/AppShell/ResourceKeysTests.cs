@@ -9,8 +9,9 @@ using Xunit;
 namespace Tests.AppShell
 {
     /// <summary>
-    /// Every resource key that 003's and 002's code and XAML look up is defined in a dictionary that
-    /// 003's app.xaml merges, or in the XAML file that uses it. The files are read as text and XML.
+    /// Every resource key that the code and XAML of 003 and of DesktopWidget_WPF's views (shown in 003)
+    /// look up is defined in a dictionary that 003's app.xaml merges, or in the XAML file that uses
+    /// it; every key that 002 looks up is defined in 002's own XAML. The files are read as text and XML.
     /// </summary>
     public class ResourceKeysTests
     {
@@ -41,28 +42,33 @@ namespace Tests.AppShell
                 .Concat(new[] { "一键换壁纸", "使用教程" }.Select(t => "ic_svg_" + t))
                 .Where(k => !appKeys.Contains(k)));
 
-            var files = new[] { src, Path.Combine(root, "002_ScreenSaverWPF", "src") }
-                .SelectMany(d => Directory.EnumerateFiles(d, "*.*", SearchOption.AllDirectories))
-                .Where(f => (f.EndsWith(".cs") || f.EndsWith(".xaml")) && !f.EndsWith("MainWindow_Old.g.cs"));
-            foreach (string file in files)
+            // SCR.exe never loads 003's app.xaml.
+            string saverSrc = Path.Combine(root, "002_ScreenSaverWPF", "src");
+            var saverKeys = new HashSet<string>(Directory.EnumerateFiles(saverSrc, "*.xaml", SearchOption.AllDirectories).SelectMany(XKeys));
+            var files = new[] { (dir: src, keys: appKeys), (dir: Path.Combine(root, "DesktopWidget_WPF", "src", "View"), keys: appKeys), (dir: saverSrc, keys: saverKeys) }
+                .SelectMany(d => Directory.EnumerateFiles(d.dir, "*.*", SearchOption.AllDirectories).Select(f => (file: f, d.keys)))
+                .Where(f => (f.file.EndsWith(".cs") || f.file.EndsWith(".xaml")) && !f.file.EndsWith("MainWindow_Old.g.cs"));
+            foreach (var (file, keys) in files)
             {
                 bool isCs = file.EndsWith(".cs");
                 string xaml = isCs ? file.Substring(0, file.Length - 3) : file; // X.xaml.cs -> X.xaml
                 bool hasXaml = xaml.EndsWith(".xaml") && File.Exists(xaml);
-                var localKeys = hasXaml
-                    ? new HashSet<string>(Regex.Matches(File.ReadAllText(xaml), @"x:Key=""([^""]+)""").Cast<Match>().Select(m => m.Groups[1].Value))
-                    : new HashSet<string>();
-                foreach (string line in File.ReadLines(file))
-                    foreach (Match m in (isCs ? CsLookup : XamlLookup).Matches(line))
-                    {
-                        string key = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
-                        // A storyboard belongs to its own view; one whose XAML isn't written yet is left to that view.
-                        if (appKeys.Contains(key) || localKeys.Contains(key) || (isCs && !hasXaml && line.Contains("Storyboard"))) continue;
-                        missing.Add($"{key} ({file.Substring(root.Length)})");
-                    }
+                var localKeys = hasXaml ? new HashSet<string>(XKeys(xaml)) : new HashSet<string>();
+                string text = File.ReadAllText(file);
+                foreach (Match m in (isCs ? CsLookup : XamlLookup).Matches(text))
+                {
+                    string key = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
+                    string line = text.Substring(text.LastIndexOf('\n', m.Index) + 1).Split('\n')[0];
+                    // A storyboard belongs to its own view; one whose XAML isn't written yet is left to that view.
+                    if (keys.Contains(key) || localKeys.Contains(key) || (isCs && !hasXaml && line.Contains("Storyboard"))) continue;
+                    missing.Add($"{key} ({file.Substring(root.Length)})");
+                }
             }
             Assert.True(missing.Count == 0, "Not defined: " + string.Join(", ", missing.Distinct()));
         }
+
+        private static IEnumerable<string> XKeys(string xaml) =>
+            Regex.Matches(File.ReadAllText(xaml), @"x:Key=""([^""]+)""").Cast<Match>().Select(m => m.Groups[1].Value);
 
         /// <summary>Adds the keys of a dictionary file and, recursively, of the dictionaries it merges.</summary>
         private static void Collect(string root, string file, HashSet<string> keys, List<string> sources, List<string> missing)

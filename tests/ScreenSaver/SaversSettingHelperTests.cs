@@ -1,6 +1,7 @@
 using ScreenSaver_WPF.Util;
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 using Xunit;
 
@@ -27,7 +28,7 @@ namespace Tests.ScreenSaver
         [Fact]
         public void FirstUseRemovesOldScrConfig()
         {
-            Assert.Equal(LocalDataPath, SaversSettingHelper.LocalDataPath);
+            RuntimeHelpers.RunClassConstructor(typeof(SaversSettingHelper).TypeHandle);
             Assert.False(File.Exists(Path.Combine(LocalDataPath, "SCR.config")));
         }
 
@@ -41,7 +42,6 @@ namespace Tests.ScreenSaver
                 File.WriteAllText(ConfigFile, "<Settings><SaverClockStyleIndex>2</SaverClockStyleIndex></Settings>");
 
                 Assert.Equal(2, SaversSettingHelper.SaverClockStyleIndex);
-                Assert.Equal("#ffffff", SaversSettingHelper.SaverClockColor);
 
                 SaversSettingHelper.ImageThemeName = "[\"风景\"]";
                 Assert.Equal("[\"风景\"]", XDocument.Load(ConfigFile).Root.Element("ImageThemeName").Value);

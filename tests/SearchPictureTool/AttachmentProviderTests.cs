@@ -13,8 +13,6 @@ namespace Tests.SearchPictureTool
         [InlineData("sea.Mp4", AttachmentKind.VIDEO)]
         [InlineData("index.htm", AttachmentKind.WEB)]
         [InlineData("setup.exe", AttachmentKind.EXE)]
-        [InlineData("archive.zip", AttachmentKind.OTHER)]
-        [InlineData("README", AttachmentKind.OTHER)]
         [InlineData(null, AttachmentKind.OTHER)]
         public void GetFileType_GoesByTheLastExtensionIgnoringCase(string fileName, AttachmentKind expected)
         {

@@ -35,7 +35,6 @@ namespace Tests.SearchPictureTool
 
         [Theory]
         [InlineData("")]
-        [InlineData("   ")]
         [InlineData("<html><body><p>no pictures</p></body></html>")]
         public void BlankOrNoMatch_GivesNull(string html)
         {

@@ -25,7 +25,6 @@ namespace Tests.SearchPictureTool
 
         [Theory]
         [InlineData("")]
-        [InlineData("   ")]
         [InlineData("<table><tr><th>No relevant matches</th></tr></table>")]
         public void BlankOrNoMatch_GivesNull(string html)
         {

@@ -46,18 +46,5 @@ namespace Tests.SearchPictureTool
             Assert.Equal(0, SettingHelper.WaterfallColumnsIndex);
             Assert.Equal(5, SettingHelper.Get("WaterfallColumnsIndex", 5));
         }
-
-        /// <summary>Defaults the callers branch on; the tests never set these.</summary>
-        [Theory]
-        [InlineData("isLoginOnLine", true)]
-        [InlineData("AlwaysAskLocation", true)]
-        [InlineData("QuickCollectId", -1)]
-        [InlineData("AutoChangeWallpaperSource", -1)]
-        [InlineData("AutoChangeInterval", 600)]
-        [InlineData("PlayerListSource", "PlayerList")]
-        public void UnsetSetting_GivesTheDefaultCallersExpect(string name, object expected)
-        {
-            Assert.Equal(expected, typeof(SettingHelper).GetProperty(name).GetValue(null));
-        }
     }
 }

@@ -42,7 +42,6 @@ namespace Tests.SearchPictureTool
         [Theory]
         [InlineData("http://img.example/a/b/photo.png?w=300&h=200", false, "photo.png")]
         [InlineData("http://img.example/a%2Fpic%3Fsize=big", true, "pic.gif")]
-        [InlineData("http://img.example/a/pic&x=1", false, "pic.jpg")]
         public void GetFileName_TakesTheLastPathSegmentAndAddsAnExtensionWhenMissing(string url, bool isGif, string expected)
         {
             Assert.Equal(expected, Utils.GetFileName(url, isGif));

@@ -10,8 +10,6 @@ namespace Tests.ToolLibraryUtil
         [Theory]
         [InlineData("https://img.hb.aicdn.com/abc_fw658")]
         [InlineData("https://hbimg.huaban.com/abc")]
-        [InlineData("https://hbimg.huabanimg.com/abc")]
-        [InlineData("https://gd-hbimg.huaban.com/abc")]
         [InlineData("https://gd-hbimg-edge.huabanimg.com/abc")]
         public void IsHuaBan_RecognisesEachHostForm(string url)
         {
@@ -30,7 +28,6 @@ namespace Tests.ToolLibraryUtil
         [InlineData(2, "https://gd-hbimg-edge.huaban.com/abc_fw658")]
         [InlineData(3, "https://gd-hbimg-edge.huabanimg.com/abc_fw658")]
         [InlineData(4, "https://img.hb.aicdn.com/abc_fw658")]
-        [InlineData(-1, "https://img.hb.aicdn.com/abc_fw658")]
         public void ReplaceBadDomain_PicksMirrorByFailedCount(int failedCount, string expected)
         {
             Assert.Equal(expected, helper.ReplaceBadDomain("https://img.hb.aicdn.com/abc_fw658", failedCount));

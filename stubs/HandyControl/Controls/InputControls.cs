@@ -53,16 +53,12 @@ namespace HandyControl.Controls
         /// </summary>
         public Func<string, OperationResult<bool>> VerifyFunc { get; set; }
 
-        /// <summary>
-        /// Runs VerifyFunc on the current text and returns whether it passed.
-        /// </summary>
-        public bool VerifyData()
+        private void VerifyData()
         {
-            if (VerifyFunc == null) return !IsError;
+            if (VerifyFunc == null) return;
             OperationResult<bool> result = VerifyFunc(Text);
             IsError = !result.Data;
             ErrorStr = result.Message;
-            return result.Data;
         }
 
         protected override void OnTextChanged(TextChangedEventArgs e)
