@@ -1,10 +1,11 @@
 // Stand-in for cn.bmob.api.Bmob / BmobWindows of the Bmob C# SDK, which no registry serves. The cloud
 // backend can't be had, so each table is kept as rows in a local JSON file (TableStore) under
-// DataFolder: FindTaskAsync really filters, orders, skips and limits those rows and turns each into
-// the model through its readFields; Create and Update write the model's fields (through its write)
-// and give the row its objectId, createdAt and updatedAt. Results and callbacks come on a pool
-// thread. Login stands for the sign-in service: it never signs anyone in and answers every user with
-// the SDK's failure, code 101 (username or password incorrect).
+// DataFolder, starting from the rows shipped in data/ beside the assembly: FindTaskAsync really
+// filters, orders, skips and limits those rows and turns each into the model through its readFields;
+// Create and Update write the model's fields (through its write) and give the row its objectId,
+// createdAt and updatedAt. Results and callbacks come on a pool thread. Login stands for the sign-in
+// service: it never signs anyone in and answers every user with the SDK's failure, code 101
+// (username or password incorrect).
 using cn.bmob.exception;
 using cn.bmob.http;
 using cn.bmob.io;
@@ -19,9 +20,9 @@ namespace cn.bmob.api
     public class Bmob
     {
         /// <summary>
-        /// Folder holding one JSON file per table; a test may point it elsewhere.
+        /// Folder holding one JSON file per table.
         /// </summary>
-        public static string DataFolder { get; set; } = Path.Combine(
+        public static string DataFolder { get; } = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "SearchPictureTool", "Bmob");
 
         /// <summary>

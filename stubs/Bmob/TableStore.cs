@@ -1,6 +1,7 @@
 // Part of the Bmob SDK stand-in: the local store that takes the place of the Bmob backend. Each table
-// is one JSON file (an array of row objects) in the data folder; rows carry objectId, createdAt and
-// updatedAt as the backend gives them. Access to the files is serialized.
+// is one JSON file (an array of row objects) in the data folder; a table with no file there starts
+// from the rows shipped in data/ beside this assembly. Rows carry objectId, createdAt and updatedAt
+// as the backend gives them. Access to the files is serialized.
 using cn.bmob.response;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -14,6 +15,8 @@ namespace cn.bmob.api
     internal static class TableStore
     {
         private static readonly object locker = new object();
+
+        private static readonly string shippedFolder = Path.Combine(Path.GetDirectoryName(typeof(TableStore).Assembly.Location), "data");
 
         internal static List<JObject> Read(string folder, string tableName)
         {
@@ -79,6 +82,10 @@ namespace cn.bmob.api
         private static List<JObject> Load(string folder, string tableName)
         {
             string path = FilePath(folder, tableName);
+            if (!File.Exists(path))
+            {
+                path = FilePath(shippedFolder, tableName);
+            }
             if (!File.Exists(path))
             {
                 return new List<JObject>();
