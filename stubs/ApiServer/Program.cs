@@ -2,14 +2,16 @@
 // Written from the client's calls in 003 Util/Communicator.cs and the reply models in Model/ApiModel and
 // Model/JsbridgeModel: each endpoint ServerApi names takes the form fields / JSON body Communicator sends and
 // answers in the shape Communicator parses ({code, data, error_msg}; code 200 is success).
-// It works from its data folder (data/*.json, data/files/): lists are filtered, sorted and paged as asked, config
-// keys are looked up, hot words, screen saver sentences, live wallpaper heat and the update check are real; feedback and uploaded images
-// are written to its store folder, and uploads are served back under files/.
+// It works from its data folder (data/*.json, data/files/ beside the program): lists are filtered, sorted and paged as
+// asked, config keys are looked up, hot words, screen saver sentences, live wallpaper heat and the update check are real;
+// feedback and uploaded images are written to store/ beside the program, and uploads are served back under files/.
+// The web pages Url names (web/*) are small plain pages calling the program's JS bridge (host object JsbridgeCallback,
+// ShowData with the types its switch handles); their picture lists come from the same data as the endpoints.
 // Pictures are blank placeholders it makes (img/WxH.png); data/files/blank.mp4 is a one-second blank video and
 // data/files/desktop-web.zip a blank web page, both stand-ins for the product's files.
-// Sign-in (SMS code, login, register, reset, token refresh, profile, phone, password) is a sign-in service: it
-// always refuses. VIP check answers not VIP, VIP receive refuses, donation orders are never paid.
-// Run: dotnet run --project stubs/ApiServer -- [--urls http://127.0.0.1:5080] [--data DIR] [--store DIR]
+// Sign-in (SMS code, login, register, reset, token refresh, profile, phone, password, the login and avatar pages) is a
+// sign-in service: it always refuses. The VIP page says not VIP, donation orders are never paid.
+// Run: dotnet run --project stubs/ApiServer -- [--urls http://127.0.0.1:5080]
 using System.IO.Compression;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -23,8 +25,8 @@ if (string.IsNullOrEmpty(builder.Configuration["urls"]))
 }
 var app = builder.Build();
 
-string dataDir = Path.GetFullPath(app.Configuration["data"] ?? Path.Combine(AppContext.BaseDirectory, "data"));
-string storeDir = Path.GetFullPath(app.Configuration["store"] ?? Path.Combine(AppContext.BaseDirectory, "store"));
+string dataDir = Path.Combine(AppContext.BaseDirectory, "data");
+string storeDir = Path.Combine(AppContext.BaseDirectory, "store");
 Directory.CreateDirectory(Path.Combine(storeDir, "upload"));
 Directory.CreateDirectory(Path.Combine(storeDir, "feedback"));
 
@@ -51,7 +53,6 @@ var sentences = Load("sentences.json").AsArray().Select(n => n!).ToList();
 var config = Load("config.json").AsObject();
 var update = Load("update.json");
 var orders = new List<JsonObject>();
-var captchas = new Dictionary<string, string>();
 var gate = new object();
 
 // 读数据：数字一律按 long 读，缺省为 0
@@ -59,6 +60,8 @@ long N(JsonNode? n, string key) => n?[key] is JsonValue v && v.TryGetValue<long>
 string S(JsonNode? n, string key) => n?[key] is JsonValue v && v.TryGetValue<string>(out var x) ? x : "";
 bool HasTag(JsonNode n, string tag) => S(n, "tags").Split(',').Contains(tag);
 bool Matches(JsonNode n, string word) => S(n, "title").Contains(word) || S(n, "tags").Contains(word);
+// 某一类图片(tableType)，给了词就只要标题或标签含这个词的
+IEnumerable<JsonNode> Common(int table, string word) => images.Where(n => N(n, "tableType") == table && (word == "" || Matches(n, word)));
 string BaseOf(HttpRequest r) => $"{r.Scheme}://{r.Host}{r.PathBase}/";
 
 // 复制一份数据，把 "~/" 换成本服务器地址
@@ -151,9 +154,6 @@ app.Map("/api/common/sentence", async (HttpRequest r) =>
 
 app.Map("/api/common/realIp", (HttpContext c) => Results.Text(c.Connection.RemoteIpAddress?.ToString() ?? ""));
 
-// 首页弹窗是广告位：不出广告
-app.Map("/api/pc/dialog", () => Reply(200, null));
-
 app.Map("/api/feedback/add", async (HttpRequest r) =>
 {
     var a = await Args(r);
@@ -181,7 +181,7 @@ app.Map("/api/upload/imageFile", async (HttpRequest r) =>
     }
     // 文件名用客户端在 extraParams.huoshanKey 里给的 key，没有就新起一个
     string name = "";
-    try { name = Path.GetFileName(S(JsonNode.Parse(form["extraParams"].ToString()), "huoshanKey")); } catch (JsonException) { }
+    try { name = S(JsonNode.Parse(form["extraParams"].ToString()), "huoshanKey"); } catch (JsonException) { }
     if (string.IsNullOrEmpty(name))
     {
         name = Guid.NewGuid().ToString("N") + Path.GetExtension(file.FileName);
@@ -198,8 +198,8 @@ app.Map("/files/{**path}", (string path) =>
 {
     foreach (var dir in new[] { Path.Combine(dataDir, "files"), storeDir })
     {
-        string full = Path.GetFullPath(Path.Combine(dir, path));
-        if (full.StartsWith(dir + Path.DirectorySeparatorChar) && File.Exists(full))
+        string full = Path.Combine(dir, path);
+        if (File.Exists(full))
         {
             return Results.File(full, new FileExtensionContentTypeProvider().TryGetContentType(full, out var type) ? type : "application/octet-stream");
         }
@@ -211,11 +211,11 @@ app.Map("/files/{**path}", (string path) =>
 app.Map("/img/{size}.png", (string size) =>
 {
     var wh = size.Split('x');
-    if (wh.Length != 2 || !int.TryParse(wh[0], out var w) || !int.TryParse(wh[1], out var h) || w < 1 || h < 1 || w > 8192 || h > 8192)
+    if (wh.Length != 2 || !int.TryParse(wh[0], out var w) || !int.TryParse(wh[1], out var h) || w < 1 || h < 1)
     {
         return Results.NotFound();
     }
-    return Results.File(Png(w, h, (x, y) => 0xD0), "image/png");
+    return Results.File(Png(w, h), "image/png");
 });
 #endregion
 
@@ -246,9 +246,7 @@ app.Map("/api/image/pcScreenV2", async (HttpRequest r) =>
 app.Map("/api/image/commonList", async (HttpRequest r) =>
 {
     var a = await Args(r);
-    int table = Int(a, "table_type", -1);
-    string word = Str(a, "search_word");
-    var list = images.Where(n => N(n, "tableType") == table && (word == "" || Matches(n, word)));
+    var list = Common(Int(a, "table_type", -1), Str(a, "search_word"));
     return Reply(200, Page(Sort(list, Str(a, "sort_type")), Int(a, "page", 0), Int(a, "page_size", 30), BaseOf(r)));
 });
 
@@ -350,40 +348,9 @@ foreach (var path in new[] { "login", "register", "resetPassword", "smsCode", "u
 // 103 是客户端认的“登录已失效”：这里没有任何用户，所以任何 token 都无效
 app.Map("/api/user/updateToken", () =>
     Json(new JsonObject { ["code"] = 103, ["data"] = null, ["type"] = null, ["error_msg"] = "登录已失效，请重新登录" }));
-
-// 验证码：4 位数字的图片(base64 PNG)，答案按 token 和产品记下，校验一次作废
-app.Map("/api/captcha/refresh", async (HttpRequest r) =>
-{
-    var body = await Body(r);
-    string answer = Random.Shared.Next(0, 10000).ToString("0000");
-    lock (gate) { captchas[r.Headers["token"] + "|" + S(body, "productType")] = answer; }
-    return Json(new JsonObject { ["code"] = 200, ["base64"] = Convert.ToBase64String(Captcha(answer)) });
-});
-
-app.Map("/api/captcha/valid", async (HttpRequest r) =>
-{
-    var body = await Body(r);
-    string key = r.Headers["token"] + "|" + S(body, "productType");
-    lock (gate)
-    {
-        if (captchas.TryGetValue(key, out var answer) && answer == S(body, "captcha"))
-        {
-            captchas.Remove(key);
-            return Json(new JsonObject { ["code"] = 200, ["message"] = "验证通过" });
-        }
-    }
-    return Json(new JsonObject { ["code"] = 400, ["message"] = "验证码错误" }, 400);
-});
 #endregion
 
-#region 会员和赞赏(计费：一律未付)
-app.Map("/api/vip/check", () => Reply(200, new JsonObject
-{
-    ["can_receive"] = false, ["current_vip_expire_time"] = 0, ["last_vip_time"] = 0, ["vip_type"] = 0,
-}));
-
-app.Map("/api/vip/receive", () => Reply(403, null, "未开通会员"));
-
+#region 赞赏(计费：一律未付)
 // 下单只记下订单，二维码文本不指向任何支付
 app.Map("/api/devote/pay", async (HttpRequest r) =>
 {
@@ -416,32 +383,65 @@ app.Map("/api/devote/payResult", async (HttpRequest r) =>
         return order == null ? Reply(404, null, "订单不存在") : Reply(200, order.DeepClone());
     }
 });
+#endregion
 
-app.Map("/api/devote/list", () =>
+#region 网页(Url 的 web/* 地址)
+// 每页一段正文，套同一个外壳；按钮用宿主对象 JsbridgeCallback 的 ShowData 把 {type, data} 交给程序(JsbridgeCallback.cs 按 type 分派)
+string Html(string? s) => System.Net.WebUtility.HtmlEncode(s ?? "");
+string Button(string label, string type, string data = "''") => $"<button onclick=\"send('{type}', {data})\">{label}</button>";
+string Back(string type) => Button("返回", type);
+var features = new Dictionary<string, int> { ["电脑壁纸"] = 0, ["手机壁纸"] = 1, ["头像专题"] = 3, ["表情专题"] = 5 };
+var itemActions = new[]
 {
-    lock (gate)
-    {
-        long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        return Reply(200, new JsonArray(orders.Select(o => { var c = o.DeepClone(); c["current_time"] = now; return c; }).ToArray()));
-    }
-});
+    ("收藏", "onCollectionWallpaper"), ("快速收藏", "onFastCollectionWallpaper"), ("下载", "onDownloadWallpaper"), ("快速下载", "onFastDownloadWallpaper"),
+    ("设为壁纸", "onSetWallpaper"), ("搜同款", "onSearchSimilarFigure"), ("复制", "onCopyWallpaper"), ("加入播放列表", "onJoinTheList"),
+};
+// 图片列表(按热度前 30 张)：点图看大图，每张带程序认的各个操作；items 是交给程序的 ImageFeatureItemModel
+string Pictures(IEnumerable<JsonNode> list, string b)
+{
+    var items = Page(Sort(list, "0"), 0, 30, b);
+    var rows = items.Select((n, i) => $"<div><img width=\"160\" src=\"{Html(S(n, "thumbUrl"))}\" onclick=\"send('onClickImageListItem', {{ list: items, index: {i} }})\"> {Html(S(n, "title"))} "
+        + string.Concat(itemActions.Select(x => Button(x.Item1, x.Item2, $"items[{i}]"))) + "</div>");
+    return (items.Count == 0 ? "<p>没有图片</p>" : string.Concat(rows)) + $"<script>var items = {items.ToJsonString()};</script>";
+}
+var pages = new Dictionary<string, Func<IQueryCollection, string, string>>
+{
+    // 动态壁纸预览：MainWindow 收藏/取消收藏后调 updateCollectStatus，下载时调 updateProgress
+    ["videoPreview"] = (q, b) => $"<video src=\"{Html(q["videoUrl"])}\" autoplay loop controls width=\"100%\"></video><p id=\"progress\"></p>"
+        + Button("设为壁纸", "setWallpaper") + "<button id=\"collect\" onclick=\"send('collectWallpaper', collected)\"></button>" + Button("关闭", "closePreview")
+        + "<script>var collected; function updateCollectStatus(s) { collected = s == 1; document.getElementById('collect').textContent = collected ? '取消收藏' : '收藏'; }"
+        + $" function updateProgress(p) {{ document.getElementById('progress').textContent = '下载中 ' + p + '%'; }} updateCollectStatus({(q["isCollected"] == "1" ? 1 : 0)});</script>",
+    // 专题：imageFeatureBox 是专题选择，程序打开指定专题时把它删掉
+    ["imageFeature"] = (q, b) => "<div id=\"imageFeatureBox\">" + string.Concat(features.Keys.Select(f => $"<a href=\"imageFeature?feature={Uri.EscapeDataString(f)}\">{f}</a> ")) + "</div>"
+        + $"<h3>{Html(q["feature"])} {Html(q["category"])}</h3>" + Pictures(features.TryGetValue(q["feature"].ToString(), out var table) ? Common(table, q["category"].ToString()) : [], b),
+    ["imageSearch"] = (q, b) => $"<h3>{Html(q["word"])}</h3>" + Back("SearchResultsPageReturn") + Pictures(images.Where(n => Matches(n, q["word"].ToString())), b),
+    ["login"] = (q, b) => "<h3>登录</h3><p>此服务器不提供登录服务</p>",
+    ["modifyAvatar"] = (q, b) => "<h3>修改头像</h3><p>此服务器不提供登录服务，不能修改头像</p>" + Button("关闭", "closeModifyAvatar"),
+    ["vip"] = (q, b) => "<h3>会员</h3><p>未开通会员</p>" + Back("memberPagesReturn"),
+    ["goods"] = (q, b) => "<h3>好物推荐</h3>" + Back("DimensionalMallPageReturn"),
+    ["recognizePicture"] = (q, b) => "<h3>识图</h3>" + Back("SearchResultsPageReturn"),
+    ["aiDraw"] = (q, b) => "<h3>AI绘画</h3>" + Back("TheSearchResultsPageReturnsToTheHomePage"),
+    ["siteNavigation"] = (q, b) => "<h3>网址导航</h3>" + Back("TheSearchResultsPageReturnsToTheHomePage"),
+    ["toolLibrary"] = (q, b) => "<h3>工具库</h3>" + Back("TheSearchResultsPageReturnsToTheHomePage"),
+};
+app.Map("/web/{name}", (string name, HttpRequest r) => pages.TryGetValue(name, out var page)
+    ? Results.Content("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><script>function send(type, data) { chrome.webview.hostObjects.JsbridgeCallback.ShowData(JSON.stringify({ type: type, data: data })); }</script></head><body>"
+        + page(r.Query, BaseOf(r)) + "</body></html>", "text/html; charset=utf-8")
+    : Results.NotFound());
 #endregion
 
 app.Run();
 
-// 灰度 PNG，pixel(x, y) 给每个点的灰度
-static byte[] Png(int w, int h, Func<int, int, byte> pixel)
+// 纯灰色的灰度 PNG
+static byte[] Png(int w, int h)
 {
     using var raw = new MemoryStream();
     using (var z = new ZLibStream(raw, CompressionLevel.Optimal, true))
     {
         var row = new byte[w + 1];
+        Array.Fill(row, (byte)0xD0, 1, w);
         for (int y = 0; y < h; y++)
         {
-            for (int x = 0; x < w; x++)
-            {
-                row[x + 1] = pixel(x, y);
-            }
             z.Write(row);
         }
     }
@@ -469,23 +469,3 @@ static byte[] Png(int w, int h, Func<int, int, byte> pixel)
 }
 
 static byte[] BigEndian(uint v) => [(byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v];
-
-// 验证码图片：5x7 点阵数字放大 4 倍，白底黑字
-static byte[] Captcha(string digits)
-{
-    string[] font =
-    [
-        "01110100011001110101110011000101110", "00100011000010000100001000010001110", "01110100010000100010001000100011111",
-        "11111000100010000010000011000101110", "00010001100101010010111110001000010", "11111100001111000001000011000101110",
-        "00110010001000011110100011000101110", "11111000010001000100010000100001000", "01110100011000101110100011000101110",
-        "01110100011000101111000010001001100",
-    ];
-    const int scale = 4, pad = 8, cell = 6 * scale;
-    return Png(pad * 2 + cell * digits.Length, pad * 2 + 7 * scale, (x, y) =>
-    {
-        int cx = (x - pad) / scale, cy = (y - pad) / scale;
-        if (x < pad || y < pad || cy >= 7 || (x - pad) / cell >= digits.Length) return 0xFF;
-        int col = cx % 6;
-        return col < 5 && font[digits[(x - pad) / cell] - '0'][cy * 5 + col] == '1' ? (byte)0x20 : (byte)0xFF;
-    });
-}
