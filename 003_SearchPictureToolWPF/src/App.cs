@@ -121,6 +121,7 @@ namespace SearchPictureTool_WPF
 
             appurl = new Url();
             appserverapi = new ServerApi();
+            SaversSettingHelper.Set("ServerAddress", SettingHelper.Get<string>("ServerBaseUrl", "http://www.picturesearch.example/")); //屏保与桌面时钟也用这个服务器地址
 
             if (e.Args.Length > 0)
             {

@@ -1,5 +1,6 @@
 using ScreenSaver_WPF.Util;
 using SearchPictureTool_WPF.ViewModel;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -33,6 +34,15 @@ namespace SearchPictureTool_WPF.View.DesktopWidget
                 desktopClockSettingViewModel = new DesktopClockSettingViewModel();
                 this.DataContext = desktopClockSettingViewModel;
             }
+            // 名言类型从服务器加载出来后，选中已保存的类型
+            string[] savedTypes = (mode == "Saver" ? SaversSettingHelper.SaverSentenceTypeList : SaversSettingHelper.DesktopClockSentenceTypeList).Split(',');
+            ((INotifyCollectionChanged)sentenceTypeListBox.Items).CollectionChanged += (s, e) =>
+            {
+                foreach (var item in sentenceTypeListBox.Items.Cast<SourceListKindViewModel>().Where(p => savedTypes.Contains(p.kindName) && !sentenceTypeListBox.SelectedItems.Contains(p)).ToList())
+                {
+                    sentenceTypeListBox.SelectedItems.Add(item);
+                }
+            };
         }
 
         private void clockColorListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
