@@ -121,11 +121,14 @@ namespace LiveWallpaper_Core_2
             PipeRead();//读信息
         }
 
-        protected override async void OnExit(ExitEventArgs e)
+        protected override void OnExit(ExitEventArgs e)
         {
             // Closes the wallpaper on the same checked monitors it was shown on.
             var displayScreen = monitorsVM.Where(m => m.Checked).Select(m => m.DeviceName).ToArray();
-            await WallpaperApi.CloseWallpaper(displayScreen);
+            var closeTask = WallpaperApi.CloseWallpaper(displayScreen);
+            var frame = new DispatcherFrame();
+            closeTask.ContinueWith(_ => frame.Continue = false);
+            Dispatcher.PushFrame(frame);
         }
 
         /// <summary>
