@@ -7,6 +7,7 @@ using SearchPictureTool_WPF.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace SearchPictureTool_WPF.Dao
@@ -98,6 +99,7 @@ namespace SearchPictureTool_WPF.Dao
         public bool InsertModel(T t)
         {
             var stat = false;
+            var done = new ManualResetEventSlim(false);
             try
             {
                 if (Utils.IsNetworkAvailable())
@@ -107,16 +109,18 @@ namespace SearchPictureTool_WPF.Dao
                         if (exception != null)
                         {
                             stat = false;
+                            done.Set();
                             return;
                         }
                         if (resp != null)
                         {
                             stat = true;
                         }
+                        done.Set();
                         return;
                     }));
 
-                    stat = true;
+                    done.Wait();
                     return stat;
                 }
                 return stat;
@@ -136,6 +140,7 @@ namespace SearchPictureTool_WPF.Dao
         public bool UpdateModel(T t)
         {
             var stat = false;
+            var done = new ManualResetEventSlim(false);
             try
             {
                 if (Utils.IsNetworkAvailable())
@@ -145,16 +150,18 @@ namespace SearchPictureTool_WPF.Dao
                         if (exception != null)
                         {
                             stat = false;
+                            done.Set();
                             return;
                         }
                         if (resp != null)
                         {
                             stat = true;
                         }
+                        done.Set();
                         return;
                     }));
 
-                    stat = true;
+                    done.Wait();
                     return stat;
                 }
                 return stat;
