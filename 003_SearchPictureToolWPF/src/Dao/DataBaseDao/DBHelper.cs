@@ -79,9 +79,9 @@ namespace SearchPictureTool_WPF.Dao.DataBaseDao
                     await App._Connection.CreateTableAsync<DBDesktopWidgetModel>();
 
                     await App._Connection.CreateTableAsync<DBLocalResModel>();
-                    // InitData is async void and is not awaited. The method reports success before
-                    // the default tag is seeded, and seeding errors are not caught by this try.
-                    InitData();
+                    // InitData is awaited, so the default tag is seeded before success is reported,
+                    // and seeding errors are caught by this try.
+                    await InitData();
                     return true;
                 }
                 catch (Exception)
@@ -95,7 +95,7 @@ namespace SearchPictureTool_WPF.Dao.DataBaseDao
         /// <summary>
         /// 初始化数据
         /// </summary>
-        private static async void InitData()
+        private static async Task InitData()
         {
             DBCollectTagDao dBCollectTagDao = new DBCollectTagDao();
             var dBCollectTagModelList = await dBCollectTagDao.QueryCollectTagNotDeleteListAsync();
