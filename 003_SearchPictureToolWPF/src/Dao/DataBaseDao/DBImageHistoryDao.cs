@@ -57,17 +57,18 @@ namespace SearchPictureTool_WPF.Dao.DataBaseDao
         /// <returns></returns>
         public static async Task<ObservableCollection<DBImageHistoryModel>> QueryImageHistoryListDBByTypeAndDateAsync(Resource.ImageHistoryType imageHistoryType, DateTime? date, int skip = 0, int take = 40)
         {
-            // The date filter runs after paging, in memory. With skip 0 and take 40, only matches
-            // among the newest 40 rows come back, so a page can be short or empty even when older
-            // rows on that date exist.
-            ObservableCollection<DBImageHistoryModel> ImageHistoryList = await QueryImageHistoryListDBByTypeAsync(imageHistoryType, skip, take);
+            // The date filter runs in the query before paging, so skip and take count only rows
+            // on that date.
             if (date == null)
             {
+                ObservableCollection<DBImageHistoryModel> ImageHistoryList = await QueryImageHistoryListDBByTypeAsync(imageHistoryType, skip, take);
                 return ImageHistoryList;
             }
             // Only the calendar day of modify_time is compared, so any time of day on that date
             // matches.
-            return new ObservableCollection<DBImageHistoryModel>(ImageHistoryList.Where(v => v.modify_time.Date.Equals(date)));
+            DateTime dayStart = date.Value.Date;
+            DateTime dayEnd = dayStart.AddDays(1);
+            return new ObservableCollection<DBImageHistoryModel>(await App._Connection.Table<DBImageHistoryModel>().Where(v => v.imageHistoryType.Equals(imageHistoryType)).Where(v => v.modify_time >= dayStart && v.modify_time < dayEnd).OrderByDescending(p => p.modify_time).Skip(skip).Take(take).ToListAsync());
         }
         /// <summary>
         /// 增加近查看、本地历史查看数据
