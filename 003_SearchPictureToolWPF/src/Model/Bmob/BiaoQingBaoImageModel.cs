@@ -111,18 +111,17 @@ namespace SearchPictureTool_WPF.Model.Bmob
             this.content = input.getString("content");
 
             this.title = input.getString("title");
-            // Has no null check: if height is missing, the getInt result is null and ToString is
-            // called on it, so the read throws. The same holds for width, ranking and reportCount
-            // below. A row that lacks any of these fails to load as a whole.
-            this.height = int.Parse(input.getInt("height").ToString());
+            // If height is missing, the getInt result is null and the field is left at 0. The same
+            // holds for width, ranking and reportCount below.
+            this.height = input.getInt("height") == null ? 0 : int.Parse(input.getInt("height").ToString());
 
-            this.width = int.Parse(input.getInt("width").ToString());
+            this.width = input.getInt("width") == null ? 0 : int.Parse(input.getInt("width").ToString());
             this.largeImageUrl = input.getString("largeImageUrl");
 
             this.smallImageUrl = input.getString("smallImageUrl");
-            this.ranking = int.Parse(input.getInt("ranking").ToString());
+            this.ranking = input.getInt("ranking") == null ? 0 : int.Parse(input.getInt("ranking").ToString());
 
-            this.reportCount = int.Parse(input.getInt("reportCount").ToString());
+            this.reportCount = input.getInt("reportCount") == null ? 0 : int.Parse(input.getInt("reportCount").ToString());
 
         }
         /// <summary>
