@@ -34,14 +34,21 @@ namespace SearchPictureTool_WPF.Model.Bmob
             this.boardName = input.getString("boardName");
             this.content = input.getString("content");
             this.title = input.getString("title");
-            // getInt returns a Bmob wrapper, so the value goes through ToString and int.Parse; a
-            // missing or non-numeric column makes int.Parse throw instead of giving zero.
-            this.height = int.Parse(input.getInt("height").ToString());
-            this.width = int.Parse(input.getInt("width").ToString());
+            // getInt returns a Bmob wrapper, so the value goes through ToString and int.TryParse; a
+            // missing or non-numeric column gives zero.
+            this.height = ReadInt(input, "height");
+            this.width = ReadInt(input, "width");
             this.largeImageUrl = input.getString("largeImageUrl");
             this.smallImageUrl = input.getString("smallImageUrl");
-            this.ranking = int.Parse(input.getInt("ranking").ToString());
-            this.reportCount = int.Parse(input.getInt("reportCount").ToString());
+            this.ranking = ReadInt(input, "ranking");
+            this.reportCount = ReadInt(input, "reportCount");
+        }
+
+        private static int ReadInt(BmobInput input, string name)
+        {
+            var value = input.getInt(name);
+            int result;
+            return value != null && int.TryParse(value.ToString(), out result) ? result : 0;
         }
         /// <summary>
         /// Writes the same keys that readFields reads, so a field added to one method must be added
