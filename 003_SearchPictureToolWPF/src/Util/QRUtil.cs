@@ -1,10 +1,13 @@
 using System.Windows.Media;
+using System.Runtime.InteropServices;
 using QRCoder;
 
 namespace SearchPictureTool_WPF.Util
 {
     public class QRUtil
     {
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(System.IntPtr hObject);
         /// <summary>
         /// Error correction level Q keeps the code readable even with a logo over part of it.
         /// </summary>
@@ -20,8 +23,17 @@ namespace SearchPictureTool_WPF.Util
             System.Drawing.Bitmap bmp = qrCode.GetGraphic(pixelsPerModule, qrColor, qrBackgroundColor,null, iconSizePercent: iconSizePercent, iconBorderWidth: iconBorderWidth);
             // The GDI bitmap handle is converted into a WPF ImageSource so it can be bound
             // directly in the UI.
-            var image = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bmp.GetHbitmap(), System.IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
-            return image;
+            System.IntPtr hBitmap = bmp.GetHbitmap();
+            try
+            {
+                var image = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, System.IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return image;
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+                bmp.Dispose();
+            }
         }
     }
 }
