@@ -7,6 +7,7 @@ using SearchPictureTool_WPF.View.Control;
 using SearchPictureTool_WPF.ViewModel;
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Controls;
@@ -55,6 +56,9 @@ namespace SearchPictureTool_WPF.View
             titleTextBlock.Text = collect_tag;
             // 初始化List列表绑定
             imgListUserControl.ListItemsSource = imgResultList;
+            // An item removed here or by the list's own menu leaves the stored rows of this tag too,
+            // so next_start moves back with it and the count check below keeps loading.
+            imgResultList.CollectionChanged += (s, e) => { if (e.Action == NotifyCollectionChangedAction.Remove) next_start--; };
             // 获取图片列表
             GetImgResultList();
             // 初始化导航服务监听
@@ -106,8 +110,9 @@ namespace SearchPictureTool_WPF.View
                     }
                     else
                     {
-                        // A newly collected item goes to the top without moving next_start.
+                        // A newly collected item goes to the top and moves next_start with it.
                         this.imgResultList.Insert(0, searchItem);
+                        next_start++;
                         imgListUserControl.TipText = String.Empty;
                     }
                 }
@@ -130,7 +135,6 @@ namespace SearchPictureTool_WPF.View
             await Task.Delay(1);
             // A short page leaves the count behind next_start, which ends loading. With limit 16,
             // pages of 16 and 9 leave next_start 32 and count 25, so the next call stops here.
-            // Items removed through HandleEvent also end loading.
             if (next_start != this.imgResultList.Count())
             {
                 imgListUserControl.LoadNoMore();
@@ -162,7 +166,7 @@ namespace SearchPictureTool_WPF.View
                 }
             }
             // An empty page marks the end of the list.
-            if (imageList.Count == 0)
+            if (imageList == null || imageList.Count == 0)
             {
                 imgListUserControl.LoadEnd();
                 imgListUserControl.LoadNoMore();
