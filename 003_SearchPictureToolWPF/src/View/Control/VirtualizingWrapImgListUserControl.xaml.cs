@@ -1178,13 +1178,14 @@ namespace SearchPictureTool_WPF.View.Control
             }
             // Recorded in history before the file is fetched, once the user confirms.
             searchItem.UpdateOrInsertImageHistoryByPhotoPath(ImageHistoryType.Wallpaper);
-            if (!System.IO.File.Exists(tempFilePath))
+            string itemTempFilePath = FolderPath.Temp + "\\" + searchItem.MD5FileName;
+            if (!System.IO.File.Exists(itemTempFilePath))
             {
                 DownloadTmpFile(searchItem, "wallpaper");
             }
             else
             {
-                SetWallpaper(tempFilePath);
+                SetWallpaper(itemTempFilePath);
             }
         }
 
@@ -1213,7 +1214,8 @@ namespace SearchPictureTool_WPF.View.Control
             var searchItem = (from v in (ListItemsSource as ObservableCollection<SearchResultListViewModel>).ToList()
                               where v.img_id == img_id
                               select v).ToList().First();
-            if (!System.IO.File.Exists(tempFilePath))
+            string itemTempFilePath = FolderPath.Temp + "\\" + searchItem.MD5FileName;
+            if (!System.IO.File.Exists(itemTempFilePath))
             {
                 DownloadTmpFile(searchItem, "copy");
             }
@@ -1223,7 +1225,7 @@ namespace SearchPictureTool_WPF.View.Control
                 {
                     BitmapImage src = new BitmapImage();
                     src.BeginInit();
-                    src.UriSource = new Uri(tempFilePath);
+                    src.UriSource = new Uri(itemTempFilePath);
                     src.CacheOption = BitmapCacheOption.Default;
                     src.CreateOptions = BitmapCreateOptions.IgnoreColorProfile;
                     src.EndInit();
@@ -1273,10 +1275,8 @@ namespace SearchPictureTool_WPF.View.Control
 
         private void moreButton_Click(object sender, RoutedEventArgs e)
         {
-            // Clears the shared temp path so the next action from this menu goes through
-            // DownloadTmpFile, which rebuilds the path for this picture, instead of reusing the
-            // file of the picture whose menu was opened before.
-            tempFilePath = string.Empty;
+            // Actions from this menu look up the temp file of their own picture, so the shared
+            // temp path is left as it is for a download that is still in progress.
             ((((sender as Button).Parent as SimplePanel).Children[1]) as Popup).IsOpen = true;
         }
 
