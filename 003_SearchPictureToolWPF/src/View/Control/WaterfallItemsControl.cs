@@ -49,8 +49,9 @@ DependencyProperty.Register(nameof(Columns), typeof(int), typeof(WaterfallItemsC
             if (SettingHelper.WaterfallColumnsIndex == 0)
             {
                 // With WaterfallColumnsIndex 0 the count follows the width. For example,
-                // ActualWidth 1250 and ItemWidth 300 give 4 columns.
-                columns = (int)(ActualWidth / ItemWidth); // 根据ItemWidth值计算列数
+                // an available width of 1250 and ItemWidth 300 give 4 columns.
+                var width = double.IsInfinity(availableSize.Width) ? ActualWidth : availableSize.Width;
+                columns = (int)(width / ItemWidth); // 根据ItemWidth值计算列数
             }
             else
             {
@@ -123,7 +124,7 @@ DependencyProperty.Register(nameof(Columns), typeof(int), typeof(WaterfallItemsC
             {
                 // Must give the same count as MeasureOverride, or the children land in columns
                 // that differ from the measured ones.
-                columns = (int)(ActualWidth / ItemWidth); // 根据ItemWidth值计算列数
+                columns = (int)(finalSize.Width / ItemWidth); // 根据ItemWidth值计算列数
             }
             else
             {
