@@ -83,7 +83,13 @@ namespace SearchPictureTool_WPF.View
             }
 
             isLoad = true;
+            isChange = false;
+            ObservableCollection<SearchResultListViewModel> loadList = imgResultList;
             await Task.Delay(100);
+            if (loadList != imgResultList)
+            {
+                return;
+            }
 
             // skip is advanced by take after every page, so a count that differs means the last
             // page came back short and nothing more exists. With take 40, after one page skip is
@@ -96,12 +102,20 @@ namespace SearchPictureTool_WPF.View
             }
 
             ObservableCollection<DBImageHistoryModel> imageList = await DBImageHistoryDao.QueryImageHistoryListDBByTypeAndDateAsync(imageHistoryType, historyDatePicker.SelectedDate, skip, take);
+            if (loadList != imgResultList)
+            {
+                return;
+            }
             if (imageList != null && imageList.Count != 0)
             {
                 foreach (DBImageHistoryModel dbModel in imageList)
                 {
-                    // isChange is set when the history type changes mid-load, so this loop stops
-                    // adding rows from the old query.
+                    // A type change mid-load swaps the list, so this loop stops adding rows from
+                    // the old query.
+                    if (loadList != imgResultList)
+                    {
+                        return;
+                    }
                     if (isChange)
                     {
                         ChangeLoadStatus(false);
@@ -114,14 +128,22 @@ namespace SearchPictureTool_WPF.View
                 }
             }
 
+            if (loadList != imgResultList)
+            {
+                return;
+            }
             // Reached with a null result too, since the earlier check only guards the loop.
-            if (imageList.Count == 0)
+            if (imageList == null || imageList.Count == 0)
             {
                 imgListUserControl.LoadEnd();
                 imgListUserControl.LoadNoMore();
             }
             skip += take;
             await Task.Delay(100);
+            if (loadList != imgResultList)
+            {
+                return;
+            }
             ChangeLoadStatus(false);
             imgListUserControl.LoadEnd();
         }
@@ -150,8 +172,8 @@ namespace SearchPictureTool_WPF.View
             imgListUserControl.ListItemsSource = imgResultList;
             imgListUserControl.Load();
             skip = 0;
-            // Unblocks the next load at once, even if the previous one is still awaiting; isChange
-            // is what stops it.
+            // Unblocks the next load at once, even if the previous one is still awaiting; the
+            // collection swap is what stops it.
             isLoad = false;
         }
 
