@@ -316,9 +316,11 @@ namespace SearchPictureTool_WPF.View
                     // Width 0 means the size is unknown, so it is read once from the file.
                     if (searchItem.Photo_width == 0)
                     {
-                        System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(tempFilePath);
-                        searchItem.Photo_width = bitmap.Size.Width;
-                        searchItem.Photo_height = bitmap.Size.Height;
+                        using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(tempFilePath))
+                        {
+                            searchItem.Photo_width = bitmap.Size.Width;
+                            searchItem.Photo_height = bitmap.Size.Height;
+                        }
                     }
                     searchItem.Photo_size = new FileInfo(tempFilePath).Length.ToString();
                 }
@@ -373,9 +375,11 @@ namespace SearchPictureTool_WPF.View
                     }
                     if (searchItem.Photo_width == 0)
                     {
-                        System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(tempFilePath);
-                        searchItem.Photo_width = bitmap.Size.Width;
-                        searchItem.Photo_height = bitmap.Size.Height;
+                        using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(tempFilePath))
+                        {
+                            searchItem.Photo_width = bitmap.Size.Width;
+                            searchItem.Photo_height = bitmap.Size.Height;
+                        }
                     }
                 }
                 catch (PathTooLongException)
