@@ -84,10 +84,16 @@ namespace SearchPictureTool_WPF.View
 
             descScrollViewer.ScrollToTop();
             // The inner ScrollViewer is found once in the visual tree and cached; if the template
-            // is not built yet it stays null and the slide is skipped.
+            // is not built yet the slide is run again once the page has loaded.
             GetScrollViewer();
             if (scrollViewer == null)
             {
+                if (!IsLoaded)
+                {
+                    RoutedEventHandler onLoaded = null;
+                    onLoaded = (s, e) => { Loaded -= onLoaded; InitBinding(); };
+                    Loaded += onLoaded;
+                }
                 return;
             }
 
