@@ -50,6 +50,7 @@ namespace SearchPictureTool_WPF.View
         int limit = 16;
         bool isLoad = false;
         bool isChange = false;
+        int loadVersion = 0;
         int next_start = 0;
         public bool isClosed = false;
 
@@ -118,6 +119,7 @@ namespace SearchPictureTool_WPF.View
             emptyStackPanel.Visibility = Visibility.Collapsed;
             next_start = 0;
             isLoad = false;
+            loadVersion++;
             buyVipUserControl.Visibility = Visibility.Collapsed;
             //用于“添加壁纸”列表项
             string kindName = string.Empty;
@@ -142,6 +144,7 @@ namespace SearchPictureTool_WPF.View
                 return;
             }
             isLoad = true;
+            int version = loadVersion;
 
             await Task.Delay(1);
             if (sourceTextKindListView.SelectedIndex == 3 && next_start != liveWallpaperList.Count() - 1)
@@ -159,18 +162,21 @@ namespace SearchPictureTool_WPF.View
             if (kindName == "全部" && sourceTextKindListView.SelectedIndex == 3)
             {
                 ObservableCollection<DBLiveWallpaperModel> dbLiveWallpaperModels = await DBLiveWallpaperDao.QueryLiveWallpaperListDBWithLimitAsync(next_start, limit);
+                if (version != loadVersion)
+                {
+                    return;
+                }
                 if (dbLiveWallpaperModels != null && dbLiveWallpaperModels.Count != 0)
                 {
                     loadingStackPanel.Visibility = Visibility.Collapsed;
                     foreach (var item in dbLiveWallpaperModels)
                     {
-                        if (isChange)
-                        {
-                            ChangeLoadStatus(false);
-                            return;
-                        }
                         liveWallpaperList.Add(new LiveWallpaperListViewModel(item));
                         await Task.Delay(App.itemDelayTime);
+                        if (version != loadVersion)
+                        {
+                            return;
+                        }
                     }
                 }
                 else
@@ -182,18 +188,21 @@ namespace SearchPictureTool_WPF.View
             else
             {
                 LiveWpListModel liveWpListModel = await Communicator.GetLiveWpList(1, (kindName == "全部" ? string.Empty : kindName), kind, next_start, searchBarUserControl.searchTextBox.Text);
+                if (version != loadVersion)
+                {
+                    return;
+                }
                 if (liveWpListModel != null && liveWpListModel.code == 200 && liveWpListModel.data != null && liveWpListModel.data.Count() != 0)
                 {
                     loadingStackPanel.Visibility = Visibility.Collapsed;
                     foreach (var item in liveWpListModel.data)
                     {
-                        if (isChange)
-                        {
-                            ChangeLoadStatus(false);
-                            return;
-                        }
                         liveWallpaperList.Add(new LiveWallpaperListViewModel(item));
                         await Task.Delay(App.itemDelayTime);
+                        if (version != loadVersion)
+                        {
+                            return;
+                        }
                     }
                     next_start += 1;
                 }
@@ -210,7 +219,10 @@ namespace SearchPictureTool_WPF.View
                 ElementName = "liveWallpaperListControl"
             });
             await Task.Delay(100);
-            ChangeLoadStatus(false);
+            if (version == loadVersion)
+            {
+                ChangeLoadStatus(false);
+            }
         }
 
         private void ChangeLoadStatus(bool status)
@@ -608,6 +620,10 @@ namespace SearchPictureTool_WPF.View
                 return;
             }
             liveWallpaperItem.IsDownloading = false;
+            if (e.Cancelled || e.Error != null)
+            {
+                return;
+            }
             CustomerDialog customerDialog = new CustomerDialog((Application.Current.FindResource("ic_svg_path_success") as Path).Data,
                         Utils.FindColorInResource("customerdialog_path_foreground_ok"),
                         Utils.GetResource("Public_Info"),
