@@ -33,17 +33,23 @@ namespace SearchPictureTool_WPF.View
         /// </summary>
         private async void Init()
         {
-            // 获取捐赠价格列表
-            var list = await Communicator.GetVipOpenPriceList();
-            vipPriceListView.ItemsSource = list;
-            // 获取捐赠价格介绍文本
-            var value = await Communicator.GetCommonOrange("orange_devote_introduce");
-            vipIntroduceTextTextBlock.Text = value.value;
-            // 获取微店二维码
-            var qrcode = await Communicator.GetCommonOrange("DEVOTE_WEI_DIAN_QRCODE");
-            // The stored text is used directly as an absolute image URI; the Uri constructor
-            // throws on a relative or malformed string.
-            weidianQRCodeImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(qrcode.value));
+            try
+            {
+                // 获取捐赠价格列表
+                var list = await Communicator.GetVipOpenPriceList();
+                vipPriceListView.ItemsSource = list;
+                // 获取捐赠价格介绍文本
+                var value = await Communicator.GetCommonOrange("orange_devote_introduce");
+                vipIntroduceTextTextBlock.Text = value.value;
+                // 获取微店二维码
+                var qrcode = await Communicator.GetCommonOrange("DEVOTE_WEI_DIAN_QRCODE");
+                // The stored text is used directly as an absolute image URI; the Uri constructor
+                // throws on a relative or malformed string.
+                weidianQRCodeImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(qrcode.value));
+            }
+            catch (Exception)
+            {
+            }
         }
 
         /// <summary>
@@ -126,8 +132,8 @@ namespace SearchPictureTool_WPF.View
             // 声明故事板
             Storyboard isigninStoryboard = FindResource("signGridOut") as Storyboard;
             Storyboard issignupStoryboard = FindResource("homeGridIn") as Storyboard;
-            isigninStoryboard.Begin(homeGrid);
-            issignupStoryboard.Begin(signGrid);
+            isigninStoryboard.Begin(signGrid);
+            issignupStoryboard.Begin(homeGrid);
         }
 
         private void passwordPasswordBox_GotFocus(object sender, RoutedEventArgs e)
