@@ -153,18 +153,18 @@ namespace SearchPictureTool_WPF.View
 
         private void InitDataCheckerEventTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            if (mainLoadingGrid.Visibility == Visibility.Visible)
+            Utils.RunOnUIThread(Dispatcher, () =>
             {
-                Utils.RunOnUIThread(Dispatcher, () =>
+                if (mainLoadingGrid.Visibility == Visibility.Visible)
                 {
                     mainLoadingTextBlock.Text = Utils.GetResource("No_Network");
                     reloadButton.Visibility = Visibility.Visible;
                     mainLoadingEmptyImage.Visibility = Visibility.Visible;
                     mainLoadingImage.Visibility = Visibility.Hidden;
-                });
-                loadFailed = true;
-                initDataCheckerEventTimer.Stop();
-            }
+                    loadFailed = true;
+                    initDataCheckerEventTimer.Stop();
+                }
+            });
         }
 
         private async void reloadButton_Click(object sender, RoutedEventArgs e)
@@ -478,11 +478,11 @@ namespace SearchPictureTool_WPF.View
                     {
                         // isChange is set when the category changes or a refresh happens during
                         // this load. The rest of this page is dropped, so items from the old
-                        // category do not mix into the cleared list. Both flags are then reset.
+                        // category do not mix into the cleared list. Both flags are then reset and
+                        // the page is requested again for the new selection.
                         if (isChange)
                         {
-                            ChangeLoadStatus(false);
-                            return;
+                            break;
                         }
                         userActionImageResultList.Add(new SearchResultListViewModel(item.content));
                         // Items are added one at a time, App.itemDelayTime apart, so the list
@@ -493,6 +493,12 @@ namespace SearchPictureTool_WPF.View
             }
             catch (Exception)
             {
+            }
+            if (isChange)
+            {
+                ChangeLoadStatus(false);
+                GetMainPageImageResultList();
+                return;
             }
             // An empty list after the request shows the no-more state, whether the server returned
             // nothing or the call threw.
@@ -507,7 +513,12 @@ namespace SearchPictureTool_WPF.View
             // isLoad stays set for 100 ms after the last item is added before another page can be
             // requested.
             await System.Threading.Tasks.Task.Delay(100);
+            bool changed = isChange;
             ChangeLoadStatus(false);
+            if (changed)
+            {
+                GetMainPageImageResultList();
+            }
         }
 
         /// <summary>
