@@ -501,11 +501,11 @@ namespace SearchPictureTool_WPF.View
                         int sizeType2 = (kindListViewUserControl.sourceKindListView.SelectedItem as SourceListViewModel).sizeType;
                         string type2 = (imgListUserControl.sourceTextKindListView.SelectedItem as SourceListKindViewModel).type;
                         // sizeType -999 is a theme entry from config. It is fetched by name with
-                        // the login token and the current limit.
+                        // the login token and a fixed page size of 20.
                         if (sizeType2 == -999)
                         {
                             //直接拿官方的api过来返回数据　基本结构保持不变
-                            var list = await Communicator.GetPcScreenv2ImageList((kindListViewUserControl.sourceKindListView.SelectedItem as SourceListViewModel).sourceName, next_start, limit, MainWindow.loginSuccessfulViewModel.Token);
+                            var list = await Communicator.GetPcScreenv2ImageList((kindListViewUserControl.sourceKindListView.SelectedItem as SourceListViewModel).sourceName, next_start, 20, MainWindow.loginSuccessfulViewModel.Token);
                             if (list != null && list.Count() > 0)
                             {
                                 foreach (var item in list)
@@ -576,6 +576,9 @@ namespace SearchPictureTool_WPF.View
                             case TouXiangType.漫头:
                             case TouXiangType.情侣头像:
                                 // 漫头 and 情侣头像 map to two fixed Duitang filter tags.
+                                // next_start holds a server cursor here, so the count check is
+                                // skipped on the next call.
+                                this.isNeedCount = false;
                                 var data = await Communicator.GetDuitangFilterImgList((TouXiangType)Enum.Parse(typeof(TouXiangType), typeXM) == TouXiangType.漫头 ? "头像_卡通" : "头像_情侣", next_start);
                                 if (data != null && data.data != null && data.data.object_list != null && data.data.object_list.Count() > 0)
                                 {
@@ -681,6 +684,7 @@ namespace SearchPictureTool_WPF.View
 
                             case BiaoQingBaoType.萌萌表情包:
                                 // This is a single fixed Duitang filter tag for this category.
+                                this.isNeedCount = false;
                                 var data1 = await Communicator.GetDuitangFilterImgList("表情_萌表情", next_start);
                                 if (data1 != null && data1.data != null && data1.data.object_list != null && data1.data.object_list.Count() > 0)
                                 {
@@ -1047,14 +1051,18 @@ namespace SearchPictureTool_WPF.View
 
         private async void imgListUserControl_UC_SourceKindListViewSelectionChanged(object sender, RoutedEventArgs e)
         {
-            // A load in progress is told to stop adding items. The clear and reload below then
-            // start the new selection.
+            // A load in progress is told to stop adding items. The clear and reload below wait
+            // until it has stopped, then start the new selection.
             if (isLoad)
             {
                 isChange = true;
+                while (isChange)
+                {
+                    await Task.Delay(1);
+                }
             }
             ClearImgSearchResuList();
-            // Give the running load time to see isChange and return before starting the new one.
+            // Wait briefly before starting the new load.
             await Task.Delay(100);
             GetSearchResultList();
         }
@@ -1200,6 +1208,10 @@ namespace SearchPictureTool_WPF.View
             if (isLoad)
             {
                 isChange = true;
+                while (isChange)
+                {
+                    await Task.Delay(1);
+                }
             }
             // The sub-kind goes back to the first entry, because each category starts from its
             // default sort.
