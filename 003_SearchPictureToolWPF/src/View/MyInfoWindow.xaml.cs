@@ -63,6 +63,7 @@ namespace SearchPictureTool_WPF.View
                 webViewWindow.Show();
 
                 Close();
+                return;
             }
 
             try {
