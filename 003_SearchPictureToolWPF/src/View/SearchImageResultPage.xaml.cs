@@ -42,6 +42,8 @@ namespace SearchPictureTool_WPF.View
         bool isLoad;
         // 是否中断搜索
         bool isChange;
+        // Incremented on every clear; a load whose captured value differs is stale and stops.
+        int loadGeneration;
         // 是否为第一次搜索
         bool isFirst;
         // 搜狗图片识别返回的start
@@ -173,9 +175,11 @@ namespace SearchPictureTool_WPF.View
             // Set before the first await so a second scroll or wheel event that arrives during the
             // delay sees the flag and returns.
             isLoad = true;
+            int generation = loadGeneration;
             // Yields once so a pending selection change or clear can run before the guard checks
             // the list count.
             await Task.Delay(10);
+            if (generation != loadGeneration) return;
 
             // Rejects a request unless next_start equals the number of items already shown, so a
             // page is never fetched twice and a fetch started against a cleared list is dropped.
@@ -196,7 +200,11 @@ namespace SearchPictureTool_WPF.View
                     // The query key is fetched once per image and reused for every later page
                     // until the list is cleared.
                     if (string.IsNullOrEmpty(queryKey))
-                        queryKey = await Communicator.GetSearchByImageSogouQuery(filePath);
+                    {
+                        string sogouKey = await Communicator.GetSearchByImageSogouQuery(filePath);
+                        if (generation != loadGeneration) return;
+                        queryKey = sogouKey;
+                    }
                     if (string.IsNullOrEmpty(queryKey))
                     {
                         eventBus.Post(new ToastEvent { ToastText = Utils.GetResource("No_More") }, TimeSpan.Zero);
@@ -210,6 +218,7 @@ namespace SearchPictureTool_WPF.View
                     {
                         // 进行搜索
                         SearchByImageSoGouModel searchByImageSoGouModel = await Communicator.GetSearchByImageSogouList(queryKey, next_start);
+                        if (generation != loadGeneration) return;
                         // 判断搜索到的列表是否为空
                         if (searchByImageSoGouModel == null || searchByImageSoGouModel.data == null || searchByImageSoGouModel.data.items == null)
                         {
@@ -223,14 +232,15 @@ namespace SearchPictureTool_WPF.View
                         // 搜索结果列表数据加入页面
                         foreach (var item in searchByImageSoGouModel.data.items)
                         {
-                            // isChange is set when the source changes mid-load; each item checks
-                            // it so a stale result stream stops adding to the new list.
+                            // isChange is checked per item; a load made stale by a clear also returns
+                            // after each await, so a stale result stream stops adding to the new list.
                             if (isChange != true)
                             {
                                 searchResultList.Add(new SearchResultListViewModel(item));
                                 // Adds items one at a time with a pause so the waterfall list
                                 // animates in rather than appearing all at once.
                                 await Task.Delay(App.itemDelayTime);
+                                if (generation != loadGeneration) return;
                             }
                             else
                             {
@@ -246,18 +256,22 @@ namespace SearchPictureTool_WPF.View
 
                     if (string.IsNullOrEmpty(queryKey))
                     {
-                        queryKey = await Communicator.GetSearchByImage360Imgkey(filePath, 0);
+                        string imgKey = await Communicator.GetSearchByImage360Imgkey(filePath, 0);
+                        if (generation != loadGeneration) return;
+                        queryKey = imgKey;
                         // "Error" is the value this page treats as a failed key lookup; it shows a
                         // network toast and breaks out, ending with the normal delay and load
                         // reset.
                         if (queryKey == "Error")
                         {
                             eventBus.Post(new ToastEvent { ToastText = Utils.GetResource("No_Network") }, TimeSpan.Zero);
+                            queryKey = null;
                             break;
                         }
                     }
                     // 进行搜索
                     searchByImage360Model = await Communicator.GetSearchByImage360List(queryKey, next_start);
+                    if (generation != loadGeneration) return;
                     // 判断搜索到的列表是否为空
 
                     if (searchByImage360Model == null)
@@ -283,6 +297,7 @@ namespace SearchPictureTool_WPF.View
                         {
                             searchResultList.Add(new SearchResultListViewModel(item));
                             await Task.Delay(App.itemDelayTime);
+                            if (generation != loadGeneration) return;
                         }
                         else
                         {
@@ -302,6 +317,7 @@ namespace SearchPictureTool_WPF.View
                         singlePageQueried = true;
 
                         SearchByImageBingModel searchByImageBingModel = await Communicator.GetSearchByImageBingList(filePath);
+                        if (generation != loadGeneration) return;
                         if (searchByImageBingModel == null)
                         {
                             IsNoMore(searchByImageBingModel);
@@ -323,6 +339,7 @@ namespace SearchPictureTool_WPF.View
                                 {
                                     searchResultList.Add(new SearchResultListViewModel(item));
                                     await Task.Delay(App.itemDelayTime);
+                                    if (generation != loadGeneration) return;
                                 }
                                 else
                                 {
@@ -340,6 +357,7 @@ namespace SearchPictureTool_WPF.View
                         singlePageQueried = true;
                         // 进行搜索
                         List<SearchByImageIQDBModel> singlePageItems = await Communicator.GetSearchByImageIQDBList(filePath);
+                        if (generation != loadGeneration) return;
                         // 判断搜索到的列表是否为空
                         if (singlePageItems == null || singlePageItems.Count == 0)
                         {
@@ -358,6 +376,7 @@ namespace SearchPictureTool_WPF.View
                                     searchResultList.Add(new SearchResultListViewModel(item));
 
                                     await Task.Delay(App.itemDelayTime);
+                                    if (generation != loadGeneration) return;
                                 }
                                 else
                                 {
@@ -375,6 +394,7 @@ namespace SearchPictureTool_WPF.View
 
             // 延时100毫秒后结束
             await Task.Delay(100);
+            if (generation != loadGeneration) return;
             // Resets isLoad and isChange together, so a cancel request that arrives when no load
             // is running is also cleared.
             ChangeLoadStatus(false);
@@ -431,8 +451,8 @@ namespace SearchPictureTool_WPF.View
         {
             ((ScrollViewer)resultScrollViewer).ScrollToTop();
             searchResultList.Clear();
-            // A new collection replaces the old one, so a loop still holding the old reference
-            // cannot add to the list now shown.
+            // A new collection replaces the old one; raising loadGeneration below stops a loop
+            // that is still adding.
             searchResultList = new ObservableCollection<SearchResultListViewModel>();
             imgListUserControl.ListItemsSource = searchResultList;
             imgListUserControl.Load();
@@ -441,6 +461,9 @@ namespace SearchPictureTool_WPF.View
             next_start = 0;
             isFirst = true;
             isLoad = false;
+            isChange = false;
+            loadGeneration++;
+            queryKey = null;
             // Lets a single-page source query again after a refresh or source change.
             singlePageQueried = false;
         }
@@ -450,14 +473,14 @@ namespace SearchPictureTool_WPF.View
         /// </summary>
         private async void imgListUserControl_UC_SourceKindListViewSelectionChanged(object sender, System.Windows.RoutedEventArgs e)
         {
-            // Only a running load is asked to stop; the flag is cleared again when that load calls
-            // ChangeLoadStatus.
+            // Only a running load is asked to stop; ClearImgSearchResuList then marks that load
+            // stale and clears the flag again.
             if (isLoad)
             {
                 isChange = true;
             }
             ClearImgSearchResuList();
-            // Gives the cancelled loop time to see isChange and exit before the new search starts.
+            // Gives the cancelled load a short pause before the new search starts.
             await Task.Delay(100);
             GetSearchResultList();
         }
