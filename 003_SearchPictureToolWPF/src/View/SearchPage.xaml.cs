@@ -38,6 +38,7 @@ namespace SearchPictureTool_WPF.View
         private bool isLoad = false;
         private bool isChange = false;
         private bool isFirst = true;
+        private int loadVersion = 0;
 
         private ObservableCollection<KeywordListViewModel> historySearchViewModelList = new ObservableCollection<KeywordListViewModel>();
         private ObservableCollection<CarouselImageViewModel> hotCarouselImageViewModelList = new ObservableCollection<CarouselImageViewModel>();
@@ -154,8 +155,8 @@ namespace SearchPictureTool_WPF.View
                 return;
             }
             searchtime = DateTime.Now;
-            // If a page is still streaming in, flag it so its item loop returns early instead of
-            // mixing old results into the new list.
+            // A page still streaming in is made stale by ClearImgSearchResuList below, so its item
+            // loop returns early instead of mixing old results into the new list.
             if (isLoad)
             {
                 isChange = true;
@@ -187,8 +188,8 @@ namespace SearchPictureTool_WPF.View
                 scrollViewer.ScrollToTop();
             }
             searchResultList.Clear();
-            // A new collection is assigned, not just cleared, so a loop still holding the old
-            // reference keeps adding to a list that is no longer shown.
+            // A new collection is assigned, not just cleared; raising loadVersion below stops a
+            // loop that is still adding.
             searchResultList = new ObservableCollection<SearchResultListViewModel>();
             imgListUserControl.ListItemsSource = searchResultList;
             imgListUserControl.Load();
@@ -198,6 +199,7 @@ namespace SearchPictureTool_WPF.View
             next_start = 0;
             isFirst = true;
             isLoad = false;
+            loadVersion++;
         }
 
         /// <summary>
@@ -214,6 +216,7 @@ namespace SearchPictureTool_WPF.View
                 return;
             }
             isLoad = true;
+            int version = loadVersion;
             // The short yield lets bindings settle so SelectedItem on both list views reflects the
             // current choice before it is read.
             await Task.Delay(10);
@@ -229,6 +232,7 @@ namespace SearchPictureTool_WPF.View
                     var caijiResultObject = await Communicator.GetCaijiImgList(keyWord, next_start, kind);
                     if (caijiResultObject != null)
                     {
+                        if (version != loadVersion) return;
                         next_start++;
                         IsNoMore(caijiResultObject.pins.Count());
 
@@ -236,12 +240,11 @@ namespace SearchPictureTool_WPF.View
                         for (var i = 0; i < list.Length; i++)
                         {
                             var listItem = list[i];
-                            // isChange is raised by StartSearch or a source or category change
-                            // while a load is running; the running loop stops adding items as soon
-                            // as it sees it, so stale results from the previous query never land
-                            // in the freshly cleared list. The flag is consumed here so the next
-                            // load starts clean.
-                            if (isChange)
+                            // loadVersion is raised by ClearImgSearchResuList on a new search or
+                            // a source or category change; the running loop stops adding items as
+                            // soon as it sees it, so stale results from the previous query never
+                            // land in the freshly cleared list.
+                            if (version != loadVersion)
                             {
                                 isChange = false;
                                 return;
@@ -256,12 +259,14 @@ namespace SearchPictureTool_WPF.View
                     var duitangResultObject = await Communicator.GetDuitangImgList(keyWord, next_start);
                     if (duitangResultObject != null)
                     {
+                        if (version != loadVersion) return;
                         // If the server returns the same next_start that was sent, there is no
                         // further page; loading is released without adding anything, so scrolling
                         // can retry without repeating items.
                         if (next_start == duitangResultObject.data.next_start)
                         {
                             await Task.Delay(100);
+                            if (version != loadVersion) return;
                             isLoad = false;
                             return;
                         }
@@ -272,7 +277,7 @@ namespace SearchPictureTool_WPF.View
                         for (var i = 0; i < list.Length; i++)
                         {
                             var listItem = list[i];
-                            if (isChange)
+                            if (version != loadVersion)
                             {
                                 isChange = false;
                                 return;
@@ -287,6 +292,7 @@ namespace SearchPictureTool_WPF.View
                     var sogouResultObject = await Communicator.GetSogouImgList(keyWord, next_start);
                     if (sogouResultObject != null)
                     {
+                        if (version != loadVersion) return;
                         // 每次获取的条数不定
                         next_start += sogouResultObject.data.items.Count();
                         IsNoMore(sogouResultObject.data.items.Count());
@@ -295,7 +301,7 @@ namespace SearchPictureTool_WPF.View
                         for (var i = 0; i < list.Length; i++)
                         {
                             var listItem = list[i];
-                            if (isChange)
+                            if (version != loadVersion)
                             {
                                 isChange = false;
                                 return;
@@ -310,6 +316,7 @@ namespace SearchPictureTool_WPF.View
                     var ptResultObject = await Communicator.Get360ImgList(keyWord, next_start, "4", kind);
                     if (ptResultObject != null)
                     {
+                        if (version != loadVersion) return;
                         // The offset advances by a fixed 60 per page regardless of how many items
                         // came back, e.g. 0, 60, 120.
                         next_start += 60;
@@ -319,7 +326,7 @@ namespace SearchPictureTool_WPF.View
                         for (var i = 0; i < list.Length; i++)
                         {
                             var listItem = list[i];
-                            if (isChange)
+                            if (version != loadVersion)
                             {
                                 isChange = false;
                                 return;
@@ -334,6 +341,7 @@ namespace SearchPictureTool_WPF.View
                     var baiduResultObject = await Communicator.GetBaiduImgList(keyWord, next_start, kind);
                     if (baiduResultObject != null)
                     {
+                        if (version != loadVersion) return;
                         // Fixed step of 48 per page, e.g. 0, 48, 96. Entries without objurl are
                         // skipped below but still count toward the offset.
                         next_start += 48;
@@ -343,7 +351,7 @@ namespace SearchPictureTool_WPF.View
                         for (var i = 0; i < list.Length; i++)
                         {
                             var listItem = list[i];
-                            if (isChange)
+                            if (version != loadVersion)
                             {
                                 isChange = false;
                                 return;
@@ -362,6 +370,7 @@ namespace SearchPictureTool_WPF.View
                     var _360ResultObject = await Communicator.Get360ImgList(keyWord, next_start, zoom, kind);
                     if (_360ResultObject != null)
                     {
+                        if (version != loadVersion) return;
                         next_start += 60;
                         IsNoMore(_360ResultObject.list.Count());
 
@@ -369,7 +378,7 @@ namespace SearchPictureTool_WPF.View
                         for (var i = 0; i < list.Length; i++)
                         {
                             var listItem = list[i];
-                            if (isChange)
+                            if (version != loadVersion)
                             {
                                 isChange = false;
                                 return;
@@ -386,6 +395,7 @@ namespace SearchPictureTool_WPF.View
                     var bingResultObject = await Communicator.GetBingImgList(keyWord, next_start, 60);
                     if (bingResultObject != null)
                     {
+                        if (version != loadVersion) return;
                         next_start += 60;
                         IsNoMore(bingResultObject.answers[0].images.Count());
 
@@ -393,7 +403,7 @@ namespace SearchPictureTool_WPF.View
                         for (var i = 0; i < list.Length; i++)
                         {
                             var listItem = list[i];
-                            if (isChange)
+                            if (version != loadVersion)
                             {
                                 isChange = false;
                                 return;
@@ -411,11 +421,12 @@ namespace SearchPictureTool_WPF.View
                     var compResultObject = await Communicator.GetComputerImageList(next_start, 20, keyWord, "createdAt", 3);
                     if (compResultObject != null)
                     {
+                        if (version != loadVersion) return;
                         next_start += 20;
                         IsNoMore(compResultObject);
                         foreach (var listItem in compResultObject)
                         {
-                            if (isChange)
+                            if (version != loadVersion)
                             {
                                 isChange = false;
                                 return;
@@ -430,11 +441,12 @@ namespace SearchPictureTool_WPF.View
                     var coverResultObject = await Communicator.GetCoverImageImageList(next_start, 20, keyWord, "createdAt", 1);
                     if (coverResultObject != null)
                     {
+                        if (version != loadVersion) return;
                         next_start += 20;
                         IsNoMore(coverResultObject);
                         foreach (var listItem in coverResultObject)
                         {
-                            if (isChange)
+                            if (version != loadVersion)
                             {
                                 isChange = false;
                                 return;
@@ -449,11 +461,12 @@ namespace SearchPictureTool_WPF.View
                     var avatarResultObject = await Communicator.GetTouXiangImageImageList(next_start, 20, keyWord, "createdAt");
                     if (avatarResultObject != null)
                     {
+                        if (version != loadVersion) return;
                         next_start += 20;
                         IsNoMore(avatarResultObject);
                         foreach (var listItem in avatarResultObject)
                         {
-                            if (isChange)
+                            if (version != loadVersion)
                             {
                                 isChange = false;
                                 return;
@@ -468,11 +481,12 @@ namespace SearchPictureTool_WPF.View
                     var emotiResultObject = await Communicator.GetBiaoQingBaoImageImageList(next_start, 20, keyWord, "createdAt");
                     if (emotiResultObject != null)
                     {
+                        if (version != loadVersion) return;
                         next_start += 20;
                         IsNoMore(emotiResultObject);
                         foreach (var listItem in emotiResultObject)
                         {
-                            if (isChange)
+                            if (version != loadVersion)
                             {
                                 isChange = false;
                                 return;
@@ -500,6 +514,7 @@ namespace SearchPictureTool_WPF.View
             // The short pause before releasing isLoad keeps scroll events raised by the just-added
             // items from immediately starting another load.
             await Task.Delay(100);
+            if (version != loadVersion) return;
             ChangeLoadStatus(false);
         }
 
@@ -562,8 +577,8 @@ namespace SearchPictureTool_WPF.View
             }
 
             ClearImgSearchResuList();
-            // The delay gives a running load time to notice isChange and stop before a new one
-            // begins; without it, isLoad can still be true and the call below returns immediately.
+            // The clear has made a running load stale; the delay gives it a moment before the new
+            // one begins.
             await Task.Delay(100);
 
             GetSearchResultList();
