@@ -205,7 +205,7 @@ namespace SearchPictureTool_WPF.View
                         temp += "Ctrl+";
                     }
                 }
-                if (e.Key == Key.LeftAlt || e.Key == Key.RightAlt)
+                if (e.Key == Key.LeftAlt || e.Key == Key.RightAlt || (e.Key == Key.System && (e.SystemKey == Key.LeftAlt || e.SystemKey == Key.RightAlt)))
                 {
                     if (!temp.Contains("Alt"))
                     {
@@ -219,7 +219,7 @@ namespace SearchPictureTool_WPF.View
                         temp += "Shift+";
                     }
                 }
-                Key key = e.Key;
+                Key key = e.Key == Key.System ? e.SystemKey : e.Key;
                 if (key >= Key.A && key <= Key.Z)
                 {
                     // A letter ends the combination only after at least one modifier, since the
@@ -228,7 +228,7 @@ namespace SearchPictureTool_WPF.View
                     {
                         if (temp[temp.Length - 1] == '+')
                         {
-                            temp += e.Key.ToString();
+                            temp += key.ToString();
                             // The setting key is the TextBox name, so renaming the control changes
                             // where the hotkey is stored.
                             SettingHelper.Set((sender as TextBox).Name, temp);
@@ -273,6 +273,8 @@ namespace SearchPictureTool_WPF.View
             System.Windows.Forms.FolderBrowserDialog folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
             folderBrowserDialog.Description = Utils.GetResource("Setting_Cache_Dir");
             string oldTempFolderPath = settingViewModel.TempFolderPath;
+            string oldTemp = Resource.FolderPath.Temp;
+            string oldTempEmotion = Resource.FolderPath.TempEmotion;
             if (folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 // Choosing the current folder again is ignored, so the old cache is not deleted.
@@ -304,6 +306,8 @@ namespace SearchPictureTool_WPF.View
                     {
                         new CustomerDialog(Utils.GetResource("Public_Info"), Utils.GetResource("Setting_Cache_Dir_Not_Limit"), MessageBoxButton.OK).ShowDialog();
                         settingViewModel.TempFolderPath = oldTempFolderPath;
+                        Resource.FolderPath.Temp = oldTemp;
+                        Resource.FolderPath.TempEmotion = oldTempEmotion;
                         return;
                     }
                     else
@@ -327,6 +331,8 @@ namespace SearchPictureTool_WPF.View
                 {
                     new CustomerDialog(Utils.GetResource("Public_Info"), Utils.GetResource("Setting_Cache_Dir_Not_Limit"), MessageBoxButton.OK).ShowDialog();
                     settingViewModel.TempFolderPath = oldTempFolderPath;
+                    Resource.FolderPath.Temp = oldTemp;
+                    Resource.FolderPath.TempEmotion = oldTempEmotion;
                 }
             }
         }
