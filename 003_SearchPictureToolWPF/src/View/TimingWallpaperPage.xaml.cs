@@ -552,7 +552,7 @@ namespace SearchPictureTool_WPF.View
 
         private void collectButton_Click(object sender, RoutedEventArgs e)
         {
-            PlayListViewModel playListViewModel = MainWindow.playerViewModel.TimingListViewModelList.Where(p => p.ThumbPhoto_path == timingWallpaperViewModel.imageUrl).First();
+            PlayListViewModel playListViewModel = MainWindow.playerViewModel.TimingListViewModelList.Where(p => p.ThumbPhoto_path == timingWallpaperViewModel.imageUrl).FirstOrDefault();
             if (playListViewModel == null)
             {
                 return;
