@@ -329,8 +329,9 @@ namespace SearchPictureTool_WPF.View
         /// <summary>
         /// Loads the next page for the selected source and kind into the visible list. Only one
         /// load runs at a time (isLoad), and a running load stops early once isChange is set by a
-        /// new selection. Every exit path goes through ChangeLoadStatus(false), so both flags are
-        /// cleared again.
+        /// new selection. A load whose list was replaced by ClearImgResutList returns without
+        /// touching the flags, which the new load owns; every other exit path goes through
+        /// ChangeLoadStatus(false), so both flags are cleared again.
         /// </summary>
         private async void GetImgResultList()
         {
@@ -340,6 +341,7 @@ namespace SearchPictureTool_WPF.View
                 return;
             }
             isLoad = true;
+            var loadList = imgResultList;
             if (!imgListUserControl.IsLoadNoMore)
             {
                 imgListUserControl.Load();
@@ -396,6 +398,10 @@ namespace SearchPictureTool_WPF.View
                                 // A selection change during this loop sets isChange. Returning
                                 // here stops items for the old selection being added to the new
                                 // list.
+                                if (loadList != imgResultList)
+                                {
+                                    return;
+                                }
                                 if (isChange)
                                 {
                                     ChangeLoadStatus(false);
@@ -415,7 +421,7 @@ namespace SearchPictureTool_WPF.View
                         }
                         // This advances by the requested limit, not the number returned, which is
                         // what makes the next_start check above detect a short page.
-                        next_start += limit;
+                        if (loadList == imgResultList) next_start += limit;
                         break;
                     case "collect"://收藏
                         ObservableCollection<DBImageCollectModel> imageList = new ObservableCollection<DBImageCollectModel>();
@@ -459,6 +465,10 @@ namespace SearchPictureTool_WPF.View
                                 {
                                     foreach (var item in imageList)
                                     {
+                                        if (loadList != imgResultList)
+                                        {
+                                            return;
+                                        }
                                         if (isChange)
                                         {
                                             ChangeLoadStatus(false);
@@ -469,7 +479,7 @@ namespace SearchPictureTool_WPF.View
                                     }
                                     // This branch advances by the number of items actually
                                     // returned, and only when the page is not empty.
-                                    next_start += imageList.Count;
+                                    if (loadList == imgResultList) next_start += imageList.Count;
                                 }
                                 break;
                             case "board":
@@ -505,6 +515,10 @@ namespace SearchPictureTool_WPF.View
                         {
                             foreach (var item in historyImageList)
                             {
+                                if (loadList != imgResultList)
+                                {
+                                    return;
+                                }
                                 if (isChange)
                                 {
                                     ChangeLoadStatus(false);
@@ -523,7 +537,7 @@ namespace SearchPictureTool_WPF.View
                             imgListUserControl.LoadNoMore();
                         }
 
-                        next_start += limit;
+                        if (loadList == imgResultList) next_start += limit;
                         break;
                     case "userlocal":
                         delInvalidLocalResButton.Visibility = Visibility.Visible;
@@ -560,7 +574,10 @@ namespace SearchPictureTool_WPF.View
                 // does not retry.
                 imgListUserControl.LoadNoMore();
             }
-            ChangeLoadStatus(false);
+            if (loadList == imgResultList)
+            {
+                ChangeLoadStatus(false);
+            }
         }
 
         /// <summary>
@@ -621,6 +638,7 @@ namespace SearchPictureTool_WPF.View
             next_start = 0;
             isFirst = true;
             isLoad = false;
+            isChange = false;
         }
 
         /// <summary>
