@@ -299,7 +299,7 @@ namespace SearchPictureTool_WPF.View
                     if (string.IsNullOrEmpty(imgUrl))
                         webview.Source = new Uri(App.appurl.RecognizePicture_URL);
                     else
-                        webview.Source = new Uri(App.appurl.RecognizePicture_URL + "&url=" + imgUrl);
+                        webview.Source = new Uri(App.appurl.RecognizePicture_URL + "&url=" + Uri.EscapeDataString(imgUrl));
                 }
                 else if (kind == (DrawerItemType.ToolLibrary.ToString()))
                 {
