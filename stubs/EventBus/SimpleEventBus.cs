@@ -1,8 +1,8 @@
 // Stand-in for the EventBus library (SimpleEventBus, [EventSubscriber]), which no registry serves.
 // Written from the program's calls: Register(object) collects the public one-parameter methods marked
-// [EventSubscriber]; Post(event[, delay]) delivers the event, after the delay, on a pool thread to each
-// registered method whose parameter type the event is assignable to. A handler's exception is traced
-// and does not reach the poster or the other handlers.
+// [EventSubscriber] and Unregister(object) drops them again; Post(event[, delay]) delivers the event,
+// after the delay, on a pool thread to each registered method whose parameter type the event is
+// assignable to. A handler's exception is traced and does not reach the poster or the other handlers.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -45,6 +45,15 @@ namespace EventBus
                         handlers.Add(new KeyValuePair<object, MethodInfo>(subscriber, method));
                     }
                 }
+            }
+        }
+
+        public void Unregister(object subscriber)
+        {
+            lock (locker)
+            {
+                subscribers.Remove(subscriber);
+                handlers.RemoveAll(handler => handler.Key == subscriber);
             }
         }
 

@@ -85,10 +85,12 @@ namespace SearchPictureTool_WPF.View
 
         protected override void OnClosed(EventArgs e)
         {
+            eventBus.Unregister(this);
             // webViewPage stays null for the parameterless constructor or an unknown type, hence
             // the check before disposing the WebView.
             if (webViewPage != null)
             {
+                eventBus.Unregister(webViewPage);
                 webViewPage.DisposeWebview();
             }
             base.OnClosed(e);
