@@ -161,13 +161,12 @@ namespace SearchPictureTool_WPF.ViewModel
                             coverurl = this.coverurl,
                             type = this.type,
                         };
-                        // This call is not awaited, so true is returned before the write finishes
-                        // and errors raised later are not caught here.
-                        dBBoardCollectDao.UpdateOrInsertModelListDBAsync(dBBoardCollectModel);
+                        // Awaited, so true is returned only after the write finishes.
+                        await dBBoardCollectDao.UpdateOrInsertModelListDBAsync(dBBoardCollectModel);
                     }
                     else
                     {
-                        dBBoardCollectDao.DeleteBoardCollectAsync(this._Id);
+                        await dBBoardCollectDao.DeleteBoardCollectAsync(this._Id);
                     }
                     return true;
                 }
