@@ -368,6 +368,7 @@ namespace SearchPictureTool_WPF.ViewModel
             {
                 return;
             }
+            IsDownloading = true;
             DBLiveWallpaperModel temp = await DBLiveWallpaperDao.QueryLiveWallpaperListDBByInternetfilePathAsync(internetfilePath);
 
             if (temp != null)
@@ -386,6 +387,7 @@ namespace SearchPictureTool_WPF.ViewModel
                     Communicator.UploadLiveWpHeat(liveWallpaperId, 1);
                     SimpleEventBus.GetDefaultEventBus().Post(new ClosePreviewEvent());
 
+                    IsDownloading = false;
                     return;
                 } else
                 {
@@ -400,10 +402,9 @@ namespace SearchPictureTool_WPF.ViewModel
             string downloadTarget = Path.GetFullPath(DirectoryPath + "\\" + downloadFileName);
             if (string.IsNullOrEmpty(downloadFileName) || !downloadTarget.StartsWith(downloadDirectory, StringComparison.OrdinalIgnoreCase))
             {
+                IsDownloading = false;
                 return;
             }
-            // Set before the download starts so repeated clicks return early.
-            IsDownloading = true;
             if (!Directory.Exists(DirectoryPath))
             {
                 Directory.CreateDirectory(DirectoryPath);
