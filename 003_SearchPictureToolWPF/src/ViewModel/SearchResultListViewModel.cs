@@ -949,10 +949,11 @@ namespace SearchPictureTool_WPF.ViewModel
             photo_width = source.Width;
             photo_height = source.Height;
             photo_size = source.Size;
-            // The source's already-loaded thumbnail is reused, and the large URL goes to
-            // Reallocal_photo_path only, so real_photo_path is not set by this constructor.
+            // The source's already-loaded thumbnail is reused, and the large URL goes to both
+            // Reallocal_photo_path and real_photo_path.
             Photo_path = source.ThumbUrlBI;
             Reallocal_photo_path = source.LargeUrl;
+            real_photo_path = source.LargeUrl;
             isimage = true;
         }
 
