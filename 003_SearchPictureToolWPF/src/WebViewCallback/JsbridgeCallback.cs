@@ -237,27 +237,33 @@ namespace SearchPictureTool_WPF.WebViewCallback
          */
         private async void DoonFastCollectionWallpaper(object data)
         {
-            DBCollectTagDao dBCollectTagDao = new DBCollectTagDao();
-            ImageFeatureItemModel imageFeatureItemModel = JsonConvert.DeserializeObject<ImageFeatureItemModel>(data.ToString());
-            SearchResultListViewModel image = new SearchResultListViewModel(imageFeatureItemModel, false);
-            // QuickCollectId defaults to -1; when no tag matches, or the tag is marked deleted,
-            // the user picks a collection in the dialog instead.
-            int collect_tag_id = SettingHelper.QuickCollectId;
-            DBCollectTagModel collectTagModel = await dBCollectTagDao.QueryCollectTagByIdAsync(collect_tag_id);
-            //有收藏标签
-            if (collectTagModel != null && !collectTagModel.isdelete)
+            try
             {
-                image.collect_tag_id = collect_tag_id;
-                image.Iscollect = true;
-                // Awaited so the collect state is written before the method ends; an exception
-                // after this await is not caught by ShowData.
-                await image.UpdateOrInsertImageCollectByPhotoPath();    //更新或插入图片到本地数据库
+                DBCollectTagDao dBCollectTagDao = new DBCollectTagDao();
+                ImageFeatureItemModel imageFeatureItemModel = JsonConvert.DeserializeObject<ImageFeatureItemModel>(data.ToString());
+                SearchResultListViewModel image = new SearchResultListViewModel(imageFeatureItemModel, false);
+                // QuickCollectId defaults to -1; when no tag matches, or the tag is marked deleted,
+                // the user picks a collection in the dialog instead.
+                int collect_tag_id = SettingHelper.QuickCollectId;
+                DBCollectTagModel collectTagModel = await dBCollectTagDao.QueryCollectTagByIdAsync(collect_tag_id);
+                //有收藏标签
+                if (collectTagModel != null && !collectTagModel.isdelete)
+                {
+                    image.collect_tag_id = collect_tag_id;
+                    image.Iscollect = true;
+                    // Awaited so the collect state is written before the method ends; the catch here
+                    // takes what ShowData cannot.
+                    await image.UpdateOrInsertImageCollectByPhotoPath();    //更新或插入图片到本地数据库
+                }
+                else
+                {
+                    AddCollectWindow addCollectWindow = new AddCollectWindow(image, true);
+                    addCollectWindow.Owner = App._MainWindow;
+                    addCollectWindow.ShowDialog();
+                }
             }
-            else
+            catch (Exception)
             {
-                AddCollectWindow addCollectWindow = new AddCollectWindow(image, true);
-                addCollectWindow.Owner = App._MainWindow;
-                addCollectWindow.ShowDialog();
             }
         }
         /**
