@@ -13,16 +13,19 @@ namespace ToolLibrary.Util
         public static async Task<long> GetContentLength(string url)
         {
             long size = 0;
-            HttpClient client = new HttpClient();
-
-            // A HEAD request fetches headers only, not the body.
-            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Head, url);
-            HttpResponseMessage res = await client.SendAsync(req);
-            if (res.StatusCode == HttpStatusCode.OK)
+            using (HttpClient client = new HttpClient())
             {
-                if (res.Content.Headers.ContentLength.HasValue)
+                // A HEAD request fetches headers only, not the body.
+                using (HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Head, url))
+                using (HttpResponseMessage res = await client.SendAsync(req))
                 {
-                    size = res.Content.Headers.ContentLength.Value;
+                    if (res.StatusCode == HttpStatusCode.OK)
+                    {
+                        if (res.Content.Headers.ContentLength.HasValue)
+                        {
+                            size = res.Content.Headers.ContentLength.Value;
+                        }
+                    }
                 }
             }
             return size;
