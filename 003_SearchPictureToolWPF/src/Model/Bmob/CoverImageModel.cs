@@ -108,14 +108,14 @@ namespace SearchPictureTool_WPF.Model.Bmob
         public override void readFields(BmobInput input)
         {
             base.readFields(input);
-            this.ranking = int.Parse(input.getInt("ranking").ToString());
-            this.reportCount = int.Parse(input.getInt("reportCount").ToString());
+            this.ranking = input.getInt("ranking") == null ? 0 : int.Parse(input.getInt("ranking").ToString());
+            this.reportCount = input.getInt("reportCount") == null ? 0 : int.Parse(input.getInt("reportCount").ToString());
 
             this.smallImageUrl = input.getString("smallImageUrl");
             this.largeImageUrl = input.getString("largeImageUrl");
 
-            this.width = int.Parse(input.getInt("width").ToString());
-            this.height = int.Parse(input.getInt("height").ToString());
+            this.width = input.getInt("width") == null ? 0 : int.Parse(input.getInt("width").ToString());
+            this.height = input.getInt("height") == null ? 0 : int.Parse(input.getInt("height").ToString());
 
             this.content = input.getString("content");
             this.uriType = input.getString("uriType");

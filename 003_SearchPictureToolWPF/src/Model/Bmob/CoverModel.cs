@@ -57,9 +57,9 @@ namespace SearchPictureTool_WPF.Model.Bmob
             this.imageUrl = input.getString("imageUrl");
 
             this.id = int.Parse(input.getInt("id").ToString());
-            this.ranking = int.Parse(input.getInt("ranking").ToString());
+            this.ranking = input.getInt("ranking") == null ? 0 : int.Parse(input.getInt("ranking").ToString());
 
-            this.reportCount = int.Parse(input.getInt("reportCount").ToString());
+            this.reportCount = input.getInt("reportCount") == null ? 0 : int.Parse(input.getInt("reportCount").ToString());
 
         }
         /// <summary>

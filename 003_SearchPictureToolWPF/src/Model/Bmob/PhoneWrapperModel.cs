@@ -119,15 +119,15 @@ namespace SearchPictureTool_WPF.Model.Bmob
             this.content = input.getString("content");
 
             this.title = input.getString("title");
-            this.height = int.Parse(input.getInt("height").ToString());
+            this.height = input.getInt("height") == null ? 0 : int.Parse(input.getInt("height").ToString());
 
-            this.width = int.Parse(input.getInt("width").ToString());
+            this.width = input.getInt("width") == null ? 0 : int.Parse(input.getInt("width").ToString());
             this.largeImageUrl = input.getString("largeImageUrl");
 
             this.smallImageUrl = input.getString("smallImageUrl");
-            this.ranking = int.Parse(input.getInt("ranking").ToString());
+            this.ranking = input.getInt("ranking") == null ? 0 : int.Parse(input.getInt("ranking").ToString());
 
-            this.reportCount = int.Parse(input.getInt("reportCount").ToString());
+            this.reportCount = input.getInt("reportCount") == null ? 0 : int.Parse(input.getInt("reportCount").ToString());
             // This is the only optional field in this read: a missing isReceive becomes false
             // instead of throwing.
             this.isReceive = input.getBoolean("isReceive") == null ? false : bool.Parse(input.getBoolean("isReceive").ToString());
