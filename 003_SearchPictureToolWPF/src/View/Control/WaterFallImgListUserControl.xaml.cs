@@ -1272,16 +1272,14 @@ namespace SearchPictureTool_WPF.View.Control
                 return;
             }
             searchItem.UpdateOrInsertImageHistoryByPhotoPath(ImageHistoryType.Wallpaper);
-            // tempFilePath is cleared each time the popup opens, so this branch normally goes
-            // through DownloadTmpFile. That call still skips the download when the temp file is
-            // already present.
-            if (!System.IO.File.Exists(tempFilePath))
+            string itemTempFilePath = FolderPath.Temp + "\\" + searchItem.MD5FileName;
+            if (!System.IO.File.Exists(itemTempFilePath))
             {
                 DownloadTmpFile(searchItem, "wallpaper");
             }
             else
             {
-                SetWallpaper(tempFilePath);
+                SetWallpaper(itemTempFilePath);
             }
         }
 
@@ -1300,7 +1298,8 @@ namespace SearchPictureTool_WPF.View.Control
             string img_id = ((sender as Button).Parent as StackPanel).Tag.ToString();
             ((((((sender as Button).Parent as StackPanel).Parent as Border).Parent as StackPanel).Parent as Border).Parent as Popup).IsOpen = false;
             SearchResultListViewModel searchItem = (ListItemsSource as ObservableCollection<SearchResultListViewModel>).Where((v) => { return v.img_id == img_id; }).ToList().First();
-            if (!System.IO.File.Exists(tempFilePath))
+            string itemTempFilePath = FolderPath.Temp + "\\" + searchItem.MD5FileName;
+            if (!System.IO.File.Exists(itemTempFilePath))
             {
                 DownloadTmpFile(searchItem, "copy");
             }
@@ -1310,7 +1309,7 @@ namespace SearchPictureTool_WPF.View.Control
                 {
                     BitmapImage bitmap = new BitmapImage();
                     bitmap.BeginInit();
-                    bitmap.UriSource = new Uri(tempFilePath);
+                    bitmap.UriSource = new Uri(itemTempFilePath);
                     bitmap.CacheOption = BitmapCacheOption.Default;
                     bitmap.CreateOptions = BitmapCreateOptions.IgnoreColorProfile;
                     bitmap.EndInit();
@@ -1332,12 +1331,11 @@ namespace SearchPictureTool_WPF.View.Control
         }
 
         /// <summary>
-        /// Clears the static path left behind by an earlier item. The popup actions then miss their
-        /// File.Exists check and go through DownloadTmpFile, which derives the path for this item.
+        /// Actions from this menu look up the temp file of their own picture, so the shared temp
+        /// path is left as it is for a download that is still in progress.
         /// </summary>
         private void moreButton_Click(object sender, RoutedEventArgs e)
         {
-            tempFilePath = string.Empty;
             (((sender as Button).Parent as Grid).Children[1] as Popup).IsOpen = true;
         }
 
