@@ -562,6 +562,7 @@ namespace SearchPictureTool_WPF.View
             {
                 return;
             }
+            liveWallpaperItem.IsDownloading = true;
             DBLiveWallpaperModel dBLiveWallpaperModel = await DBLiveWallpaperDao.QueryLiveWallpaperListDBByInternetfilePathAsync(liveWallpaperItem.internetfilePath);
             if (dBLiveWallpaperModel != null)
             {
@@ -570,6 +571,7 @@ namespace SearchPictureTool_WPF.View
                     LiveWallpaperUtil.SetLiveWallpaperAsync(dBLiveWallpaperModel.filePath, dBLiveWallpaperModel.fileID, false);
                     Communicator.UploadLiveWpHeat(liveWallpaperItem.liveWallpaperId, 1);
                     eventBus.Post(new ClosePreviewEvent(), TimeSpan.Zero);
+                    liveWallpaperItem.IsDownloading = false;
                     return;
                 }
                 else
@@ -580,9 +582,9 @@ namespace SearchPictureTool_WPF.View
             string fileName = GetDownloadFileName(liveWallpaperItem.liveWallpaperName);
             if (fileName == null)
             {
+                liveWallpaperItem.IsDownloading = false;
                 return;
             }
-            liveWallpaperItem.IsDownloading = true;
             if (!Directory.Exists(liveWallpaperItem.DirectoryPath))
             {
                 Directory.CreateDirectory(liveWallpaperItem.DirectoryPath);
