@@ -198,7 +198,7 @@ namespace SearchPictureTool_WPF.View {
                         keyResult = keyResult + "Ctrl+";
                     }
                 }
-                if (e.Key == Key.LeftAlt || e.Key == Key.RightAlt) {
+                if (e.Key == Key.LeftAlt || e.Key == Key.RightAlt || (e.Key == Key.System && (e.SystemKey == Key.LeftAlt || e.SystemKey == Key.RightAlt))) {
                     if (!keyResult.Contains("Alt")) {
                         keyResult = keyResult + "Alt+";
                     }
@@ -210,8 +210,9 @@ namespace SearchPictureTool_WPF.View {
                 }
                 // A letter only completes the shortcut after at least one modifier, so the text
                 // must be longer than 3 characters and end with '+', as in "Alt+" plus "Y".
-                if (e.Key >= Key.A && e.Key <= Key.Z && keyResult.Length > 3 && keyResult[keyResult.Length - 1] == '+') {
-                    keyResult = keyResult + e.Key.ToString();
+                Key key = e.Key == Key.System ? e.SystemKey : e.Key;
+                if (key >= Key.A && key <= Key.Z && keyResult.Length > 3 && keyResult[keyResult.Length - 1] == '+') {
+                    keyResult = keyResult + key.ToString();
                     // The setting key is the TextBox name, so the XAML names must match the names
                     // checked above.
                     Util.SettingHelper.Set((sender as TextBox).Name, keyResult);
@@ -265,6 +266,8 @@ namespace SearchPictureTool_WPF.View {
             System.Windows.Forms.FolderBrowserDialog folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
             folderBrowserDialog.Description = Utils.GetResource("Setting_Cache_Dir");
             var oldTempFolderPath = settingViewModel.TempFolderPath;
+            var oldTemp = FolderPath.Temp;
+            var oldTempEmotion = FolderPath.TempEmotion;
             if (folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
                 if (settingViewModel.TempFolderPath == folderBrowserDialog.SelectedPath) {
                     return;
@@ -292,6 +295,8 @@ namespace SearchPictureTool_WPF.View {
                     if (!Directory.Exists(FolderPath.Temp) || !Directory.Exists(FolderPath.TempEmotion)) {
                         new CustomerDialog(Utils.GetResource("Public_Info"), Utils.GetResource("Setting_Cache_Dir_Not_Limit"), MessageBoxButton.OK).ShowDialog();
                         settingViewModel.TempFolderPath = oldTempFolderPath;
+                        FolderPath.Temp = oldTemp;
+                        FolderPath.TempEmotion = oldTempEmotion;
                     } else {
                         try {
                             // The old cache is deleted only after the new folders exist; errors
@@ -306,6 +311,8 @@ namespace SearchPictureTool_WPF.View {
                 } catch (UnauthorizedAccessException) {
                     new CustomerDialog(Utils.GetResource("Public_Info"), Utils.GetResource("Setting_Cache_Dir_Not_Limit"), MessageBoxButton.OK).ShowDialog();
                     settingViewModel.TempFolderPath = oldTempFolderPath;
+                    FolderPath.Temp = oldTemp;
+                    FolderPath.TempEmotion = oldTempEmotion;
                 }
             }
         }
