@@ -1824,6 +1824,11 @@ namespace SearchPictureTool_WPF.View
                 return;
             }
             liveWallpaperItem.IsDownloading = false;
+            if (e.Cancelled || e.Error != null)
+            {
+                downloadLiveWallpaperList.Remove(liveWallpaperItem);
+                return;
+            }
             if (index == 0)
             {
                 SimpleEventBus.GetDefaultEventBus().Post(new LiveWallpaperDownloadCompletedEvent() { liveWallpaperItem = liveWallpaperItem }, TimeSpan.Zero);
