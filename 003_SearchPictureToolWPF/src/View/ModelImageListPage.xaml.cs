@@ -909,12 +909,13 @@ namespace SearchPictureTool_WPF.View
                                 if (string.IsNullOrEmpty(queryKey))
                                 {
                                     // The 360 image key is made once from the file. The string
-                                    // "Error" means the upload failed: a network toast is shown
-                                    // and nothing is fetched.
+                                    // "Error" means the upload failed: a network toast is shown,
+                                    // nothing is fetched and the next load tries again.
                                     queryKey = await Communicator.GetSearchByImage360Imgkey(filePath);
                                     if (queryKey == "Error")
                                     {
                                         this.eventBus.Post(new ToastEvent() { ToastText = Utils.GetResource("No_Network") });
+                                        queryKey = null;
                                         break;
                                     }
                                 }
