@@ -35,6 +35,7 @@ namespace SearchPictureTool_WPF.View
         private bool isLoad = false;
         private bool isChange = false;
         private bool isFirst = true;
+        private int loadVersion = 0;
         public NewSearchPage()
         {
             InitializeComponent();
@@ -98,9 +99,10 @@ namespace SearchPictureTool_WPF.View
 
         /// <summary>
         /// Loads one page for the selected source and appends it item by item. isLoad makes it
-        /// single-entry: while a page is loading, repeated scroll events return at once. Setting
-        /// isChange makes any running item loop stop at its next check. Every normal exit goes
-        /// through ChangeLoadStatus(false), which clears both flags.
+        /// single-entry: while a page is loading, repeated scroll events return at once. A clear
+        /// raises loadVersion, which makes a running load stop at its next check and leave the
+        /// flags to the new load. Every normal exit goes through ChangeLoadStatus(false), which
+        /// clears both flags.
         /// </summary>
         private async void GetSearchResultList()
         {
@@ -111,6 +113,7 @@ namespace SearchPictureTool_WPF.View
             if (!isLoad && keyWord != String.Empty)
             {
                 isLoad = true;
+                int version = loadVersion;
                 // Starts the loading indicator only while the list still expects more pages, so a
                 // source that has already ended does not show a spinner again.
                 if (!imgListUserControl.IsLoadNoMore)
@@ -152,6 +155,7 @@ namespace SearchPictureTool_WPF.View
                             {
                                 var zoom = (imgListUserControl.sourceTextKindListView.SelectedItem as SourceListKindViewModel).zoom;
                                 var list_360Model = await Util.Communicator.Get360ImgList(keyWord, next_start, zoom, kind);
+                                if (version != loadVersion) return;
                                 if (list_360Model != null)
                                 {
                                     // For 360, next_start is an item offset that moves 60 per
@@ -169,7 +173,7 @@ namespace SearchPictureTool_WPF.View
                                     foreach (var item in list_360Model.list)
                                     {
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -194,6 +198,7 @@ namespace SearchPictureTool_WPF.View
                                 // on.
                                 next_start = next_start == 0 ? 1 : next_start;
                                 var list_CaiJiModel = await Util.Communicator.GetCaijiImgList(keyWord, next_start, kind);
+                                if (version != loadVersion) return;
                                 if (list_CaiJiModel != null)
                                 {
                                     next_start += 1;
@@ -206,7 +211,7 @@ namespace SearchPictureTool_WPF.View
                                     foreach (var item in list_CaiJiModel.pins)
                                     {
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -229,6 +234,7 @@ namespace SearchPictureTool_WPF.View
                                 // Duitang returns its own next_start cursor, which is stored in
                                 // place of a fixed step.
                                 var list_DuiTangImgModel = await Util.Communicator.GetDuitangImgList(keyWord, next_start);
+                                if (version != loadVersion) return;
                                 if (list_DuiTangImgModel != null)
                                 {
                                     if (list_DuiTangImgModel.data == null)
@@ -245,6 +251,7 @@ namespace SearchPictureTool_WPF.View
                                         IsNoMore(0);
                                         //等待加载取消动画结束
                                         await Task.Delay(100);
+                                        if (version != loadVersion) return;
                                         isLoad = false;
                                         break;
                                     }
@@ -259,7 +266,7 @@ namespace SearchPictureTool_WPF.View
                                     foreach (var item in list_DuiTangImgModel.data.object_list)
                                     {
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -283,6 +290,7 @@ namespace SearchPictureTool_WPF.View
                                 // only by imgListUserControl_UC_SogouKindChangeEvent. That handler
                                 // has to have run before this branch is reached.
                                 var list_SoGouModel = await Util.Communicator.GetSogouImgList(keyWord, start, soGouSearchKindModel.dm, soGouSearchKindModel.mood, soGouSearchKindModel.mode, soGouSearchKindModel.st, soGouSearchKindModel.cwidth, soGouSearchKindModel.cheight);
+                                if (version != loadVersion) return;
                                 if (list_SoGouModel != null)
                                 {
                                     // The first null test repeats the enclosing check. Only the
@@ -299,7 +307,7 @@ namespace SearchPictureTool_WPF.View
                                     foreach (var item in list_SoGouModel.data.items)
                                     {
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -320,6 +328,7 @@ namespace SearchPictureTool_WPF.View
                         case "baidu":
                             {
                                 var list_BaiduImgModel = await Util.Communicator.GetBaiduImgList(keyWord, next_start, kind);
+                                if (version != loadVersion) return;
                                 if (list_BaiduImgModel != null)
                                 {
                                     // Baidu moves 48 per page whatever count came back.
@@ -333,7 +342,7 @@ namespace SearchPictureTool_WPF.View
                                     foreach (var item in list_BaiduImgModel.linkData)
                                     {
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -359,6 +368,7 @@ namespace SearchPictureTool_WPF.View
                                 // peitu uses the same 360 call with the zoom fixed to "4". It
                                 // pages by 60 like the 360 branch.
                                 var list_360Model = await Util.Communicator.Get360ImgList(keyWord, next_start, "4", kind);
+                                if (version != loadVersion) return;
                                 if (list_360Model != null)
                                 {
                                     next_start += 60;
@@ -371,7 +381,7 @@ namespace SearchPictureTool_WPF.View
                                     foreach (var item in list_360Model.list)
                                     {
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -393,6 +403,7 @@ namespace SearchPictureTool_WPF.View
                             {
                                 // Asks for 60 images per page and moves the offset by the same 60.
                                 var list_BingModel = await Util.Communicator.GetBingImgList(keyWord, next_start, 60);
+                                if (version != loadVersion) return;
                                 if (list_BingModel != null)
                                 {
                                     next_start += 60;
@@ -412,7 +423,7 @@ namespace SearchPictureTool_WPF.View
                                     foreach (var item in list_BingModel.answers[0].images)
                                     {
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -437,6 +448,7 @@ namespace SearchPictureTool_WPF.View
                                 var hd = (imgListUserControl.sourceTextKindListView.SelectedItem as SourceListKindViewModel).hd;
                                 var latest = (imgListUserControl.sourceTextKindListView.SelectedItem as SourceListKindViewModel).latest;
                                 var list_QuarkImageModel = await Util.Communicator.GetQuarkImgList(keyWord, next_start, 20, hd, latest);
+                                if (version != loadVersion) return;
                                 // A status other than 0 is treated like a missing response.
                                 if (list_QuarkImageModel != null && list_QuarkImageModel.status == 0)
                                 {
@@ -462,7 +474,7 @@ namespace SearchPictureTool_WPF.View
                                     foreach (var item in list_QuarkImageModel.data.hit.imgInfo.item)
                                     {
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -485,6 +497,7 @@ namespace SearchPictureTool_WPF.View
                                 // Bmob-backed sources page by a fixed 20, sorted by createdAt. The
                                 // trailing number is passed as given.
                                 var list_computerimagemodels = await Util.Communicator.GetComputerImageList(next_start, 20, keyWord, "createdAt", 3);
+                                if (version != loadVersion) return;
                                 // The list-level IsNoMore only fires on null. An empty list just
                                 // leaves the loop with nothing added.
                                 IsNoMore(list_computerimagemodels);
@@ -494,7 +507,7 @@ namespace SearchPictureTool_WPF.View
                                     foreach (var item in list_computerimagemodels)
                                     {
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -515,6 +528,7 @@ namespace SearchPictureTool_WPF.View
                         case "coverimage":
                             {
                                 var list_coverimagemodels = await Util.Communicator.GetCoverImageImageList(next_start, 20, keyWord, "createdAt", 1);
+                                if (version != loadVersion) return;
                                 IsNoMore(list_coverimagemodels);
                                 if (list_coverimagemodels != null)
                                 {
@@ -522,7 +536,7 @@ namespace SearchPictureTool_WPF.View
                                     foreach (var item in list_coverimagemodels)
                                     {
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -539,6 +553,7 @@ namespace SearchPictureTool_WPF.View
                         case "avatar":
                             {
                                 var list_touxiangimagemodels = await Util.Communicator.GetTouXiangImageImageList(next_start, 20, keyWord, "createdAt");
+                                if (version != loadVersion) return;
                                 IsNoMore(list_touxiangimagemodels);
                                 if (list_touxiangimagemodels != null)
                                 {
@@ -546,7 +561,7 @@ namespace SearchPictureTool_WPF.View
                                     foreach (var item in list_touxiangimagemodels)
                                     {
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -567,6 +582,7 @@ namespace SearchPictureTool_WPF.View
                         case "emoticon":
                             {
                                 var list_biaoqingbaoimagemodel = await Util.Communicator.GetBiaoQingBaoImageImageList(next_start, 20, keyWord, "createdAt");
+                                if (version != loadVersion) return;
                                 IsNoMore(list_biaoqingbaoimagemodel);
                                 if (list_biaoqingbaoimagemodel != null)
                                 {
@@ -574,7 +590,7 @@ namespace SearchPictureTool_WPF.View
                                     foreach (var item in list_biaoqingbaoimagemodel)
                                     {
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -597,6 +613,7 @@ namespace SearchPictureTool_WPF.View
                                 //重置起始
                                 next_start = next_start == 0 ? 1 : next_start;
                                 var list_WeiBoModel = await Communicator.GetWeiBoImgList(keyWord, next_start);
+                                if (version != loadVersion) return;
                                 IsNoMore(list_WeiBoModel);
                                 if (list_WeiBoModel != null)
                                 {
@@ -622,7 +639,7 @@ namespace SearchPictureTool_WPF.View
                                             for (int i = 0; i < pic_ids.Length; i++)
                                             {
                                                 //停止正在加载的界面
-                                                if (isChange)
+                                                if (version != loadVersion)
                                                 {
                                                     isChange = false;
                                                     //修改加载状态
@@ -640,7 +657,7 @@ namespace SearchPictureTool_WPF.View
                                             for (int i = 0; i < pic_ids.Length; i++)
                                             {
                                                 //停止正在加载的界面
-                                                if (isChange)
+                                                if (version != loadVersion)
                                                 {
                                                     isChange = false;
                                                     //修改加载状态
@@ -675,6 +692,7 @@ namespace SearchPictureTool_WPF.View
                                 for (int i = 0; i < 6; i++)
                                 {
                                     var boardSearchModel = await Communicator.GetDuitangBoardImgList(keyWord, next_start);
+                                    if (version != loadVersion) return;
                                     if (boardSearchModel != null)
                                     {
                                         if (boardSearchModel.data == null)
@@ -694,6 +712,7 @@ namespace SearchPictureTool_WPF.View
                                         {
                                             //等待加载取消动画结束
                                             await Task.Delay(100);
+                                            if (version != loadVersion) return;
                                             isLoad = false;
                                             continue;
                                         }
@@ -706,7 +725,7 @@ namespace SearchPictureTool_WPF.View
                                         foreach (var item in boardSearchModel.data.object_list)
                                         {
                                             //停止正在加载的界面
-                                            if (isChange)
+                                            if (version != loadVersion)
                                             {
                                                 isChange = false;
                                                 //修改加载状态
@@ -734,6 +753,7 @@ namespace SearchPictureTool_WPF.View
                         case "tuji":
                             {
                                 var boardSearchModel = await Communicator.GetHuaBanBoardSearchList(keyWord, next_start);
+                                if (version != loadVersion) return;
                                 if (boardSearchModel != null)
                                 {
                                     if (boardSearchModel.boards == null)
@@ -750,7 +770,7 @@ namespace SearchPictureTool_WPF.View
                                         if (item.pins.Count() == 0)
                                             continue;
                                         //停止正在加载的界面
-                                        if (isChange)
+                                        if (version != loadVersion)
                                         {
                                             isChange = false;
                                             //修改加载状态
@@ -792,6 +812,7 @@ namespace SearchPictureTool_WPF.View
 
                 //等待加载取消动画结束
                 await Task.Delay(100);
+                if (version != loadVersion) return;
                 if (engine != "all")
                 {
                     ChangeLoadStatus(false);
@@ -807,6 +828,7 @@ namespace SearchPictureTool_WPF.View
         /// </summary>
         private async void GetAllSearchResult()
         {
+            int version = loadVersion;
             // With the same keyword, nothing is fetched again. The load state is reset here,
             // because the caller leaves that to this method.
             if (allkeyWord == keyWord)
@@ -830,7 +852,7 @@ namespace SearchPictureTool_WPF.View
             var caiJiModel = await Util.Communicator.GetCaijiImgList(keyWord, 0, "");
             // After each request, a source or keyword change stops the build. The sections already
             // added stay, and isChange is cleared.
-            if (isChange)
+            if (version != loadVersion)
             {
                 isChange = false;
                 return;
@@ -857,7 +879,7 @@ namespace SearchPictureTool_WPF.View
 
             //堆糖
             var duitangImgModel = await Util.Communicator.GetDuitangImgList(keyWord, 0);
-            if (isChange)
+            if (version != loadVersion)
             {
                 isChange = false;
                 return;
@@ -884,7 +906,7 @@ namespace SearchPictureTool_WPF.View
 
             //搜狗
             var soGouModel = await Util.Communicator.GetSogouImgList(keyWord, 0, -1, -1, -1, -1, -1, -1);
-            if (isChange)
+            if (version != loadVersion)
             {
                 isChange = false;
                 return;
@@ -909,7 +931,7 @@ namespace SearchPictureTool_WPF.View
 
             //百度
             var list_BaiduImgModel = await Util.Communicator.GetBaiduImgList(keyWord, 0, "0");
-            if (isChange)
+            if (version != loadVersion)
             {
                 isChange = false;
                 return;
@@ -930,12 +952,17 @@ namespace SearchPictureTool_WPF.View
 
             //微博
 
-            if (isChange)
+            if (version != loadVersion)
             {
                 isChange = false;
                 return;
             }
             var list_WeiBoModel = await Util.Communicator.GetWeiBoImgList(keyWord, 0);
+            if (version != loadVersion)
+            {
+                isChange = false;
+                return;
+            }
             if (list_WeiBoModel != null)
             {
                 if (list_WeiBoModel.ok != 0)
@@ -989,13 +1016,18 @@ namespace SearchPictureTool_WPF.View
             }
             await Task.Delay(10);
 
-            if (isChange)
+            if (version != loadVersion)
             {
                 isChange = false;
                 return;
             }
             //夸克
             var list_QuarkImageModel = await Util.Communicator.GetQuarkImgList(keyWord, 0, 6, 0, 0);
+            if (version != loadVersion)
+            {
+                isChange = false;
+                return;
+            }
             if (list_QuarkImageModel != null && list_QuarkImageModel.status == 0)
             {
                 if (list_QuarkImageModel.data == null)
@@ -1030,7 +1062,7 @@ namespace SearchPictureTool_WPF.View
             //配图
             await Task.Delay(10);
             var list_360Model = await Util.Communicator.Get360ImgList(keyWord, 0, "4", "0");
-            if (isChange)
+            if (version != loadVersion)
             {
                 isChange = false;
                 return;
@@ -1050,7 +1082,7 @@ namespace SearchPictureTool_WPF.View
             await Task.Delay(10);
             //必应
             var list_BingModel = await Util.Communicator.GetBingImgList(keyWord, 0, 3);
-            if (isChange)
+            if (version != loadVersion)
             {
                 isChange = false;
                 return;
@@ -1074,7 +1106,7 @@ namespace SearchPictureTool_WPF.View
             // Zoom "0" on the 360 call fills the plain 360 section, as opposed to the "4" used for
             // peitu.
             var list_360Model2 = await Util.Communicator.Get360ImgList(keyWord, 0, "0", "0");
-            if (isChange)
+            if (version != loadVersion)
             {
                 isChange = false;
                 return;
@@ -1157,10 +1189,11 @@ namespace SearchPictureTool_WPF.View
             boardResultList.Clear();
             next_start = 0;
             // isFirst and isLoad are reset, so the next GetSearchResultList records the search
-            // again and is not blocked by a load that is still finishing. The older loop ends when
-            // it sees isChange.
+            // again and is not blocked by a load that is still finishing. The older load ends when
+            // it sees loadVersion raised.
             isFirst = true;
             isLoad = false;
+            loadVersion++;
         }
 
         private async void imgListUserControl_UC_SourceKindListViewSelectionChanged(object sender, RoutedEventArgs e)
@@ -1173,7 +1206,7 @@ namespace SearchPictureTool_WPF.View
             }
             //等待加载取消动画结束
             ClearImgSearchResuList();
-            // The pause gives the stopped loop time to see isChange and clear it before the new
+            // The clear has made a running load stale; the pause gives it a moment before the new
             // load starts.
             await Task.Delay(100);
             GetSearchResultList();
