@@ -1,12 +1,14 @@
-using Bmob.Model;
-
-namespace SearchPictureTool_WPF.Model.DataBaseModel {
+namespace SearchPictureTool_WPF.Model.DataBaseModel
+{
     /// <summary>
-    /// Row written for every picture this page fetches into the temp cache, keyed by image id.
+    /// Download record with only message, id and path. DBNewDownloadModel carries more fields.
     /// </summary>
-    public class DBDownloadModel : BmobModel {
+    public class DBDownloadModel:BaseModel
+    {
         public string img_msg { get; set; }
+
         public string img_id { get; set; }
+
         public string download_path { get; set; }
     }
 }
