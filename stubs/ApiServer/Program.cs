@@ -1,5 +1,5 @@
-// Stand-in for the picture program's own API server (003's Url/ServerApi addresses), which can't be had.
-// Written from the client's calls in 003 Util/Communicator.cs and the reply models in Model/ApiModel and
+// Stand-in for the picture program's own API server (SearchPictureTool_WPF's Url/ServerApi addresses), which can't be had.
+// Written from the client's calls in SearchPictureTool_WPF Util/Communicator.cs and the reply models in Model/ApiModel and
 // Model/JsbridgeModel: each endpoint ServerApi names takes the form fields / JSON body Communicator sends and
 // answers in the shape Communicator parses ({code, data, error_msg}; code 200 is success).
 // It works from its data folder (data/*.json, data/files/ beside the program): lists are filtered, sorted and paged as

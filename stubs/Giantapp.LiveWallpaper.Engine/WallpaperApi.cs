@@ -1,7 +1,7 @@
 // Stand-in for the live wallpaper engine (Giantapp.LiveWallpaper.Engine), which no registry serves.
 // The engine is a renderer and is not rebuilt: this stand-in only records the options in force,
 // answers Ok for an existing file or an http(s) address and an error result for a missing one, and
-// renders nothing. Written from the calls of 001 and 003.
+// renders nothing. Written from the calls of LiveWallpaper_Core_2 and SearchPictureTool_WPF.
 using System.Windows.Threading;
 
 namespace Giantapp.LiveWallpaper.Engine
@@ -52,7 +52,7 @@ namespace Giantapp.LiveWallpaper.Engine
 
     public class ScreenOption
     {
-        /// <summary>Same order as 003's Model.ScreenOption, which sends it as a number.</summary>
+        /// <summary>Same order as SearchPictureTool_WPF's Model.ScreenOption, which sends it as a number.</summary>
         public enum ActionWhenMaximized
         {
             Pause,
@@ -64,7 +64,7 @@ namespace Giantapp.LiveWallpaper.Engine
         public ActionWhenMaximized WhenAppMaximized { get; set; }
     }
 
-    /// <summary>Named by 001's UnhandledExceptionWindow; no caller reads its members.</summary>
+    /// <summary>Named by LiveWallpaper_Core_2's UnhandledExceptionWindow; no caller reads its members.</summary>
     public class WallpaperModel
     {
     }

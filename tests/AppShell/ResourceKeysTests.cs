@@ -9,9 +9,11 @@ using Xunit;
 namespace Tests.AppShell
 {
     /// <summary>
-    /// Every resource key that the code and XAML of 003 and of DesktopWidget_WPF's views (shown in 003)
-    /// look up is defined in a dictionary that 003's app.xaml merges, or in the XAML file that uses
-    /// it; every key that 002 looks up is defined in 002's own XAML. The files are read as text and XML.
+    /// Every resource key that the code and XAML of SearchPictureTool_WPF and of DesktopWidget_WPF's
+    /// views (shown in SearchPictureTool_WPF) look up is defined in a dictionary that
+    /// SearchPictureTool_WPF's app.xaml merges, or in the XAML file that uses it; every key that
+    /// ScreenSaver_WPF looks up is defined in ScreenSaver_WPF's own XAML. The files are read as text
+    /// and XML.
     /// </summary>
     public class ResourceKeysTests
     {
@@ -24,7 +26,7 @@ namespace Tests.AppShell
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "SearchPictureTool.sln"))) root = Path.GetDirectoryName(root);
-            string src = Path.Combine(root, "003_SearchPictureToolWPF", "src");
+            string src = Path.Combine(root, "SearchPictureTool_WPF", "src");
             var appKeys = new HashSet<string>();
             var sources = new List<string>();
             var missing = new List<string>();
@@ -42,8 +44,8 @@ namespace Tests.AppShell
                 .Concat(new[] { "一键换壁纸", "使用教程" }.Select(t => "ic_svg_" + t))
                 .Where(k => !appKeys.Contains(k)));
 
-            // SCR.exe never loads 003's app.xaml.
-            string saverSrc = Path.Combine(root, "002_ScreenSaverWPF", "src");
+            // SCR.exe never loads SearchPictureTool_WPF's app.xaml.
+            string saverSrc = Path.Combine(root, "ScreenSaver_WPF", "src");
             var saverKeys = new HashSet<string>(Directory.EnumerateFiles(saverSrc, "*.xaml", SearchOption.AllDirectories).SelectMany(XKeys));
             var files = new[] { (dir: src, keys: appKeys), (dir: Path.Combine(root, "DesktopWidget_WPF", "src", "View"), keys: appKeys), (dir: saverSrc, keys: saverKeys) }
                 .SelectMany(d => Directory.EnumerateFiles(d.dir, "*.*", SearchOption.AllDirectories).Select(f => (file: f, d.keys)))

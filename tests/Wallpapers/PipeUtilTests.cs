@@ -10,9 +10,9 @@ using Xunit;
 namespace Tests.Wallpapers
 {
     /// <summary>
-    /// The pipe between 003 (PipeUtil, the server) and 001 (App.PipeRead, the client) on the pipe
-    /// "LiveWallpaper_Core". The reader here reads as PipeRead does: connect, one Read of at most
-    /// 65535 bytes, close, and connect again for the next message.
+    /// The pipe between SearchPictureTool_WPF (PipeUtil, the server) and LiveWallpaper_Core_2
+    /// (App.PipeRead, the client) on the pipe "LiveWallpaper_Core". The reader here reads as PipeRead
+    /// does: connect, one Read of at most 65535 bytes, close, and connect again for the next message.
     /// </summary>
     public class PipeUtilTests
     {
@@ -20,8 +20,8 @@ namespace Tests.Wallpapers
 
         /// <summary>
         /// One PipeRead pass. Off Windows a reconnect can reach the server that is just closing and
-        /// read nothing; 001 then reads again, as it does after any message, so empty reads are
-        /// skipped here.
+        /// read nothing; LiveWallpaper_Core_2 then reads again, as it does after any message, so empty
+        /// reads are skipped here.
         /// </summary>
         private static string ReadMessage()
         {
