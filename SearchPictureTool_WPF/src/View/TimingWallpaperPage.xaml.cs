@@ -200,10 +200,10 @@ namespace SearchPictureTool_WPF.View
         }
         /// <summary>
         /// Kind index 0 uses the static theme list, which comes from the remote query config. Any
-        /// other kind uses the fixed live list. The ii argument must be the value of initThemeIndex
+        /// other kind uses the fixed live list. The callIndex argument must be the value of initThemeIndex
         /// captured by the caller.
         /// </summary>
-        async void InitThemeTimingKindList(int ii, bool isFirst = false)
+        async void InitThemeTimingKindList(int callIndex, bool isFirst = false)
         {
             if (SettingHelper.TimingWallpaperKindIndex == 0)
             {
@@ -229,7 +229,7 @@ namespace SearchPictureTool_WPF.View
                     }
                 }
                 // Only the most recent call may publish its list. Older calls finish silently.
-                if (initThemeIndex == ii)
+                if (initThemeIndex == callIndex)
                 {
                     timingWallpaperViewModel.ThemeTimingKindList = themeStaticTimingKindList;
                     if (!Utils.NomalCheckVip())
@@ -256,7 +256,7 @@ namespace SearchPictureTool_WPF.View
                     themeLiveTimingKindList.Add(new TimingKindListViewModel() { Title = Utils.GetResource("Public_Hotest") });
                     themeLiveTimingKindList.Add(new TimingKindListViewModel() { Title = Utils.GetResource("Public_Newest") });
                 }
-                if (initThemeIndex == ii)
+                if (initThemeIndex == callIndex)
                 {
                     timingWallpaperViewModel.ThemeTimingKindList = themeLiveTimingKindList;
                     // Live wallpapers always allow a single theme only, whatever the VIP state.
@@ -437,10 +437,10 @@ namespace SearchPictureTool_WPF.View
         /// rotation, while the first load at startup leaves the play state alone. Both reset the
         /// position to the start of the new list.
         /// </summary>
-        async void DoGetTimingList(int ii, bool isFirst = false)
+        async void DoGetTimingList(int callIndex, bool isFirst = false)
         {
             await Task.Delay(300);
-            if (doGetTimingListIndex != ii)
+            if (doGetTimingListIndex != callIndex)
             {
                 return;
             }
