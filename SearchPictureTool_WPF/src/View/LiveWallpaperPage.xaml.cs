@@ -281,13 +281,13 @@ namespace SearchPictureTool_WPF.View
         {
             e.Handled = true;
             liveWallpaperList[0].SelectImgHoverVisibility = "Collapsed";
-            Array Array = (Array)e.Data.GetData(DataFormats.FileDrop);
-            if (Array != null && Array.Length != 0)
+            Array arry_path = (Array)e.Data.GetData(DataFormats.FileDrop);
+            if (arry_path != null && arry_path.Length != 0)
             {
-                if (File.Exists(Array.GetValue(0).ToString()))
+                if (File.Exists(arry_path.GetValue(0).ToString()))
                 {
-                    var attachment = Array.GetValue(0).ToString().ToString();
-                    var attachmentName = Array.GetValue(0).ToString().ToString().Split('\\').Last();
+                    var attachment = arry_path.GetValue(0).ToString();
+                    var attachmentName = arry_path.GetValue(0).ToString().Split('\\').Last();
                     var attachmentKind = AttachmentProvider.GetFileType(attachmentName);
                     switch (attachmentKind)
                     {
