@@ -77,8 +77,8 @@ namespace SearchPictureTool_WPF.View
             {
                 return;
             }
-            var path = arry_path.GetValue(0).ToString().ToString();
-            var name = arry_path.GetValue(0).ToString().ToString().Split('\\').Last();
+            var path = arry_path.GetValue(0).ToString();
+            var name = arry_path.GetValue(0).ToString().Split('\\').Last();
             // Only the file name is passed on, so the image check depends on the name alone; any
             // other file shows the warning toast instead of navigating.
             if (AttachmentProvider.GetFileType(name) == Resource.AttachmentKind.IMAGE)

@@ -449,7 +449,7 @@ namespace SearchPictureTool_WPF.View
         /// </summary>
         private void ClearImgSearchResuList()
         {
-            ((ScrollViewer)resultScrollViewer).ScrollToTop();
+            resultScrollViewer.ScrollToTop();
             searchResultList.Clear();
             // A new collection replaces the old one; raising loadGeneration below stops a loop
             // that is still adding.

@@ -191,10 +191,9 @@ namespace SearchPictureTool_WPF.View
                         // loop normally sees one file and navigates once per existing file.
                         foreach (var fileName in currentPicPathOpenfileDialog.FileNames)
                         {
-                            if (System.IO.File.Exists(fileName.ToString()))
+                            if (System.IO.File.Exists(fileName))
                             {
-                                string currentPicPath = fileName.ToString();
-                                string currentPicName = fileName.ToString().Split('\\').Last();
+                                string currentPicPath = fileName;
                                 NavigationService.Navigate(new SearchImageResultPage(currentPicPath, cm.RouteUrl));
                             }
                         }
