@@ -207,7 +207,7 @@ namespace SearchPictureTool_WPF.View
             }
             else
             {
-                var result = new CustomerDialog(Utils.GetResource("Public_Info"), Utils.GetResource("User_Update_Info_Failed"), MessageBoxButton.OK)
+                new CustomerDialog(Utils.GetResource("Public_Info"), Utils.GetResource("User_Update_Info_Failed"), MessageBoxButton.OK)
                 {
                     Owner = App._MainWindow
                 }.ShowDialog();

@@ -1273,7 +1273,6 @@ namespace SearchPictureTool_WPF.View
         /// </summary>
         private async void sourceKindListViewUserControl_UC_SourceKindListViewSelectionChanged(object sender, RoutedEventArgs e)
         {
-            var originalSource = e.OriginalSource;
             var source = sourceKindListViewUserControl.sourceKindListView.SelectedItem as SourceListViewModel;
             if (source.type == "all")
             {

@@ -58,7 +58,6 @@ namespace SearchPictureTool_WPF.View {
         private void settingKindListViewUserControl_UC_SourceKindListViewSelectionChanged(object sender, RoutedEventArgs e) {
             // Before layout, section positions cannot be measured, so no scroll is attempted.
             if ((sender as Control.SourceKindListViewUserControl).ActualHeight == 0) { return; }
-            var sourceKindListViewSelectedItem = settingKindListViewUserControl.sourceKindListView.SelectedItem;
 
             //获取标题栏区域距离选中标题的纵坐标
             //滚动区域距离选中区域的距离

@@ -211,7 +211,6 @@ namespace SearchPictureTool_WPF.View
         /// </summary>
         private async void kindListViewUserControl_UC_SourceKindListViewSelectionChanged(object sender, RoutedEventArgs e)
         {
-            var oringe = e.OriginalSource;
             var listViewItem = kindListViewUserControl.sourceKindListView.SelectedItem as SourceListViewModel;
             if (listViewItem.isKind)
             {

@@ -95,8 +95,6 @@ namespace SearchPictureTool_WPF.View.Control
                 GetScrollViewer();
                 if (scrollViewer != null)
                 {
-                    var currentIndex = scrollViewer.HorizontalOffset;
-                    var currentActualWidth = userControl.ActualWidth;
                     // The index wraps to 0 after the last item. For example, with 4 items the
                     // order is 0,1,2,3,0.
                     index = index < (imgItemsControl.Items.Count - 1) ? index + 1 : 0;
@@ -144,7 +142,6 @@ namespace SearchPictureTool_WPF.View.Control
             }
             else
             {
-                var maxHeight = scrollViewer.ScrollableHeight;
                 int index = int.Parse((sender as Grid).Tag.ToString());
                 scrollViewer.ScrollToVerticalOffset(index);
             }

@@ -116,9 +116,6 @@ namespace SearchPictureTool_WPF.View.Control
                 GetScrollViewer();
                 if (scrollViewer != null)
                 {
-                    var offset = scrollViewer.HorizontalOffset;
-                    var width = userControl.ActualWidth;
-
                     index = index < imgItemsControl.Items.Count - 1 ? index + 1 : 0;
                     imgIndexControl.SelectedIndex = index;
 
@@ -182,7 +179,6 @@ namespace SearchPictureTool_WPF.View.Control
                 scrollViewer = SearchPictureTool_WPF.Util.Utils.FindVisualChild<ScrollViewer>(imgItemsControl);
                 return;
             }
-            double s = scrollViewer.ScrollableHeight;
             int i = int.Parse((sender as Grid).Tag.ToString());
             scrollViewer.ScrollToVerticalOffset(i);
         }

@@ -95,7 +95,6 @@ namespace SearchPictureTool_WPF.View.Control
             }
             else
             {
-                var maxHeight = scrollViewer.ScrollableHeight;
                 int index = int.Parse((sender as Grid).Tag.ToString());
                 // Each title's Tag holds its item index, and hovering a title jumps straight to
                 // that item. The Tag must parse as an int.
