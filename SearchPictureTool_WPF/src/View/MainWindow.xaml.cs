@@ -1583,7 +1583,7 @@ namespace SearchPictureTool_WPF.View
             CustomerDialog dialog = new CustomerDialog(Utils.GetResource("Public_Info"), Utils.GetResource("Play_List_Remove_All"), MessageBoxButton.OKCancel);
             if (dialog.ShowDialog() == true)
             {
-                new DBImageCollectDao().DeleteCollectImageByTagIDAsync(-3);
+                new DBImageCollectDao().DeleteCollectImageByTagIDAsync(DBImageCollectDao.PlayListTagId);
                 playerViewModel.PlayListViewModelList.Clear();
                 playerViewModel.CollectList.Clear();
             }

@@ -441,7 +441,7 @@ namespace SearchPictureTool_WPF.ViewModel
             _playItem.lv_fileID = fileID;
             _playItem.img_id = fileID;
             _playItem.iscollect = true;
-            _playItem.collect_tag_id = -3;
+            _playItem.collect_tag_id = DBImageCollectDao.PlayListTagId;
             int result = await dBImageCollectDao.AddPlayListDBAsync(_playItem);
             // On success the item is placed first in the player's play list and collect list; its
             // collect flag is cleared when no collect row exists for this internet path.

@@ -1101,7 +1101,7 @@ namespace SearchPictureTool_WPF.ViewModel
             playItem.photo_height = photo_height;
             playItem.photo_size = photo_size;
             // The item is stored with tag -3 and marked as a favourite before the insert.
-            playItem.collect_tag_id = -3;
+            playItem.collect_tag_id = DBImageCollectDao.PlayListTagId;
             int result = await dBImageCollectDao.AddPlayListDBAsync(playItem);
             // The DAO signals a duplicate with -1. Any other negative value counts as a failure.
             if (result >= 0)

@@ -17,7 +17,7 @@ namespace SearchPictureTool_WPF.Dao.DataBaseDao
         /// <summary>
         /// 播放列表的标签
         /// </summary>
-        private const int PlayListTagId = -3;
+        public const int PlayListTagId = -3;
 
         /// <summary>
         /// 根据收藏标签查询已收藏的图片，新收藏的在前，从第skip个起取take个（默认全部）

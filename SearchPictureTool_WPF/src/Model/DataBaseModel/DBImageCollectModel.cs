@@ -1,3 +1,4 @@
+using SearchPictureTool_WPF.Dao.DataBaseDao;
 using SearchPictureTool_WPF.Resource;
 using SearchPictureTool_WPF.ViewModel;
 
@@ -92,8 +93,8 @@ namespace SearchPictureTool_WPF.Model.DataBaseModel
             img_msg = image.FileName;
             img_id = image.FileID;
             iscollect = true;
-            // Every record built here gets tag id -3, so a lookup on that id finds all of them.
-            collect_tag_id = -3; 
+            // Every record built here gets the play-list tag id, so a lookup on it finds them all.
+            collect_tag_id = DBImageCollectDao.PlayListTagId; 
             is_local_res = true;
             localResType = image.LocalResType;
         }
