@@ -263,7 +263,7 @@ namespace ScreenSaver_WPF.Util
             long nowTimeStamp = GetLocalNowTimeStamp();
             // Whole seconds are kept and the millisecond part is replaced by (seconds XOR 334) mod
             // 1000. For example, 1000 s gives 1000*1000 + 678 = 1000678.
-            long _nowTimeStamp = ((long)(nowTimeStamp / 1000));
+            long _nowTimeStamp = nowTimeStamp / 1000;
             return _nowTimeStamp * 1000 + ((_nowTimeStamp ^ 334) % 1000);
         }
 

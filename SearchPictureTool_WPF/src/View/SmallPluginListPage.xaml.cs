@@ -129,9 +129,9 @@ namespace SearchPictureTool_WPF.View
                                 return;
                             }
                             h5SiteResultList.Add(new H5SiteViewModel(sic));
-                            // This one-millisecond yield after each item lets the list draw
-                            // image-search entries one at a time instead of all at once.
-                            await Task.Delay(1);
+                            // This short yield after each item lets the list draw image-search
+                            // entries one at a time instead of all at once.
+                            await Task.Delay(App.itemDelayTime);
                         }
                         
                     }
