@@ -130,13 +130,13 @@ namespace SearchPictureTool_WPF.Util
             {
                 currentResources.Add(item2);
             }
-            var requestedCulture = $@"Resource\Themes\ThemeResource-{SettingHelper.Theme}.xaml";
-            ResourceDictionary resourcesToRemove = currentResources.FirstOrDefault(d => d.Source.OriginalString.Equals(requestedCulture));
+            var requestedTheme = $@"Resource\Themes\ThemeResource-{SettingHelper.Theme}.xaml";
+            ResourceDictionary resourcesToRemove = currentResources.FirstOrDefault(d => d.Source.OriginalString.Equals(requestedTheme));
             //找不到请求的主题资源时回退到默认主题
             if (resourcesToRemove == null)
             {
-                requestedCulture = $@"Resource\Themes\ThemeResource-Default.xaml";
-                resourcesToRemove = currentResources.FirstOrDefault(d => d.Source.OriginalString.Equals(requestedCulture));
+                requestedTheme = $@"Resource\Themes\ThemeResource-Default.xaml";
+                resourcesToRemove = currentResources.FirstOrDefault(d => d.Source.OriginalString.Equals(requestedTheme));
             }
             if (resourcesToRemove != null)
             {
