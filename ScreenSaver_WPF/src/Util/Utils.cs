@@ -381,9 +381,11 @@ namespace ScreenSaver_WPF.Util
             // This is synchronous and blocks the calling thread for the whole request.
             httpReq = WebRequest.Create(Url);//实例化Http请求  
             httpRes = httpReq.GetResponse();
+            // The image needs its stream for as long as it lives, so a copy is returned.
             using (Stream responseStream = httpRes.GetResponseStream())
+            using (System.Drawing.Image image = System.Drawing.Image.FromStream(responseStream))
             {
-                return (System.Drawing.Bitmap)System.Drawing.Image.FromStream(responseStream);
+                return new System.Drawing.Bitmap(image);
             }
         }
 
@@ -428,13 +430,14 @@ namespace ScreenSaver_WPF.Util
         public static System.Drawing.Bitmap ConvertImageSourceToBitmap(ImageSource imageSource)
         {
             // The cast throws for anything that is not a BitmapSource.
-            var originalBitmap = (BitmapSource)imageSource;
+            var originalBitmap = new FormatConvertedBitmap((BitmapSource)imageSource, PixelFormats.Pbgra32, null, 0);
             //Image size of "Format32bppPArgb" doesn't match raw data size Exception.
             //http://stackoverflow.com/questions/15612667/image-size-of-format32bpppargb-doesnt-match-raw-data-size-exception 
             var bitmap = new Bitmap(originalBitmap.PixelWidth, originalBitmap.PixelHeight,
                 System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
             var bitmapData = bitmap.LockBits(new System.Drawing.Rectangle(System.Drawing.Point.Empty, bitmap.Size), System.Drawing.Imaging.ImageLockMode.WriteOnly,
                 System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+            // The source is converted to Pbgra32 above, the layout of Format32bppPArgb, so
             // Int32Rect.Empty copies the whole image straight into the locked buffer of
             // Height*Stride bytes. UnlockBits must run before the bitmap is used.
             originalBitmap.CopyPixels(Int32Rect.Empty, bitmapData.Scan0, bitmapData.Height * bitmapData.Stride, bitmapData.Stride);
@@ -452,7 +455,7 @@ namespace ScreenSaver_WPF.Util
             try
             {
                 // The source is always re-encoded as JPEG. Any failure returns an empty string.
-                Bitmap bmp = new Bitmap(imagefile);
+                using Bitmap bmp = new Bitmap(imagefile);
                 MemoryStream ms = new MemoryStream();
                 bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
                 byte[] arr = new byte[ms.Length];
@@ -476,7 +479,7 @@ namespace ScreenSaver_WPF.Util
         {
             try
             {
-                System.Drawing.Image myOriginalImage = System.Drawing.Image.FromFile(sFile_FullPath);
+                using System.Drawing.Image myOriginalImage = System.Drawing.Image.FromFile(sFile_FullPath);
                 // Every '.' in the file name is removed before ".jpg" is appended, so "C:\a.1\b.png"
                 // becomes "C:\a.1\bpng.jpg".
                 string sFilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(sFile_FullPath), System.IO.Path.GetFileName(sFile_FullPath).Replace(".", "")) + ".jpg";

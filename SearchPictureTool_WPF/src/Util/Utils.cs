@@ -758,9 +758,11 @@ namespace SearchPictureTool_WPF.Util
             System.Drawing.Image img = null;
             WebRequest webRequest = WebRequest.Create(Url);
             // This download is synchronous and blocks the calling thread.
+            // The image needs its stream for as long as it lives, so a copy is returned.
             using (Stream stream = webRequest.GetResponse().GetResponseStream())
+            using (System.Drawing.Image image = System.Drawing.Image.FromStream(stream))
             {
-                img = System.Drawing.Image.FromStream(stream);
+                img = new System.Drawing.Bitmap(image);
                 stream.Close();
             }
 
@@ -975,7 +977,7 @@ namespace SearchPictureTool_WPF.Util
         {
             // This cast throws for any ImageSource that is not a BitmapSource, such as a
             // DrawingImage.
-            var bitmapsource = (BitmapSource)imageSource;
+            var bitmapsource = new FormatConvertedBitmap((BitmapSource)imageSource, PixelFormats.Pbgra32, null, 0);
 
             System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(
               bitmapsource.PixelWidth,
@@ -987,8 +989,8 @@ namespace SearchPictureTool_WPF.Util
                 System.Drawing.Imaging.ImageLockMode.WriteOnly,
                 System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
 
-            // Pixels are copied byte for byte. The source should already be 32-bit premultiplied
-            // BGRA, or the colors and stride will not match. Int32Rect.Empty copies the whole
+            // Pixels are copied byte for byte, so the source is converted above to 32-bit
+            // premultiplied BGRA, the layout of Format32bppPArgb. Int32Rect.Empty copies the whole
             // image.
             bitmapsource.CopyPixels(
               System.Windows.Int32Rect.Empty,
@@ -1017,7 +1019,7 @@ namespace SearchPictureTool_WPF.Util
             string base64String = "";
             try
             {
-                Bitmap bmp = new Bitmap(imagefile);
+                using Bitmap bmp = new Bitmap(imagefile);
                 MemoryStream ms = new MemoryStream();
                 // The image is always re-encoded as JPEG, whatever the source format. Any failure
                 // returns an empty string.
@@ -1039,7 +1041,7 @@ namespace SearchPictureTool_WPF.Util
         {
             try
             {
-                Image input_img = System.Drawing.Image.FromFile(sFile_FullPath);
+                using Image input_img = System.Drawing.Image.FromFile(sFile_FullPath);
                 // Every '.' in the file name is removed before .jpg is appended; the folder is kept.
                 // Example: "C:\pics.2\a.png" becomes "C:\pics.2\apng.jpg", written beside the source.
                 string output_img_filename = Path.Combine(Path.GetDirectoryName(sFile_FullPath), Path.GetFileName(sFile_FullPath).Replace(".", "")) + ".jpg";
