@@ -75,8 +75,7 @@ namespace SearchPictureTool_WPF.Converter
         }
 
         /// <summary>
-        /// Turns a list index back into seconds. The two tables differ from Convert, so a round
-        /// trip can change the value: index 1 under "PlayList" gives 300, while 600 converts to 1.
+        /// Turns a list index back into seconds, the reverse of Convert's tables.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -93,18 +92,14 @@ namespace SearchPictureTool_WPF.Converter
 
                         return SettingHelper.AutoChangeInterval;
                     case 1:
-                        return 300;
-                    case 2:
                         return 600;
-                    case 3:
-                        return 1200;
-                    case 4:
+                    case 2:
                         return 1800;
-                    case 5:
+                    case 3:
                         return 3600;
-                    case 6:
+                    case 4:
                         return 7200;
-                    case 7:
+                    case 5:
                         return 21600;
                     default:
                         // Unknown indices give 0 seconds.
