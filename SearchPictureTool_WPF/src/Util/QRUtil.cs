@@ -18,9 +18,7 @@ namespace SearchPictureTool_WPF.Util
             QRCodeGenerator qrGenerator = new QRCodeGenerator();
             QRCodeData qrCodeData = qrGenerator.CreateQrCode(info, QRCodeGenerator.ECCLevel.Q);
             QRCode qrCode = new QRCode(qrCodeData);
-            // The logo parameter is not passed on, so iconSizePercent and iconBorderWidth have no
-            // effect here.
-            System.Drawing.Bitmap bmp = qrCode.GetGraphic(pixelsPerModule, qrColor, qrBackgroundColor,null, iconSizePercent: iconSizePercent, iconBorderWidth: iconBorderWidth);
+            System.Drawing.Bitmap bmp = qrCode.GetGraphic(pixelsPerModule, qrColor, qrBackgroundColor,logo, iconSizePercent: iconSizePercent, iconBorderWidth: iconBorderWidth);
             // The GDI bitmap handle is converted into a WPF ImageSource so it can be bound
             // directly in the UI.
             System.IntPtr hBitmap = bmp.GetHbitmap();
