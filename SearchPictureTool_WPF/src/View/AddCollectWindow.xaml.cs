@@ -122,8 +122,9 @@ namespace SearchPictureTool_WPF.View
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)
         {
-            // The dialog result reports whether the photo is still collected, so the caller can
-            // refresh its icon.
+            // The dialog result reports whether the photo is still collected under any tag, so
+            // the caller can refresh its icon.
+            searchItem.iscollect = tagViewModelList.Any(p => p.isselect);
             DialogResult = searchItem.iscollect;
             Close();
         }
@@ -198,6 +199,7 @@ namespace SearchPictureTool_WPF.View
         {
             if (e.Key == Key.Escape)
             {
+                searchItem.iscollect = tagViewModelList.Any(p => p.isselect);
                 DialogResult = searchItem.iscollect;
                 Close();
             }
