@@ -194,7 +194,8 @@ namespace SearchPictureTool_WPF.Util
         }
 
         /// <summary>
-        /// 下载文件到path。WebClient的请求头"url"带着下载地址，完成处理方法靠它找到是哪个下载。
+        /// 下载文件到path。WebClient的请求头"url"带着下载地址，完成处理方法靠它找到是哪个下载；
+        /// 完成事件的UserState是保存路径。
         /// 有listener时进度和完成回调listener，否则回调tag对应的处理方法；"ImageList"只下载文件
         /// </summary>
         /// <param name="url">下载地址</param>
@@ -214,7 +215,7 @@ namespace SearchPictureTool_WPF.Util
             {
                 SetDownloadHandler(webClient, tag);
             }
-            webClient.DownloadFileAsync(new Uri(url), path);
+            webClient.DownloadFileAsync(new Uri(url), path, path);
         }
 
         /// <summary>
@@ -247,10 +248,6 @@ namespace SearchPictureTool_WPF.Util
                 case "ImageViewPage":
                     webClient.DownloadProgressChanged += ImageViewPage.ProgressChanged;
                     webClient.DownloadFileCompleted += ImageViewPage.Completed;
-                    break;
-                case "ImageViewWindow":
-                    webClient.DownloadProgressChanged += ImageViewWindow.ProgressChanged;
-                    webClient.DownloadFileCompleted += ImageViewWindow.Completed;
                     break;
                 case "Update":
                     webClient.DownloadProgressChanged += CheckUpdateDialog.ProgressChangedForUpdate;

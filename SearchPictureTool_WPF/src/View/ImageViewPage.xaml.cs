@@ -310,6 +310,9 @@ namespace SearchPictureTool_WPF.View
             }
             else
             {
+                // A cached picture needs no progress bar, even if one stepped away from is still
+                // downloading; Completed ignores that download.
+                progressBarViewModel.ProgressBarVisibility = "Collapsed";
                 searchItem.Reallocal_photo_path = tempFilePath;
                 try
                 {
@@ -341,11 +344,12 @@ namespace SearchPictureTool_WPF.View
 
         /// <summary>
         /// Download completion handler shared by all pages; it acts on the current static
-        /// searchItem and tempFilePath, not on the file that just finished.
+        /// searchItem and tempFilePath, and ignores a download saved elsewhere (e.UserState is the
+        /// saved path), such as that of a picture stepped away from.
         /// </summary>
         public static async void Completed(object sender, AsyncCompletedEventArgs e)
         {
-            if (searchItem == null)
+            if (searchItem == null || (string)e.UserState != tempFilePath)
             {
                 return;
             }

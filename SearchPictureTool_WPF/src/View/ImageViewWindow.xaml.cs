@@ -24,16 +24,16 @@ namespace SearchPictureTool_WPF.View
     /// <summary>
     /// ImageViewWindow.xaml 的交互逻辑
     /// </summary>
-    public partial class ImageViewWindow : Window, WaterFallImgListUserControl.ImageListCallback
+    public partial class ImageViewWindow : Window, WaterFallImgListUserControl.ImageListCallback, NetWork.DownloadCallback
     {
         private SimpleEventBus eventBus = SimpleEventBus.GetDefaultEventBus();
         DBDownloadDao dbDownloadDao = new DBDownloadDao();
         private ImageViewCallback imageViewCallback;
-        private static ProgressBarViewModel progressBarViewModel = new ProgressBarViewModel();
-        private static string downloadType = string.Empty;
-        private static string tempFilePath = string.Empty;
-        private static string source = string.Empty;
-        private static SearchResultListViewModel searchItem;
+        private ProgressBarViewModel progressBarViewModel = new ProgressBarViewModel();
+        private string downloadType = string.Empty;
+        private string tempFilePath = string.Empty;
+        private string source = string.Empty;
+        private SearchResultListViewModel searchItem;
         private Point mouseXY;
         private AdjacentImageEvent adjacentImageEvent = new AdjacentImageEvent();
         private ScaleTransform st = new ScaleTransform();
@@ -49,8 +49,8 @@ namespace SearchPictureTool_WPF.View
         {
             InitializeComponent();
             this.eventBus.Register(this);
-            ImageViewWindow.searchItem = searchItem;
-            ImageViewWindow.source = source;
+            this.searchItem = searchItem;
+            this.source = source;
             Init();
         }
 
@@ -108,7 +108,7 @@ namespace SearchPictureTool_WPF.View
             //如果文件已经存在,就不重新下载了
             if (!File.Exists(tempFilePath))
             {
-                NetWork.DownloadFile(searchItem.real_photo_path, tempFilePath, "ImageViewWindow");
+                NetWork.DownloadFile(searchItem.real_photo_path, tempFilePath, "ImageViewWindow", this);
                 // The mode is recorded so Completed knows what to do when the download finishes.
                 // This branch runs only when a new download starts.
                 downloadType = downloadtype;
@@ -266,8 +266,7 @@ namespace SearchPictureTool_WPF.View
             }
 
             progressBarViewModel.ProgressBarVisibility = "Visible";
-            downloadType = "file";
-            NetWork.DownloadFile(searchItem.real_photo_path, file_name, "ImageViewWindow");
+            NetWork.DownloadFile(searchItem.real_photo_path, file_name, "ImageViewWindow", this);
             dbDownloadDao.UpdateOrInsertModelListDBAsync(new DBDownloadModel
             {
                 download_path = file_name,
@@ -277,13 +276,13 @@ namespace SearchPictureTool_WPF.View
         }
 
         /// <summary>
-        /// These are static because downloadType, tempFilePath and searchItem are static. The
-        /// handler acts on whichever download last set downloadType. A second download that starts
-        /// before this one completes changes what runs here.
+        /// Each window listens to its own downloads. One that was not saved to the current temp
+        /// file (e.UserState is the saved path) is a download button's file; the temp file's end
+        /// does what DownloadTmpFile set in downloadType.
         /// </summary>
-        public static async void Completed(object sender, AsyncCompletedEventArgs e)
+        public async void Completed(object sender, AsyncCompletedEventArgs e)
         {
-            if (downloadType == "file")
+            if ((string)e.UserState != tempFilePath)
             {
                 // Leaves the full progress bar visible briefly before hiding it.
                 await Task.Delay(2000);
@@ -317,7 +316,7 @@ namespace SearchPictureTool_WPF.View
             }
         }
 
-        public static void ProgressChanged(object sender, DownloadProgressChangedEventArgs e)
+        public void ProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
             progressBarViewModel.DownloadProgressPercentage = e.ProgressPercentage;
         }
@@ -397,7 +396,7 @@ namespace SearchPictureTool_WPF.View
         {
             if (adjacentImageEvent.previous_Image != null)
             {
-                // Switches the shared static searchItem and DataContext before reloading the file
+                // Switches searchItem and DataContext before reloading the file
                 // and favourite state, since both methods read searchItem.
                 searchItem = adjacentImageEvent.previous_Image;
                 window.DataContext = searchItem;
